@@ -1,0 +1,260 @@
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.Threading.Tasks;
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.Company.Services;
+
+namespace Galsavel.Milefen.Services.Proxies
+{
+    using Core.Infrastructure;
+
+    public class CompanyProxy
+    {
+        #region Constructor
+
+        public CompanyProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+
+        #endregion
+
+        #region Public Methods
+
+        #region Queries Methods
+
+        /// <summary>
+        /// Method to get Company by Id
+        /// </summary>
+        /// <param name="id">Id to find Company</param>
+        /// <param name="auditLog">Audit Log</param>
+        /// <returns></returns>
+        public async Task<Core.Domain.Company.Company<Guid>> Get(AuditLog auditLog, Guid id)
+        {
+            try
+            {
+                ChannelFactory<ICompany> factory = GetFactory();
+                var result = await factory.CreateChannel().Get(auditLog, id);
+                factory.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+        /// <summary>
+        /// Method used to get grid information for Company
+        /// </summary>
+        /// <param name="auditLog">Audit Log</param>
+        /// <param name="gridOptions">Grid Options</param>
+        /// <returns>Returns the GridResult</returns>
+        public async Task<GridResult<Core.Domain.Company.Company<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
+        {
+            try
+            {
+                ChannelFactory<ICompany> factory = GetFactory();
+                var result = await factory.CreateChannel().GetList(auditLog, gridOptions);
+                factory.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        #endregion
+
+        #region Commands Methods
+        /// <summary>
+        /// Method used to persist the Company information
+        /// </summary>
+        /// <param name="auditLog">Audit Log</param>
+        /// <param name="contract"></param>
+        /// <returns></returns>
+        public async Task<Core.Domain.Company.Company<Guid>> Add(AuditLog auditLog, Core.Domain.Company.Company<Guid> contract)
+        {
+            try
+            {
+                ChannelFactory<ICompany> factory = this.GetFactory();
+                var result = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+        /// <summary>
+        /// Method to persist the update of Company
+        /// </summary>
+        /// <param name="auditLog">Audit Log</param>
+        /// <param name="contract">Company to update</param>
+        /// <returns></returns>
+        public async Task Update(AuditLog auditLog, Core.Domain.Company.Company<Guid> contract)
+        {
+            try
+            {
+                ChannelFactory<ICompany> factory = this.GetFactory();
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        /// <summary>
+        /// Method to persist the Company got deleted
+        /// </summary>
+        /// <param name="auditLog">Audit Log</param>
+        /// <param name="contract">Company to delete</param>
+        /// <returns></returns>
+        public async Task Delete(AuditLog auditLog, Core.Domain.Company.Company<Guid> contract)
+        {
+            try
+            {
+                using (ChannelFactory<ICompany> factory = this.GetFactory())
+                {
+                    await factory.CreateChannel().Delete(auditLog, contract);
+                    factory.Close();
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+        #endregion
+
+        #endregion
+
+        #region Private Methods
+
+        /// <summary>
+        /// Method to establish the comunication
+        /// </summary>
+        /// <returns>channelFactory</returns>
+        private ChannelFactory<ICompany> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore)
+                {
+                    this.GetNotNetCoreConfig();
+                }
+
+                var binding = new BasicHttpBinding
+                {
+                    Security = { Mode = BasicHttpSecurityMode.TransportWithMessageCredential },
+                };
+
+                this.SetProxyConfiguration(binding);
+
+                var endPointAddress = new EndpointAddress(EndPointService);
+                var channelFactory = new ChannelFactory<ICompany>(binding, endPointAddress);
+                channelFactory.Credentials.UserName.UserName = this.ServiceUser;
+                channelFactory.Credentials.UserName.Password = this.ServicePass;
+
+                return channelFactory;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        #region Proccesing Configurations
+
+        #region Properties
+
+        public long maxBufferPoolSize { get; set; }
+
+        public int maxBufferSize { get; set; }
+
+        public long maxReceivedMessageSize { get; set; }
+
+        public int maxDepth { get; set; }
+
+        public int maxStringContentLength { get; set; }
+
+        public int maxArrayLength { get; set; }
+
+        public int maxBytesPerRead { get; set; }
+
+        public int maxNameTableCharCount { get; set; }
+
+        public TimeSpan openTimeout { get; set; }
+
+        public TimeSpan closeTimeout { get; set; }
+
+        public TimeSpan sendTimeout { get; set; }
+
+        public TimeSpan receiveTimeout { get; set; }
+
+        private bool IsNetCore { get; set; }
+
+        public string EndPointService { get; set; }
+
+        public string ServiceUser { get; set; }
+
+        public string ServicePass { get; set; }
+
+
+        #endregion
+
+        /// <summary>
+        /// For not net core process get configurations
+        /// </summary>
+        private void GetNotNetCoreConfig()
+        {
+            this.maxBufferPoolSize = long.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            this.maxBufferSize = Int32.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            this.maxReceivedMessageSize = long.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            this.maxDepth = Int32.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            this.maxStringContentLength = Int32.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            this.maxArrayLength = Int32.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            this.maxBytesPerRead = Int32.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            this.maxNameTableCharCount = Int32.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            this.openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            this.closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            this.sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            this.receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            this.ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            this.ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            this.EndPointService = ConfigurationManager.AppSettings["CompanyEndPoint"].ToString();
+        }
+
+        /// <summary>
+        /// Method to seter all configurations
+        /// </summary>
+        /// <param name="binding"></param>
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = this.maxBufferPoolSize;
+            binding.MaxBufferSize = this.maxBufferSize;
+            binding.MaxReceivedMessageSize = this.maxReceivedMessageSize;
+            binding.OpenTimeout = this.openTimeout;
+            binding.CloseTimeout = this.closeTimeout;
+            binding.SendTimeout = this.sendTimeout;
+            binding.ReceiveTimeout = this.receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = this.maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = this.maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = this.maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = this.maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = this.maxNameTableCharCount;
+        }
+        #endregion
+
+        #endregion
+
+
+    }
+}

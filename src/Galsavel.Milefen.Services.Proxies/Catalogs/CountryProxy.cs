@@ -1,0 +1,164 @@
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.IFF.Services;
+using Galsavel.Milefen.Core.Domain.IFF;
+using Galsavel.Milefen.Core.Infrastructure;
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.Threading.Tasks;
+
+namespace Galsavel.Milefen.Services.Proxies
+{
+    public class CountryProxy
+    {
+        public CountryProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+        public async Task<Country<Guid>> Get(Guid id)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var proxy = channelFactory.CreateChannel();
+                var result = await proxy.Get(id);
+                channelFactory.Close();
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+        public async Task<GridResult<Country<Guid>>> GetList(GridOptions gridOptions = null)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var proxy = channelFactory.CreateChannel();
+                var result = await proxy.GetList(gridOptions);
+                channelFactory.Close();
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+        public async Task<Country<Guid>> Add(AuditLog auditLog, Country<Guid> contract)
+        {
+
+            var channelFactory = GetFactory();
+            var proxy = channelFactory.CreateChannel();
+            var result = await proxy.Add(auditLog, contract);
+            channelFactory.Close();
+            return result;
+        }
+
+        public async Task Update(AuditLog auditLog, Country<Guid> contract)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var proxy = channelFactory.CreateChannel();
+                await proxy.Update(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+        public async Task Delete(AuditLog auditLog, Country<Guid> contract)
+        {
+            var channelFactory = GetFactory();
+            var proxy = channelFactory.CreateChannel();
+            await proxy.Delete(auditLog, contract);
+            channelFactory.Close();
+        }
+
+        private ChannelFactory<ICountry> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore)
+                {
+                    GetNotNetCoreConfig();
+                }
+                var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+                SetProxyConfiguration(binding);
+                return new ChannelFactory<ICountry>(binding, new EndpointAddress(EndPointService))
+                {
+                    Credentials =
+                    {
+                        UserName = { UserName = ServiceUser, Password = ServicePass}
+                    }
+
+                };
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+
+
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+
+
+
+        bool IsNetCore { get; set; }
+        public string EndPointService { get; set; }
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+
+        private void GetNotNetCoreConfig()
+        {
+
+            maxBufferPoolSize = long.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize = int.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize = long.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = int.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength = int.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = int.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            maxBytesPerRead = int.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount = int.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            EndPointService = ConfigurationManager.AppSettings["CountryEndPoint"].ToString();
+
+        }
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+
+        }
+    }
+}

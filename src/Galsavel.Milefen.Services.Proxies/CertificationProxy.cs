@@ -1,0 +1,211 @@
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.Threading.Tasks;
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.IFF.Services;
+using Galsavel.Milefen.Core.Domain.IFF;
+using Galsavel.Milefen.Core.Infrastructure;
+
+namespace Galsavel.Milefen.Services.Proxy
+{
+    /// <summary>
+    /// El CertificationProxy Proxy 
+    /// </summary>
+    public class CertificationProxy
+    {
+        /// <summary>
+        /// El constructor del CertificationProxy Proxy 
+        /// </summary>
+        /// <param name="isNetCore"></param>
+        public CertificationProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+
+        #region Metodos para llamar a los metodos del contrato de IFF
+
+        /// <summary>
+        /// Este medtodo me permite consultar un (1) registro en la (Certification)
+        /// </summary>
+        /// <param name="id">Representa el id</param>
+        /// <returns>Retorna un Objeto</returns>
+        public async Task<Certification<Guid>> Get(Guid id)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var result = await channelFactory.CreateChannel().Get(id);
+                channelFactory.Close();
+                return result;
+            }
+            catch (Exception exc)
+            {
+                throw new Exception("The configuration of en point has problem ", exc);
+            }
+        }
+
+        /// <summary>
+        /// Este medtodo me permite consultar una lista en la (Certification)
+        /// </summary>
+        /// <param name="gridOptions">Representa en grid options</param>
+        /// <returns>Retorna un Objeto</returns>
+        public async Task<GridResult<Certification<Guid>>> GetList(GridOptions gridOptions = null)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var result = await channelFactory.CreateChannel().GetList(gridOptions);
+                channelFactory.Close();
+                return result;
+            }
+            catch (Exception exc)
+            {
+                throw new Exception("The configuration of en point has problem ", exc);
+            }
+        }
+
+        /// <summary>
+        /// Este medtodo me permite insertar un (1) registro en la (Certification)
+        /// </summary>
+        /// <param name="auditLog">Representa el log de auditoria</param>
+        /// <param name="contract">Representa el objeto</param>
+        /// <returns>Retorna un Objeto</returns>
+        public async Task<Certification<Guid>> Add(AuditLog auditLog, Certification<Guid> contract)
+        {
+            var channelFactory = GetFactory();
+            var result = await channelFactory.CreateChannel().Add(auditLog, contract);
+            channelFactory.Close();
+            return result;
+        }
+
+        /// <summary>
+        /// Este medtodo me permite actualizar un (1) registro en la (Certification)
+        /// </summary>
+        /// <param name="auditLog">Representa el log de auditoria</param>
+        /// <param name="contract">Representa el objeto</param>
+        /// <returns>No Retorna nada</returns>
+        public async Task Update(AuditLog auditLog, Certification<Guid> contract)
+        {
+            var channelFactory = GetFactory();
+            await channelFactory.CreateChannel().Update(auditLog, contract);
+            channelFactory.Close();
+        }
+
+        /// <summary>
+        /// Este medtodo me permite eliminar un (1) registro en la (Certification)
+        /// </summary>
+        /// <param name="auditLog">Representa el log de auditoria</param>
+        /// <param name="contract">Representa el objeto</param>
+        /// <returns>No Retorna nada</returns>
+        public async Task Delete(AuditLog auditLog, Certification<Guid> contract)
+        {
+            var channelFactory = GetFactory();
+
+            await channelFactory.CreateChannel().Delete(auditLog, contract);
+            channelFactory.Close();
+        }
+        #endregion
+
+        #region Channel Factory
+        /// <summary>
+        /// Este método contiene el channel factory del end point generico
+        /// </summary>
+        /// <returns>Retorna un channel factory</returns>
+        private ChannelFactory<ICertification> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore)
+                {
+                    GetNotNetCoreConfig();
+                }
+
+                var binging = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+                SetProxyConfiguration(binging);
+                var channelFactory = new ChannelFactory<ICertification>(binging, EndPointService)
+                {
+                    Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } }
+                };
+                return channelFactory;
+            }
+            catch (Exception exc)
+            {
+                throw new Exception("The configuration of en point has problem ", exc);
+            }
+        }
+        #endregion
+
+        #region Propiedades para el binding y parametros para el end point para el servicio de IFF
+
+        /// <summary>
+        /// Estas propiedades contienen la configuracion del Binding 
+        /// </summary>
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+
+        /// <summary>
+        /// Esta propiedad contiene si se utilia el core o no
+        /// </summary>
+        private bool IsNetCore { get; set; }
+
+        /// <summary>
+        /// Esta propiedad contiene el endpoint 
+        /// </summary>
+        public string EndPointService { get; set; }
+
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+
+        /// <summary>
+        /// Este método me permite traer la lectura del config de la librerira si no es netcore
+        /// </summary>
+        private void GetNotNetCoreConfig()
+        {
+            maxBufferPoolSize = Int64.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize = Int32.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize = Int64.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = Int32.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength = Int32.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = Int32.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            maxBytesPerRead = Int32.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount = Int32.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            EndPointService = ConfigurationManager.AppSettings["CertificationEndPoint"].ToString();
+        }
+        /// <summary>
+        /// Este método aplica al binding la configuracion de tamaños, tiempos y cuotas
+        /// </summary>
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+        #endregion
+    }
+}

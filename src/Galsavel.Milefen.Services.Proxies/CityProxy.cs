@@ -1,0 +1,191 @@
+using Galsavel.Milefen.Core;
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.IFF.Services;
+using Galsavel.Milefen.Core.Domain.IFF;
+using Galsavel.Milefen.Core.Infrastructure;
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.Threading.Tasks;
+
+namespace Galsavel.Milefen.Services.Proxies
+{
+    public class CityProxy
+    {
+        public CityProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+
+        public async Task<City<Guid>> Get(Guid id)
+        {
+            try
+            {
+                ChannelFactory<ICity> channelFactory = GetFactory();
+
+                City<Guid> response = await channelFactory.CreateChannel().Get(id);
+
+                channelFactory.Close();
+                return response;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task<GridResult<City<Guid>>> GetList(GridOptions gridOptions = null)
+        {
+            try
+            {
+                ChannelFactory<ICity> channelFactory = GetFactory();
+
+                GridResult<City<Guid>> response = await channelFactory.CreateChannel().GetList(gridOptions);
+
+                channelFactory.Close();
+                return response;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<GridResult<City<Guid>>> GetListByIdOptionTwo(Guid id, GridOptions gridOptions = null)
+        {
+            try
+            {
+                ChannelFactory<ICity> channelFactory = GetFactory();
+
+                GridResult<City<Guid>> response = await channelFactory.CreateChannel().GetListByIdOptionTwo(id, gridOptions);
+
+                channelFactory.Close();
+                return response;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<City<Guid>> Add(AuditLog auditLog, City<Guid> contract)
+        {
+            try
+            {
+                ChannelFactory<ICity> channelFactory = GetFactory();
+
+                City<Guid> response = await channelFactory.CreateChannel().Add(auditLog, contract);
+
+                channelFactory.Close();
+                return response;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task Update(AuditLog auditLog, City<Guid> contract)
+        {
+            try
+            {
+                ChannelFactory<ICity> channelFactory = GetFactory();
+
+                await channelFactory.CreateChannel().Update(auditLog, contract);
+
+                channelFactory.Close();
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task Delete(AuditLog auditLog, City<Guid> contract)
+        {
+            ChannelFactory<ICity> channelFactory = GetFactory();
+
+            await channelFactory.CreateChannel().Delete(auditLog, contract);
+
+            channelFactory.Close();
+        }
+
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+        private bool IsNetCore { get; set; }
+        public string EndPointService { get; set; }
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+
+        private ChannelFactory<ICity> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore)
+                {
+                    GetNotNetCoreConfig();
+                }
+
+                BasicHttpBinding binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+
+                SetProxyConfiguration(binding);
+
+                var BpProxy = new ChannelFactory<ICity>(binding, new EndpointAddress(EndPointService));
+
+                BpProxy.Credentials.UserName.UserName = ServiceUser;
+                BpProxy.Credentials.UserName.Password = ServicePass;
+
+                return BpProxy;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        private void GetNotNetCoreConfig()
+        {
+            maxBufferPoolSize = long.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize = int.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize = long.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = int.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength = int.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = int.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            maxBytesPerRead = int.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount = int.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            EndPointService = ConfigurationManager.AppSettings["CityEndPoint"].ToString();
+        }
+
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+    }
+}

@@ -1,0 +1,168 @@
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.IFF.Services;
+using Galsavel.Milefen.Core.Domain.IFF;
+using Galsavel.Milefen.Core.Infrastructure;
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.Threading.Tasks;
+
+namespace Galsavel.Milefen.Services.Proxies
+{
+    public class PaymentConditionProxy
+    {
+        public PaymentConditionProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+        private bool IsNetCore { get; set; }
+        public string EndPointService { get; set; }
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+
+        private void GetNotNetCoreConfig()
+        {
+            maxBufferPoolSize = long.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize = int.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize = long.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = int.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength = int.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = int.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            maxBytesPerRead = int.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount = int.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            EndPointService = ConfigurationManager.AppSettings["PaymentConditionEndPoint"].ToString();
+        }
+
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+
+        public async Task<PaymentCondition<Guid>> Get(Guid id)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var result = await channelFactory.CreateChannel().Get(id);
+                channelFactory.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task<GridResult<PaymentCondition<Guid>>> GetList(GridOptions gridOptions = null)
+        {
+            try
+            {
+                var ChannelFactory = GetFactory();
+                var result = await ChannelFactory.CreateChannel().GetList(gridOptions);
+                ChannelFactory.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<PaymentCondition<Guid>> Add(AuditLog auditLog, PaymentCondition<Guid> contract)
+        {
+            try
+            {
+                var ChannelFactory = GetFactory();
+                var result = await ChannelFactory.CreateChannel().Add(auditLog, contract);
+                ChannelFactory.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task Update(AuditLog auditLog, PaymentCondition<Guid> contract)
+        {
+            try
+            {
+                var ChannelFactory = GetFactory();
+                await ChannelFactory.CreateChannel().Update(auditLog, contract);
+                ChannelFactory.Close();
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task Delete(AuditLog auditLog, PaymentCondition<Guid> contract)
+        {
+            var ChannelFactory = GetFactory();
+            await ChannelFactory.CreateChannel().Delete(auditLog, contract);
+            ChannelFactory.Close();
+        }
+
+        private ChannelFactory<IPaymentCondition> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore)
+                {
+                    GetNotNetCoreConfig();
+                }
+
+                BasicHttpBinding binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+
+                SetProxyConfiguration(binding);
+
+                return new ChannelFactory<IPaymentCondition>(binding, new EndpointAddress(EndPointService))
+                {
+                    Credentials = {
+                         UserName = { UserName = ServiceUser,
+                                  Password = ServicePass}
+                     }
+                };
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,241 @@
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.Product.Services;
+using Galsavel.Milefen.Core.Domain.Product;
+using Galsavel.Milefen.Core.Infrastructure;
+using System;
+using System.Configuration;
+using System.Threading.Tasks;
+using System.ServiceModel;
+
+namespace Galsavel.Milefen.Services.Proxies
+{
+    /// <summary>
+    /// Proxy configuration 
+    /// </summary>
+    public class INVIMAProxy
+    {
+        public INVIMAProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+
+
+        /// <summary>
+        /// Method to consume the service and bring a register
+        /// </summary>
+        /// <param name="id">Register id</param>
+        /// <returns>Task</returns>
+        public async Task<INVIMA<Guid>> Get(Guid id)
+        {
+            try
+            {
+                var factory = GetFactory();
+
+                var result = await factory.CreateChannel().Get(id);
+
+                factory.Close();
+
+                return result;
+            }
+            catch (Exception exeption)
+            {
+                throw new Exception("The configuration of en point has problem", exeption);
+            }
+        }
+
+        /// <summary>
+        /// Method to consume the service the get the list records
+        /// </summary>
+        /// <param name="gridOptions">Grid configuration Options</param>
+        /// <returns>Task</returns>
+        public async Task<GridResult<INVIMA<Guid>>> GetList(GridOptions gridOptions = null)
+        {
+            try
+            {
+                var factory = GetFactory();
+
+                var result = await factory.CreateChannel().GetList(gridOptions);
+
+                factory.Close();
+
+                return result;
+            }
+            catch (Exception exeption)
+            {
+                throw new Exception("The configuration of en point has problem ", exeption);
+            }
+        }
+
+        /// <summary>
+        /// Method to consume the besiness to save a record
+        /// </summary>
+        /// <param name="auditLog">Parameters for audit</param>
+        /// <param name="contract">Register to save</param>
+        /// <returns>Task</returns>
+        public async Task<INVIMA<Guid>> Add(AuditLog auditLog, INVIMA<Guid> contract)
+        {
+            var factory = GetFactory();
+
+            var result = await factory.CreateChannel().Add(auditLog, contract);
+
+            factory.Close();
+
+            return result;
+        }
+
+        /// <summary>
+        /// Method to consume the businrss to update a record
+        /// </summary>
+        /// <param name="auditLog">Parameters for audit</param>
+        /// <param name="contract">Register to update</param>
+        /// <returns>Task</returns>
+        public async Task Update(AuditLog auditLog, INVIMA<Guid> contract)
+        {
+            try
+            {
+                var factory = GetFactory();
+
+                await factory.CreateChannel().Update(auditLog, contract);
+
+                factory.Close();
+            }
+            catch (Exception exception)
+            {
+                throw new Exception("The configuration of en point has problem", exception);
+            }
+        }
+
+        /// <summary>
+        /// Method to consume the business to delete a record
+        /// </summary>
+        /// <param name="auditLog">Parameters for audit</param>
+        /// <param name="contract">Register to delete</param>
+        /// <returns>Task</returns>
+        public async Task Delete(AuditLog auditLog, INVIMA<Guid> contract)
+        {
+            var factory = GetFactory();
+
+            await factory.CreateChannel().Delete(auditLog, contract);
+
+            factory.Close();
+        }
+
+
+        private ChannelFactory<IINVIMA> GetFactory()
+        {
+            try
+            {
+
+                if (!IsNetCore)
+                {
+                    GetNotNetCoreConfig();
+                }
+
+                var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+
+                SetProxyConfiguration(binding);
+
+                var httpFactory = new ChannelFactory<IINVIMA>(binding, new EndpointAddress(EndPointService))
+                {
+                    Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } }
+
+                };
+
+                return httpFactory;
+            }
+            catch (Exception exeption)
+            {
+                throw new Exception("The configuration of en point has problem ", exeption);
+            }
+        }
+
+        #region SecurityConfiguration
+
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+        private bool IsNetCore { get; set; }
+        public string EndPointService { get; set; }
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+
+        /// <summary>
+        /// Method to consume the configuration in .NEt framework context
+        /// </summary>
+        private void GetNotNetCoreConfig()
+        {
+            var MaxBufferPoolSizeString = ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString();
+            maxBufferPoolSize = long.Parse(MaxBufferPoolSizeString);
+
+            var MaxBufferSize = ConfigurationManager.AppSettings["maxBufferSize"].ToString();
+            maxBufferSize = int.Parse(MaxBufferSize);
+
+            var MaxReceiredMessageSize = ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString();
+            maxReceivedMessageSize = long.Parse(MaxReceiredMessageSize);
+
+            var MaxDepth = ConfigurationManager.AppSettings["maxDepth"].ToString();
+            maxDepth = int.Parse(MaxDepth);
+
+            var MaxStringContentLength = ConfigurationManager.AppSettings["maxStringContentLength"].ToString();
+            maxStringContentLength = int.Parse(MaxStringContentLength);
+
+            var maxArrayLengthString = ConfigurationManager.AppSettings["maxArrayLength"].ToString();
+            maxArrayLength = int.Parse(maxArrayLengthString);
+
+            var maxBytesPerReadString = ConfigurationManager.AppSettings["maxBytesPerRead"].ToString();
+            maxBytesPerRead = int.Parse(maxBytesPerReadString);
+
+            var maxNameTableCharCountString = ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString();
+            maxNameTableCharCount = int.Parse(maxNameTableCharCountString);
+
+            var openTimeoutString = ConfigurationManager.AppSettings["openTimeout"].ToString();
+            openTimeout = TimeSpan.Parse(openTimeoutString);
+
+            var closeTimeoutString = ConfigurationManager.AppSettings["closeTimeout"].ToString();
+            closeTimeout = TimeSpan.Parse(closeTimeoutString);
+
+            var sendTimeoutString = ConfigurationManager.AppSettings["sendTimeout"].ToString();
+            sendTimeout = TimeSpan.Parse(sendTimeoutString);
+
+            var receiveTimeoutString = ConfigurationManager.AppSettings["receiveTimeout"].ToString();
+            receiveTimeout = TimeSpan.Parse(receiveTimeoutString);
+
+            ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+
+            ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+
+            EndPointService = ConfigurationManager.AppSettings["INVIMAEndPoint"].ToString();
+
+        }
+
+        /// <summary>
+        /// set the configuration in the binding
+        /// </summary>
+        /// <param name="binding">Basic http binding</param>
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+        #endregion
+    }
+}

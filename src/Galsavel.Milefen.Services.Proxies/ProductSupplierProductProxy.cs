@@ -1,0 +1,168 @@
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.Product.Services;
+using Galsavel.Milefen.Core.Infrastructure;
+using System;
+using System.ServiceModel;
+using System.Threading.Tasks;
+using P = Galsavel.Milefen.Core.Domain.Product;
+
+namespace Galsavel.Milefen.Services.Proxies
+{
+    public class ProductSupplierProductProxy
+    {
+        public ProductSupplierProductProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+
+        public async Task<P.ProductSupplierProduct<Guid>> Get(AuditLog auditLog, System.Guid id)
+        {
+            try
+            {
+                var channel = GetFactory();
+                var result = await channel.CreateChannel().Get(auditLog, id);
+                channel.Close();
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new System.Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task<GridResult<P.ProductSupplierProduct<System.Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
+        {
+            try
+            {
+                var channel = GetFactory();
+                var result = await channel.CreateChannel().GetList(auditLog, gridOptions);
+                channel.Close();
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new System.Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+
+
+        public async Task<P.ProductSupplierProduct<System.Guid>> Add(AuditLog auditLog, 
+            P.ProductSupplierProduct<Guid> contract)
+        {
+            var channel = GetFactory();
+            
+            var result = await channel.CreateChannel().Add( auditLog,contract);
+            channel.Close();
+            return result;
+        }
+
+        public async Task Update(AuditLog auditLog, P.ProductSupplierProduct<System.Guid> contract)
+        {
+            try
+            {
+                var channel = GetFactory();
+                await channel.CreateChannel().Update(auditLog,contract);
+                channel.Close();
+            }
+            catch (Exception ex)
+            {
+                throw new System.Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task Delete(AuditLog auditLog, P.ProductSupplierProduct<System.Guid>  contract)
+        {
+            var channel = GetFactory();
+            await channel.CreateChannel().Delete(auditLog,contract);
+            channel.Close();
+        }
+
+
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+
+
+        private ChannelFactory<IProductSupplierProduct> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore)
+                {
+                    GetNotNetCoreConfig();
+                }
+                var basicHttpBindingIESMPOLIMEDICAMENTOSConcurrencia
+                    = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+                SetProxyConfiguration(basicHttpBindingIESMPOLIMEDICAMENTOSConcurrencia);
+                var channelFactory = new ChannelFactory<IProductSupplierProduct>(
+                    basicHttpBindingIESMPOLIMEDICAMENTOSConcurrencia,
+                    new EndpointAddress(EndPointService));
+                channelFactory.Credentials.UserName.UserName = ServiceUser;
+                channelFactory.Credentials.UserName.Password = ServicePass;
+                return channelFactory;
+            }
+            catch (Exception ex)
+            {
+                throw new System.Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        private bool IsNetCore { get; set; }
+        public string EndPointService { get; set; }
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+
+        private void GetNotNetCoreConfig()
+        {
+            maxBufferPoolSize =
+                long.Parse(System.Configuration.ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize =
+                int.Parse(System.Configuration.ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize =
+                long.Parse(System.Configuration.ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = int.Parse(System.Configuration.ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength =
+                int.Parse(System.Configuration.ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = int.Parse(System.Configuration.ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            maxBytesPerRead =
+                int.Parse(System.Configuration.ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount =
+                int.Parse(System.Configuration.ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(System.Configuration.ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(System.Configuration.ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(System.Configuration.ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout =
+                TimeSpan.Parse(System.Configuration.ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            ServiceUser = System.Configuration.ConfigurationManager.AppSettings["UserName"].ToString();
+            ServicePass = System.Configuration.ConfigurationManager.AppSettings["Password"].ToString();
+            EndPointService =
+                System.Configuration.ConfigurationManager.AppSettings["ProductSupplierProductEndPoint"].ToString();
+        }
+
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+    }
+}

@@ -1,0 +1,180 @@
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.IFF.Services;
+using Galsavel.Milefen.Core.Domain.IFF;
+using Galsavel.Milefen.Core.Infrastructure;
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.Threading.Tasks;
+
+namespace Galsavel.Milefen.Services.Proxies
+{
+    public class PurchaseOrderStatusProxy
+    {
+        public PurchaseOrderStatusProxy(bool isNetCore = false)
+        {
+            this.IsNetCore = isNetCore;
+        }
+
+        public async Task<PurchaseOrderStatus<Guid>> Get(Guid id)
+        {
+            try
+            {
+                ChannelFactory<IPurchaseOrderStatus> factory = GetFactory();
+
+                PurchaseOrderStatus<Guid> result = await factory.CreateChannel().Get(id);
+
+                factory.Close();
+
+                return result;
+
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<GridResult<PurchaseOrderStatus<Guid>>> GetList(GridOptions gridOptions = null)
+        {
+            try
+            {
+
+                ChannelFactory<IPurchaseOrderStatus> factory = GetFactory();
+                GridResult<PurchaseOrderStatus<Guid>> gridResult = await factory.CreateChannel().GetList(gridOptions);
+
+                factory.Close();
+                return gridResult;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<PurchaseOrderStatus<Guid>> Add(AuditLog auditLog, PurchaseOrderStatus<Guid> contract)
+        {
+            try
+            {
+                ChannelFactory<IPurchaseOrderStatus> factory = GetFactory();
+                PurchaseOrderStatus<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task Update(AuditLog auditLog, PurchaseOrderStatus<Guid> contract)
+        {
+            try
+            {
+                using (ChannelFactory<IPurchaseOrderStatus> factory = GetFactory())
+                {
+                    await factory.CreateChannel().Update(auditLog, contract);
+                    factory.Close();
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task Delete(AuditLog auditLog, PurchaseOrderStatus<Guid> contract)
+        {
+            try
+            {
+                using (ChannelFactory<IPurchaseOrderStatus> factory = GetFactory())
+                {
+                    await factory.CreateChannel().Delete(auditLog, contract);
+                    factory.Close();
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        private ChannelFactory<IPurchaseOrderStatus> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore) GetNotNetCoreConfig();
+
+                BasicHttpBinding binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+                SetProxyConfiguration(binding);
+
+                ChannelFactory<IPurchaseOrderStatus> factory = new ChannelFactory<IPurchaseOrderStatus>(
+                    binding,
+                    new EndpointAddress(EndPointService));
+
+                factory.Credentials.UserName.UserName = ServiceUser;
+                factory.Credentials.UserName.Password = ServicePass;
+
+                return factory;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+
+        private bool IsNetCore { get; set; }
+        public string EndPointService { get; set; }
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+
+        private void GetNotNetCoreConfig()
+        {
+            maxBufferPoolSize = long.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize = int.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize = long.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = int.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength = int.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = int.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            maxBytesPerRead = int.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount = int.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            EndPointService = ConfigurationManager.AppSettings["PurchaseOrderStatusEndPoint"].ToString();
+        }
+
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+    }
+}

@@ -1,0 +1,157 @@
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.Membership.Services;
+using Galsavel.Milefen.Core.Domain.Membership;
+using Galsavel.Milefen.Core.Infrastructure;
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.Threading.Tasks;
+
+namespace Galsavel.Milefen.Services.Proxy
+{
+    public class DomainObjectProxy
+    {
+        #region Constructor
+        public DomainObjectProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+        #endregion
+
+        #region Abstracts
+        public async Task<DomainObject<Guid>> Get(AuditLog auditLog, Guid id)
+        {
+            try
+            {
+                ChannelFactory<IDomainObject> factory = GetFactory();
+                DomainObject<Guid> result = await factory.CreateChannel().Get(auditLog, id);
+                factory.Close();
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<GridResult<DomainObject<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
+        {
+            try
+            {
+                ChannelFactory<IDomainObject> factory = GetFactory();
+                GridResult<DomainObject<Guid>> result = await factory.CreateChannel().GetList(auditLog, gridOptions);
+                factory.Close();
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<DomainObject<Guid>> Add(AuditLog auditLog, DomainObject<Guid> contract)
+        {
+            ChannelFactory<IDomainObject> factory = GetFactory();
+            DomainObject<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+            factory.Close();
+            return result;
+        }
+
+        public async Task Update(AuditLog auditLog, DomainObject<Guid> contract)
+        {
+            ChannelFactory<IDomainObject> factory = GetFactory();
+            await factory.CreateChannel().Update(auditLog, contract);
+            factory.Close();
+        }
+
+        public async Task Delete(AuditLog auditLog, DomainObject<Guid> contract)
+        {
+            ChannelFactory<IDomainObject> factory = GetFactory();
+            await factory.CreateChannel().Delete(auditLog, contract);
+            factory.Close();
+        }
+        #endregion
+
+        #region Privates
+        private ChannelFactory<IDomainObject> GetFactory()
+        {
+
+            try
+            {
+
+                if (!IsNetCore)
+                {
+                    GetNotNetCoreConfig();
+                }
+                BasicHttpBinding binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+                SetProxyConfiguration(binding);
+
+                return new ChannelFactory<IDomainObject>(binding, new EndpointAddress(EndPointService)) 
+                { Credentials = { UserName = {UserName = ServiceUser, Password = ServicePass } } } as ChannelFactory<IDomainObject>;
+            }
+            catch(Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+        #endregion
+
+        #region Properties
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+        private bool IsNetCore { get; set; }
+        public string EndPointService { get; set; }
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+
+        #endregion
+
+        #region Config
+        private void GetNotNetCoreConfig()
+        {
+            this.maxBufferPoolSize = long.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            this.maxBufferSize = int.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            this.maxReceivedMessageSize = long.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            this.maxDepth = int.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            this.maxStringContentLength = int.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            this.maxArrayLength = int.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            this.maxBytesPerRead = int.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            this.maxNameTableCharCount = int.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            this.openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            this.closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            this.sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            this.receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            this.ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            this.ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            this.EndPointService = ConfigurationManager.AppSettings["DomainObjectEndPoint"].ToString();
+        }
+
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+        #endregion
+
+    }
+}

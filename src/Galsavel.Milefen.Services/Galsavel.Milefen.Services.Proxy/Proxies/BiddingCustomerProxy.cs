@@ -1,0 +1,216 @@
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.Bidding.Services;
+using Galsavel.Milefen.Core.Domain.Bidding;
+using Galsavel.Milefen.Core.Infrastructure;
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.Threading.Tasks;
+
+namespace Galsavel.Milefen.Services.Proxy
+{
+    public class BiddingCustomerProxy
+    {
+        #region IIS connec
+        public BiddingCustomerProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+
+        public async Task<BiddingCustomer<Guid>> Get(AuditLog auditLog, Guid id)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var user = await channelFactory.CreateChannel().Get(auditLog, id);
+                channelFactory.Close();
+                return user;
+            }
+            catch (Exception ex)
+            {
+
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+
+        }
+
+        public async Task<GridResult<BiddingCustomer<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var grid = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
+                channelFactory.Close();
+                return grid;
+            }
+            catch (Exception ex)
+            {
+
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<GridResult<BiddingCustomer<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var grid = await channelFactory.CreateChannel().GetListByIdOptionTwo(auditLog, identifer, gridOptions);
+                channelFactory.Close();
+                return grid;
+            }
+            catch (Exception ex)
+            {
+
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<GridResult<BiddingCustomer<Guid>>> GetListByIdOptionOne(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var grid = await channelFactory.CreateChannel().GetListByIdOptionOne(auditLog, identifer, gridOptions);
+                channelFactory.Close();
+                return grid;
+            }
+            catch (Exception ex)
+            {
+
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<GridResult<BiddingCustomer<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions = null)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                var grid = await channelFactory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
+                channelFactory.Close();
+                return grid;
+            }
+            catch (Exception ex)
+            {
+
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<BiddingCustomer<Guid>> Add(AuditLog auditLog, BiddingCustomer<Guid> contract)
+        {
+            var channelFactory = GetFactory();
+            var contractBranchOffice = await channelFactory.CreateChannel().Add(auditLog, contract);
+            channelFactory.Close();
+            return contractBranchOffice;
+        }
+
+        public async Task Update(AuditLog auditLog, BiddingCustomer<Guid> contract)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                await channelFactory.CreateChannel().Update(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch (Exception ex)
+            {
+
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task Delete(AuditLog auditLog, BiddingCustomer<Guid> contract)
+        {
+            try
+            {
+                var channelFactory = GetFactory();
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch (Exception ex)
+            {
+
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        private ChannelFactory<IBiddingCustomer> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore)
+                {
+                    GetNotNetCoreConfig();
+                }
+                var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+                SetProxyConfiguration(binding);
+
+                return new ChannelFactory<IBiddingCustomer>(binding, new EndpointAddress(EndPointService))
+                {
+                    Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } }
+                };
+            }
+            catch (Exception ex)
+            {
+
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        private bool IsNetCore { get; set; }
+        public string EndPointService { get; set; }
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+
+
+        private void GetNotNetCoreConfig()
+        {
+            maxBufferPoolSize = long.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize = int.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize = long.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = int.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength = int.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = int.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            maxBytesPerRead = int.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount = int.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            EndPointService = ConfigurationManager.AppSettings["BiddingCustomerEndPoint"].ToString();
+        }
+
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,170 @@
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Domain.IFF;
+using Galsavel.Milefen.Core.Infrastructure;
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.Threading.Tasks;
+using Galsavel.Milefen.Core.Contracts.IFF.Services;
+
+namespace Galsavel.Milefen.Services.Proxies
+{
+    public class GenerateContractReasonProxy
+    {
+        public GenerateContractReasonProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+
+        public async Task<GenerateContractReason<Guid>> Get(Guid id)
+        {
+            try
+            {
+                var FF = GetFactory();
+                var DD = await FF.CreateChannel().Get(id: id);
+                FF.Close();
+                return DD;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task<GridResult<GenerateContractReason<Guid>>> GetList(GridOptions gridOptions = null)
+        {
+            try
+            {
+                var FF = GetFactory();
+                var DD = await FF.CreateChannel().GetList(gridOptions: gridOptions);
+                FF.Close();
+                return DD;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<GenerateContractReason<Guid>> Add(AuditLog auditLog, GenerateContractReason<Guid> contract)
+        {
+            try
+            {
+                var FF = GetFactory();
+                var DD = await FF.CreateChannel().Add(auditLog: auditLog, contract: contract);
+                FF.Close();
+                return DD;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+        public async Task Update(AuditLog auditLog, GenerateContractReason<Guid> contract)
+        {
+            try
+            {
+                var FF = GetFactory();
+                await FF.CreateChannel().Update(auditLog: auditLog, contract: contract);
+                FF.Close();
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task Delete(AuditLog auditLog, GenerateContractReason<Guid> contract)
+        {
+            var FF = GetFactory();
+               await FF.CreateChannel().Delete(auditLog: auditLog, contract: contract);
+            FF.Close();
+        }
+
+        ChannelFactory<IGenerateContractReason> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore)
+                {
+                    GetNotNetCoreConfig();
+                }
+                var securityMode = BasicHttpSecurityMode.TransportWithMessageCredential;
+                var binding = new BasicHttpBinding(securityMode);
+
+                SetProxyConfiguration(binding);
+                ChannelFactory<IGenerateContractReason> factory = new ChannelFactory<IGenerateContractReason>(binding, new EndpointAddress(EndPointService))
+                {
+                    Credentials =
+                    {
+                        UserName =
+                        {
+                            UserName = ServiceUser,
+                            Password = ServicePass
+                        }
+                    }
+                };
+
+                return factory;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+
+        bool IsNetCore { get; set; }
+        public string EndPointService { get; set; }
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+
+        private void GetNotNetCoreConfig()
+        {
+            maxBufferPoolSize = Int64.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize = Int32.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize = Int64.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = Int32.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength = Int32.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = Int32.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            maxBytesPerRead = Int32.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount = Int32.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+
+            ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            EndPointService = ConfigurationManager.AppSettings["GenerateContractReasonEndPoint"].ToString();
+        }
+
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+    }
+}

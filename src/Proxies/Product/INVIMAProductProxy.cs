@@ -1,0 +1,208 @@
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.Threading.Tasks;
+
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Infrastructure;
+using Galsavel.Milefen.Core.Domain.Product;
+using Galsavel.Milefen.Core.Contracts.Product.Services;
+
+namespace Galsavel.Milefen.Services.Proxies
+{
+    public class INVIMAProductProxy
+    {
+        public INVIMAProductProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+
+        public async Task<INVIMAProduct<Guid>> Get(AuditLog auditLog, Guid id)
+        {
+            try
+            {
+
+                var ChanelFactory = GetFactory();
+                var channel = ChanelFactory.CreateChannel();
+
+                INVIMAProduct<Guid> result = await channel.Get(auditLog, id);
+
+                ChanelFactory.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem",
+                    ex);
+            }
+        }
+
+        public async Task<GridResult<INVIMAProduct<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
+        {
+            try
+            {
+
+                var chanelFactory = GetFactory();
+                var channel = chanelFactory.CreateChannel();
+
+                var result = await channel.GetList(auditLog, gridOptions);
+
+                chanelFactory.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ",
+                    ex);
+            }
+
+        }
+
+        public async Task<INVIMAProduct<Guid>> Add(AuditLog auditLog, INVIMAProduct<Guid> contract)
+        {
+            var ChanelFactory = GetFactory();
+            var channel = ChanelFactory.CreateChannel();
+
+            INVIMAProduct<Guid> result = await channel.Add(auditLog, contract);
+
+            ChanelFactory.Close();
+
+            return result;
+        }
+
+        public async Task Update(AuditLog auditLog, INVIMAProduct<Guid> contract)
+        {
+            try
+            {
+
+                var ChanelFactory = GetFactory();
+                var channel = ChanelFactory.CreateChannel();
+
+                await channel.Update(auditLog, contract);
+
+                ChanelFactory.Close();
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem",
+                    ex);
+            }
+        }
+
+        public async Task Delete(AuditLog auditLog, INVIMAProduct<Guid> contract)
+        {
+            var ChanelFactory = GetFactory();
+            var channel = ChanelFactory.CreateChannel();
+
+            await channel.Delete(auditLog, contract);
+
+            ChanelFactory.Close();
+        }
+
+        private ChannelFactory<IINVIMAProduct> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore)
+                {
+                    GetNotNetCoreConfig();
+                }
+
+                var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+
+                SetProxyConfiguration(binding);
+
+                return new ChannelFactory<IINVIMAProduct>(binding,
+                                                 new EndpointAddress(EndPointService))
+                {
+                    Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } }
+                };
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+
+
+        }
+
+        #region Properties
+
+        public long maxBufferPoolSize { get; set; }
+
+        public int maxBufferSize { get; set; }
+
+        public long maxReceivedMessageSize { get; set; }
+
+        public int maxDepth { get; set; }
+
+        public int maxStringContentLength { get; set; }
+
+        public int maxArrayLength { get; set; }
+
+        public int maxBytesPerRead { get; set; }
+
+        public int maxNameTableCharCount { get; set; }
+
+        public TimeSpan openTimeout { get; set; }
+
+        public TimeSpan closeTimeout { get; set; }
+
+        public TimeSpan sendTimeout { get; set; }
+
+        public TimeSpan receiveTimeout { get; set; }
+
+        private bool IsNetCore { get; set; }
+
+        public string EndPointService { get; set; }
+
+        public string ServiceUser { get; set; }
+
+        public string ServicePass { get; set; }
+
+        #endregion
+
+        #region Methods
+
+        private void GetNotNetCoreConfig()
+        {
+            maxBufferPoolSize = long.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize = int.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize = long.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = int.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength = int.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = int.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            maxBytesPerRead = int.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount = int.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            EndPointService = ConfigurationManager.AppSettings["INVIMAProductEndPoint"].ToString();
+        }
+
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength = maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+
+        #endregion
+
+    }
+}

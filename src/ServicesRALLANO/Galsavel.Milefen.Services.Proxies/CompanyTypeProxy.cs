@@ -1,0 +1,171 @@
+using Galsavel.Milefen.Core.Audit;
+using Galsavel.Milefen.Core.Contracts.RALLANO.Services;
+using Galsavel.Milefen.Core.Domain.RALLANO;
+using Galsavel.Milefen.Core.Infrastructure;
+using System;
+using System.Configuration;
+using System.ServiceModel;
+using System.Threading.Tasks;
+
+namespace Galsavel.Milefen.Services.Proxies
+{
+    public class CompanyTypeProxy
+    {
+        public CompanyTypeProxy(bool isNetCore = false)
+        {
+            IsNetCore = isNetCore;
+        }
+
+        #region Service Consuming
+        public async Task<CompanyType<Guid>> Get(Guid id)
+        {
+            try
+            {
+                ChannelFactory<ICompanyType> channelFactory = GetFactory();
+                CompanyType<Guid> response = await channelFactory.CreateChannel().Get(id);
+                channelFactory.Close();
+                return response;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task<GridResult<CompanyType<Guid>>> GetList(GridOptions gridOptions = null)
+        {
+            try
+            {
+                ChannelFactory<ICompanyType> channelFactory = GetFactory();
+                GridResult<CompanyType<Guid>> response = await channelFactory.CreateChannel().GetList(gridOptions);
+                channelFactory.Close();
+                return response;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+
+        public async Task<CompanyType<Guid>> Add(AuditLog auditLog, CompanyType<Guid> contract)
+        {
+            try
+            {
+                ChannelFactory<ICompanyType> channelFactory = GetFactory();
+                CompanyType<Guid> response = await channelFactory.CreateChannel().Add(auditLog, contract);
+                channelFactory.Close();
+                return response;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task Update(AuditLog auditLog, CompanyType<Guid> contract)
+        {
+            try
+            {
+                ChannelFactory<ICompanyType> channelFactory = GetFactory();
+                await channelFactory.CreateChannel().Update(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem", ex);
+            }
+        }
+
+        public async Task Delete(AuditLog auditLog, CompanyType<Guid> contract)
+        {
+            ChannelFactory<ICompanyType> channelFactory = GetFactory();
+            await channelFactory.CreateChannel().Delete(auditLog, contract);
+            channelFactory.Close();
+        }
+        #endregion
+        #region Private Functions
+        private ChannelFactory<ICompanyType> GetFactory()
+        {
+            try
+            {
+                if (!IsNetCore)
+{
+    GetNotNetCoreConfig();
+ }
+                // Get the binding.
+                BasicHttpBinding binding = new
+                    BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+
+                SetProxyConfiguration(binding);
+
+                // Get the channelBuilder
+                ChannelFactory<ICompanyType> cb = new ChannelFactory<ICompanyType>(binding, new EndpointAddress(EndPointService));
+                cb.Credentials.UserName.UserName = ServiceUser;
+                cb.Credentials.UserName.Password = ServicePass;
+
+                return cb;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("The configuration of en point has problem ", ex);
+            }
+        }
+        #endregion
+
+        #region Configuration
+
+        public long maxBufferPoolSize { get; set; }
+        public int maxBufferSize { get; set; }
+        public long maxReceivedMessageSize { get; set; }
+        public int maxDepth { get; set; }
+        public int maxStringContentLength { get; set; }
+        public int maxArrayLength { get; set; }
+        public int maxBytesPerRead { get; set; }
+        public int maxNameTableCharCount { get; set; }
+        public TimeSpan openTimeout { get; set; }
+        public TimeSpan closeTimeout { get; set; }
+        public TimeSpan sendTimeout { get; set; }
+        public TimeSpan receiveTimeout { get; set; }
+        private bool IsNetCore { get; set; }
+        public string EndPointService { get; set;}
+        public string ServiceUser { get; set; }
+        public string ServicePass { get; set; }
+
+
+        private void GetNotNetCoreConfig()
+        {
+            maxBufferPoolSize = long.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize = int.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize = long.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = int.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength = int.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = int.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString()); ;
+            maxBytesPerRead = int.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount = int.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
+            ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
+            ServicePass = ConfigurationManager.AppSettings["Password"].ToString();
+            EndPointService = ConfigurationManager.AppSettings["CompanyTypeEndPoint"].ToString();
+        }
+
+        private void SetProxyConfiguration(BasicHttpBinding binding)
+        {
+            binding.MaxBufferPoolSize = maxBufferPoolSize;
+            binding.MaxBufferSize = maxBufferSize;
+            binding.MaxReceivedMessageSize = maxReceivedMessageSize;
+            binding.OpenTimeout = openTimeout;
+            binding.CloseTimeout = closeTimeout;
+            binding.SendTimeout = sendTimeout;
+            binding.ReceiveTimeout = receiveTimeout;
+            binding.ReaderQuotas.MaxDepth = maxDepth;
+            binding.ReaderQuotas.MaxStringContentLength =  maxStringContentLength;
+            binding.ReaderQuotas.MaxArrayLength = maxArrayLength;
+            binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
+            binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
+        }
+        #endregion
+    }
+}
