@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Company
+{
+    public class CompanyAddress<TKey> : Entity<TKey>
+    {
+    }
+}
