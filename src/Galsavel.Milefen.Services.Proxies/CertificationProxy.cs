@@ -123,7 +123,7 @@ namespace Galsavel.Milefen.Services.Proxy
 
                 var binging = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
                 SetProxyConfiguration(binging);
-                var channelFactory = new ChannelFactory<ICertification>(binging, EndPointService)
+                var channelFactory = new ChannelFactory<ICertification>(binging, new EndpointAddress(EndPointService))
                 {
                     Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } }
                 };

@@ -64,7 +64,7 @@ namespace Galsavel.Milefen.Services.Proxy
 
                 var binging = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
                 SetProxyConfiguration(binging);
-                var channelFactory = new ChannelFactory<IConfigurationTable>(binging, EndPointService)
+                var channelFactory = new ChannelFactory<IConfigurationTable>(binging, new EndpointAddress(EndPointService))
                 {
                     Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } }
                 };
