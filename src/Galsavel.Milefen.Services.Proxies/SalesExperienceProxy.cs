@@ -123,7 +123,7 @@ namespace Galsavel.Milefen.Services.Proxy
 
                 var binging = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
                 SetProxyConfiguration(binging);
-                var channelFactory = new ChannelFactory<ISalesExperience>(binging, EndPointService)
+                var channelFactory = new ChannelFactory<ISalesExperience>(binging, new EndpointAddress(EndPointService))
                 {
                     Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } }
                 };

@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.IFF
+{
+    public class Document<TKey> : Entity<TKey>
+    {
+    }
+}
