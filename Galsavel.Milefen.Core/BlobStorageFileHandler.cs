@@ -1,0 +1,9 @@
+namespace Galsavel.Milefen.Core
+{
+    /// <summary>
+    /// A file handed to a Milefen service through blob storage
+    /// </summary>
+    public class BlobStorageFileHandler
+    {
+    }
+}

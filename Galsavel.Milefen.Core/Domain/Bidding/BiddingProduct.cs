@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Bidding
+{
+    public class BiddingProduct<TKey> : Entity<TKey>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.IFF
+{
+    public class TypeSaleTax<TKey> : Entity<TKey>
+    {
+    }
+}
