@@ -180,7 +180,7 @@ namespace Galsavel.Milefen.Services.Proxy
 
                 var binging = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
                 SetProxyConfiguration(binging);
-                var channelFactory = new ChannelFactory<IContractCategory>(binging, EndPointService)
+                var channelFactory = new ChannelFactory<IContractCategory>(binging, new EndpointAddress(EndPointService))
                 {
                     Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } }
                 };

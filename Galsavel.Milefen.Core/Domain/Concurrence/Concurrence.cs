@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Concurrence
+{
+    public class Concurrence<TKey> : Entity<TKey>
+    {
+    }
+}

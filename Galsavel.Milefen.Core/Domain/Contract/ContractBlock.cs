@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Contract
+{
+    public class ContractBlock<TKey> : Entity<TKey>
+    {
+    }
+}

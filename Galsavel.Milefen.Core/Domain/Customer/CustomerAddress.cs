@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Customer
+{
+    public class CustomerAddress<TKey> : Entity<TKey>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Customer
+{
+    public class CustomerContact<TKey> : Entity<TKey>
+    {
+    }
+}
