@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Product
+{
+    public class ProductVariable<TKey> : Entity<TKey>
+    {
+    }
+}

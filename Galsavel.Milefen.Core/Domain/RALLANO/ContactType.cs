@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.RALLANO
+{
+    public class ContactType<TKey> : Entity<TKey>
+    {
+    }
+}

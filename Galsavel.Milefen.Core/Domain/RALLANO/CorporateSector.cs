@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.RALLANO
+{
+    public class CorporateSector<TKey> : Entity<TKey>
+    {
+    }
+}

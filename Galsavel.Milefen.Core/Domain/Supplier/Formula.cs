@@ -1,0 +1,9 @@
+namespace Galsavel.Milefen.Core.Domain.Supplier
+{
+    /// <summary>
+    /// The formula of the supplier evaluation
+    /// </summary>
+    public class Formula
+    {
+    }
+}

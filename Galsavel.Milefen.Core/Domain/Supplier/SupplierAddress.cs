@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Supplier
+{
+    public class SupplierAddress<TKey> : Entity<TKey>
+    {
+    }
+}
