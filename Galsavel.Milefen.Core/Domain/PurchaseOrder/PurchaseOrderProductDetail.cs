@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.PurchaseOrder
+{
+    public class PurchaseOrderProductDetail<TKey> : Entity<TKey>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Galsavel.Milefen.Core.Domain.PurchasePlanning
+{
+    /// <summary>
+    /// A series of historical consumption and its average
+    /// </summary>
+    public class AverageInfo
+    {
+    }
+}

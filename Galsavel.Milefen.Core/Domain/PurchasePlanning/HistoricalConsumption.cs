@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.PurchasePlanning
+{
+    public class HistoricalConsumption<TKey> : Entity<TKey>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Galsavel.Milefen.Core.Infrastructure
+{
+    /// <summary>
+    /// The answer of a service action
+    /// </summary>
+    public class ActionResult<T>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Galsavel.Milefen.Core.Infrastructure
+{
+    /// <summary>
+    /// The filters of a paged query
+    /// </summary>
+    public class QueryDefinition
+    {
+    }
+}
