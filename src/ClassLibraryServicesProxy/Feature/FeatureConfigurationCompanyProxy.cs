@@ -70,7 +70,7 @@ namespace Galsavel.Milefen.Services.Proxies
             {
                 var factory = GetFactory();
                 var client = factory.CreateChannel();
-                var response = await client.GetListByOtherValues(auditLog, identifer, identifer3, identifer2, null);
+                var response = await client.GetListByOtherValues(auditLog, identifer, identifer3, identifer2, gridOptions);
                 factory.Close();
                 return response;
             }

@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Audit
+{
+    public class AuditEntity<TKey> : Entity<TKey>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Dashboard
+{
+    public class Dashboard<TKey> : Entity<TKey>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Feature
+{
+    public class FeatureConfiguration<TKey> : Entity<TKey>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Membership
+{
+    public class MenuRole<TKey> : Entity<TKey>
+    {
+    }
+}

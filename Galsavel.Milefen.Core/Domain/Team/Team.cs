@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Team
+{
+    public class Team<TKey> : Entity<TKey>
+    {
+    }
+}

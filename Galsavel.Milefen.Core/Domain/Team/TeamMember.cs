@@ -1,0 +1,6 @@
+namespace Galsavel.Milefen.Core.Domain.Team
+{
+    public class TeamMember<TKey> : Entity<TKey>
+    {
+    }
+}

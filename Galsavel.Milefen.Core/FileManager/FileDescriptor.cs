@@ -1,0 +1,9 @@
+namespace Galsavel.Milefen.Core.FileManager
+{
+    /// <summary>
+    /// A file handed to a Milefen service
+    /// </summary>
+    public class FileDescriptor
+    {
+    }
+}
