@@ -17,13 +17,13 @@ namespace Galsavel.Milefen.Core.Contracts.Company
         Task<GridResult<CompanySupplier<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions);
 
         [OperationContract]
-        Task<CompanySupplier<Guid>> Add(AuditLog auditLog, CompanySupplier<Guid> entity);
+        Task<CompanySupplier<Guid>> Add(AuditLog auditLog, CompanySupplier<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, CompanySupplier<Guid> entity);
+        Task Update(AuditLog auditLog, CompanySupplier<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, CompanySupplier<Guid> entity);
+        Task Delete(AuditLog auditLog, CompanySupplier<Guid> contract);
 
         [OperationContract]
         Task<GridResult<CompanySupplier<Guid>>> GetSupplierActiveByCategory(AuditLog auditLog, Guid identifer, Guid identifer3, string identifer2, GridOptions gridOptions);

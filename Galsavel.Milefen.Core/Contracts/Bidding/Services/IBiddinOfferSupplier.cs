@@ -23,13 +23,13 @@ namespace Galsavel.Milefen.Core.Contracts.Bidding.Services
         Task<GridResult<BiddinOfferSupplier<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions);
 
         [OperationContract]
-        Task<BiddinOfferSupplier<Guid>> Add(AuditLog auditLog, BiddinOfferSupplier<Guid> entity);
+        Task<BiddinOfferSupplier<Guid>> Add(AuditLog auditLog, BiddinOfferSupplier<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, BiddinOfferSupplier<Guid> entity);
+        Task Update(AuditLog auditLog, BiddinOfferSupplier<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, BiddinOfferSupplier<Guid> entity);
+        Task Delete(AuditLog auditLog, BiddinOfferSupplier<Guid> contract);
 
         [OperationContract]
         Task GenerateExcelAwardMassive(AuditLog auditLog, Guid Id, string email);

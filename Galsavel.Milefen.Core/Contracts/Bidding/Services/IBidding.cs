@@ -26,13 +26,13 @@ namespace Galsavel.Milefen.Core.Contracts.Bidding.Services
         Task<GridResult<Domain.Bidding.Bidding<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions);
 
         [OperationContract]
-        Task<Domain.Bidding.Bidding<Guid>> Add(AuditLog auditLog, Domain.Bidding.Bidding<Guid> entity);
+        Task<Domain.Bidding.Bidding<Guid>> Add(AuditLog auditLog, Domain.Bidding.Bidding<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, Domain.Bidding.Bidding<Guid> entity);
+        Task Update(AuditLog auditLog, Domain.Bidding.Bidding<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, Domain.Bidding.Bidding<Guid> entity);
+        Task Delete(AuditLog auditLog, Domain.Bidding.Bidding<Guid> contract);
 
         [OperationContract]
         Task ExportBidding(AuditLog auditLog, Guid Id, string email);

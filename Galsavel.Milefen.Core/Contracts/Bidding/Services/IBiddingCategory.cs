@@ -23,12 +23,12 @@ namespace Galsavel.Milefen.Core.Contracts.Bidding.Services
         Task<GridResult<BiddingCategory<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer, GridOptions gridOptions);
 
         [OperationContract]
-        Task<BiddingCategory<Guid>> Add(AuditLog auditLog, BiddingCategory<Guid> entity);
+        Task<BiddingCategory<Guid>> Add(AuditLog auditLog, BiddingCategory<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, BiddingCategory<Guid> entity);
+        Task Update(AuditLog auditLog, BiddingCategory<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, BiddingCategory<Guid> entity);
+        Task Delete(AuditLog auditLog, BiddingCategory<Guid> contract);
     }
 }

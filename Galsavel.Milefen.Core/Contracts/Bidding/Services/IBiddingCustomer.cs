@@ -26,12 +26,12 @@ namespace Galsavel.Milefen.Core.Contracts.Bidding.Services
         Task<GridResult<BiddingCustomer<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions);
 
         [OperationContract]
-        Task<BiddingCustomer<Guid>> Add(AuditLog auditLog, BiddingCustomer<Guid> entity);
+        Task<BiddingCustomer<Guid>> Add(AuditLog auditLog, BiddingCustomer<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, BiddingCustomer<Guid> entity);
+        Task Update(AuditLog auditLog, BiddingCustomer<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, BiddingCustomer<Guid> entity);
+        Task Delete(AuditLog auditLog, BiddingCustomer<Guid> contract);
     }
 }

@@ -20,12 +20,12 @@ namespace Galsavel.Milefen.Core.Contracts.Bidding.Services
         Task<GridResult<BiddingPodiumCriteria<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer, GridOptions gridOptions);
 
         [OperationContract]
-        Task<BiddingPodiumCriteria<Guid>> Add(AuditLog auditLog, BiddingPodiumCriteria<Guid> entity);
+        Task<BiddingPodiumCriteria<Guid>> Add(AuditLog auditLog, BiddingPodiumCriteria<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, BiddingPodiumCriteria<Guid> entity);
+        Task Update(AuditLog auditLog, BiddingPodiumCriteria<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, BiddingPodiumCriteria<Guid> entity);
+        Task Delete(AuditLog auditLog, BiddingPodiumCriteria<Guid> contract);
     }
 }

@@ -23,13 +23,13 @@ namespace Galsavel.Milefen.Core.Contracts.Bidding.Services
         Task<GridResult<BiddingProduct<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions);
 
         [OperationContract]
-        Task<BiddingProduct<Guid>> Add(AuditLog auditLog, BiddingProduct<Guid> entity);
+        Task<BiddingProduct<Guid>> Add(AuditLog auditLog, BiddingProduct<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, BiddingProduct<Guid> entity);
+        Task Update(AuditLog auditLog, BiddingProduct<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, BiddingProduct<Guid> entity);
+        Task Delete(AuditLog auditLog, BiddingProduct<Guid> contract);
 
         [OperationContract]
         Task<GridResult<BiddingProduct<Guid>>> GenerateExcel(AuditLog auditLog, Guid id, string email, IEnumerable<TypeSaleTax<Guid>> listtax);

@@ -26,13 +26,13 @@ namespace Galsavel.Milefen.Core.Contracts.Bidding.Services
         Task<GridResult<BiddingSupplier<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions);
 
         [OperationContract]
-        Task<BiddingSupplier<Guid>> Add(AuditLog auditLog, BiddingSupplier<Guid> entity);
+        Task<BiddingSupplier<Guid>> Add(AuditLog auditLog, BiddingSupplier<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, BiddingSupplier<Guid> entity);
+        Task Update(AuditLog auditLog, BiddingSupplier<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, BiddingSupplier<Guid> entity);
+        Task Delete(AuditLog auditLog, BiddingSupplier<Guid> contract);
 
         [OperationContract]
         Task<bool> IsRehabilitateOfferToSupplier(AuditLog auditLog, Guid BiddingSupplierID);

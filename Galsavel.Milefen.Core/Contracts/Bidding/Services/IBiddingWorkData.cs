@@ -17,13 +17,13 @@ namespace Galsavel.Milefen.Core.Contracts.Bidding.Services
         Task<GridResult<BiddingWorkData<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions);
 
         [OperationContract]
-        Task<BiddingWorkData<Guid>> Add(AuditLog auditLog, BiddingWorkData<Guid> entity);
+        Task<BiddingWorkData<Guid>> Add(AuditLog auditLog, BiddingWorkData<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, BiddingWorkData<Guid> entity);
+        Task Update(AuditLog auditLog, BiddingWorkData<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, BiddingWorkData<Guid> entity);
+        Task Delete(AuditLog auditLog, BiddingWorkData<Guid> contract);
 
         [OperationContract]
         Task InsertBiddingWorkDataIndividualProduct(AuditLog auditLog, BiddingProduct<Guid> contract);

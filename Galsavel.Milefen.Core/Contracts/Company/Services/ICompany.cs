@@ -17,12 +17,12 @@ namespace Galsavel.Milefen.Core.Contracts.Company.Services
         Task<GridResult<Domain.Company.Company<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions);
 
         [OperationContract]
-        Task<Domain.Company.Company<Guid>> Add(AuditLog auditLog, Domain.Company.Company<Guid> entity);
+        Task<Domain.Company.Company<Guid>> Add(AuditLog auditLog, Domain.Company.Company<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, Domain.Company.Company<Guid> entity);
+        Task Update(AuditLog auditLog, Domain.Company.Company<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, Domain.Company.Company<Guid> entity);
+        Task Delete(AuditLog auditLog, Domain.Company.Company<Guid> contract);
     }
 }

@@ -20,12 +20,12 @@ namespace Galsavel.Milefen.Core.Contracts.Company.Services
         Task<GridResult<CompanyAddress<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id, GridOptions gridOptions);
 
         [OperationContract]
-        Task<CompanyAddress<Guid>> Add(AuditLog auditLog, CompanyAddress<Guid> entity);
+        Task<CompanyAddress<Guid>> Add(AuditLog auditLog, CompanyAddress<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, CompanyAddress<Guid> entity);
+        Task Update(AuditLog auditLog, CompanyAddress<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, CompanyAddress<Guid> entity);
+        Task Delete(AuditLog auditLog, CompanyAddress<Guid> contract);
     }
 }

@@ -20,12 +20,12 @@ namespace Galsavel.Milefen.Core.Contracts.Company.Services
         Task<GridResult<CompanyContact<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id, GridOptions gridOptions);
 
         [OperationContract]
-        Task<CompanyContact<Guid>> Add(AuditLog auditLog, CompanyContact<Guid> entity);
+        Task<CompanyContact<Guid>> Add(AuditLog auditLog, CompanyContact<Guid> contract);
 
         [OperationContract]
-        Task Update(AuditLog auditLog, CompanyContact<Guid> entity);
+        Task Update(AuditLog auditLog, CompanyContact<Guid> contract);
 
         [OperationContract]
-        Task Delete(AuditLog auditLog, CompanyContact<Guid> entity);
+        Task Delete(AuditLog auditLog, CompanyContact<Guid> contract);
     }
 }
