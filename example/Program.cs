@@ -29,7 +29,11 @@ try
 }
 catch (Exception ex)
 {
-    Console.WriteLine(ex);
+    for (Exception e = ex; e != null; e = e.InnerException)
+    {
+        Console.WriteLine(e.Message);
+    }
+
     return 1;
 }
 
