@@ -77,18 +77,26 @@ namespace MilefenServices
         }
 
         /// <summary>
-        /// The answer to an operation, by the stand-in's rules: Add stores, Update replaces, Delete removes,
+        /// The answer to an operation, by the stand-in's rules: Add stores (each record of a list it is given), Update replaces, Delete removes,
         /// Get finds by Id; any other operation answers the stored records as a grid (paged), a list, or the one
         /// with the Guid it is given; anything else is the default of its return type.
         /// </summary>
         public object Answer(string operation, object[] arguments, Type resultType)
         {
             object entity = arguments.LastOrDefault(IsEntity);
+            IList entities = arguments.OfType<IList>().LastOrDefault(list => list.Cast<object>().Any(IsEntity));
             switch (operation)
             {
                 case "Add" when entity != null:
                     Put(entity);
                     return resultType.IsInstanceOfType(entity) ? entity : DefaultOf(resultType);
+                case "Add" when entities != null:
+                    foreach (object item in entities)
+                    {
+                        Put(item);
+                    }
+
+                    return resultType.IsInstanceOfType(entities) ? entities : DefaultOf(resultType);
                 case "Update" when entity != null:
                     Put(entity);
                     return DefaultOf(resultType);
