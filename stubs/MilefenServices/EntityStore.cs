@@ -22,7 +22,7 @@ namespace MilefenServices
             object key = id.GetValue(entity);
             if (key == null || key.Equals(DefaultOf(id.PropertyType)))
             {
-                key = NewId(id.PropertyType);
+                key = Guid.NewGuid();
                 id.SetValue(entity, key);
             }
 
@@ -115,13 +115,6 @@ namespace MilefenServices
             {
                 IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
                 All(itemType).ForEach(item => list.Add(item));
-                if (resultType.IsArray)
-                {
-                    Array array = Array.CreateInstance(itemType, list.Count);
-                    list.CopyTo(array, 0);
-                    return array;
-                }
-
                 return resultType.IsInstanceOfType(list) ? list : DefaultOf(resultType);
             }
 
@@ -171,11 +164,6 @@ namespace MilefenServices
                 return null;
             }
 
-            if (type.IsArray)
-            {
-                return type.GetElementType();
-            }
-
             Type enumerable = type.IsInterface && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IEnumerable<>)
                 ? type
                 : type.GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>));
@@ -198,8 +186,6 @@ namespace MilefenServices
             return false;
         }
 
-        private static object NewId(Type type) =>
-            type == typeof(string) ? Guid.NewGuid().ToString() : Guid.NewGuid();
 
         public static object DefaultOf(Type type) =>
             type == typeof(void) || !type.IsValueType ? null : Activator.CreateInstance(type);

@@ -207,7 +207,7 @@ namespace MilefenServices
             }
 
             Type type = value.GetType();
-            if (type.IsPrimitive || type.IsEnum || value is Guid || value is decimal || value is DateTime || value is XElement)
+            if (type.IsPrimitive || value is Guid || value is XElement)
             {
                 return value.ToString();
             }

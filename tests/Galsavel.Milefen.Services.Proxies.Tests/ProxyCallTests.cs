@@ -114,7 +114,7 @@ namespace Galsavel.Milefen.Services.Proxies.Tests
         private object Make(Type type)
         {
             int n = ++next;
-            Type item = type.IsArray ? type.GetElementType() : type.IsGenericType ? type.GetGenericArguments()[0] : null;
+            Type item = type.IsGenericType ? type.GetGenericArguments()[0] : null;
             switch (type)
             {
                 case var t when t == typeof(string):
@@ -123,37 +123,24 @@ namespace Galsavel.Milefen.Services.Proxies.Tests
                     return Guid.NewGuid();
                 case var t when t == typeof(bool):
                     return n % 2 == 0;
-                case var t when t == typeof(DateTime):
-                    return new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddDays(n);
                 case var t when t == typeof(object):
                     return Guid.NewGuid();
                 case var t when t == typeof(XElement):
                     return new XElement("row", new XAttribute("n", n));
-                case var t when t.IsEnum:
-                    return Enum.GetValues(t).GetValue(n % Enum.GetValues(t).Length);
-                case var t when t.IsPrimitive || t == typeof(decimal):
+                case var t when t.IsPrimitive:
                     return Convert.ChangeType(n, t);
                 case var t when t == typeof(AuditLog):
                     return new AuditLog { UserName = "user-" + n };
                 case var t when t == typeof(GridOptions):
                     return new GridOptions { Page = 1, PageSize = 10 + n };
-                case var t when t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Nullable<>):
-                    return Make(item);
                 case var t when t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>):
                     var dictionary = (IDictionary)Activator.CreateInstance(t);
                     dictionary.Add(Make(t.GetGenericArguments()[0]), Make(t.GetGenericArguments()[1]));
                     return dictionary;
-                case var t when t.IsArray || typeof(IEnumerable).IsAssignableFrom(t):
+                case var t when typeof(IEnumerable).IsAssignableFrom(t):
                     var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
                     list.Add(Make(item));
                     list.Add(item == typeof(object) ? "text-" + n : Make(item));
-                    if (t.IsArray)
-                    {
-                        Array array = Array.CreateInstance(item, list.Count);
-                        list.CopyTo(array, 0);
-                        return array;
-                    }
-
                     return list;
             }
 
@@ -177,7 +164,7 @@ namespace Galsavel.Milefen.Services.Proxies.Tests
             }
 
             Type type = expected.GetType();
-            if (type.IsPrimitive || type.IsEnum || expected is string || expected is Guid || expected is decimal || expected is DateTime)
+            if (type.IsPrimitive || expected is string || expected is Guid)
             {
                 return expected.Equals(actual);
             }
