@@ -33,9 +33,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns></returns>
         public async Task<CompanyContact<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<ICompanyContact> factory = null;
             try
             {
-                ChannelFactory<ICompanyContact> factory = GetFactory();
+                factory = GetFactory();
                 var result = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
 
@@ -43,6 +44,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -54,9 +56,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Returns the GridResult</returns>
         public async Task<GridResult<CompanyContact<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICompanyContact> factory = null;
             try
             {
-                ChannelFactory<ICompanyContact> factory = GetFactory();
+                factory = GetFactory();
                 var result = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
 
@@ -64,6 +67,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -77,9 +81,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Returns the GridResult</returns>
         public async Task<GridResult<CompanyContact<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICompanyContact> factory = null;
             try
             {
-                ChannelFactory<ICompanyContact> factory = GetFactory();
+                factory = GetFactory();
                 var result = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, id, gridOptions);
                 factory.Close();
 
@@ -87,6 +92,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -105,9 +111,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns></returns>
         public async Task<CompanyContact<Guid>> Add(AuditLog auditLog, CompanyContact<Guid> contract)
         {
+            ChannelFactory<ICompanyContact> factory = null;
             try
             {
-                ChannelFactory<ICompanyContact> factory = this.GetFactory();
+                factory = this.GetFactory();
                 var result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
 
@@ -115,6 +122,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -126,14 +134,16 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns></returns>
         public async Task Update(AuditLog auditLog, CompanyContact<Guid> contract)
         {
+            ChannelFactory<ICompanyContact> factory = null;
             try
             {
-                ChannelFactory<ICompanyContact> factory = this.GetFactory();
+                factory = this.GetFactory();
                 await factory.CreateChannel().Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -146,14 +156,16 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns></returns>
         public async Task Delete(AuditLog auditLog, CompanyContact<Guid> contract)
         {
+            ChannelFactory<ICompanyContact> factory = null;
             try
             {
-                ChannelFactory<ICompanyContact> factory = this.GetFactory();
+                factory = this.GetFactory();
                 await factory.CreateChannel().Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -32,9 +32,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns></returns>
         public async Task<Core.Domain.Company.Company<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<ICompany> factory = null;
             try
             {
-                ChannelFactory<ICompany> factory = GetFactory();
+                factory = GetFactory();
                 var result = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
 
@@ -42,6 +43,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -53,9 +55,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Returns the GridResult</returns>
         public async Task<GridResult<Core.Domain.Company.Company<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICompany> factory = null;
             try
             {
-                ChannelFactory<ICompany> factory = GetFactory();
+                factory = GetFactory();
                 var result = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
 
@@ -63,6 +66,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -78,9 +82,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns></returns>
         public async Task<Core.Domain.Company.Company<Guid>> Add(AuditLog auditLog, Core.Domain.Company.Company<Guid> contract)
         {
+            ChannelFactory<ICompany> factory = null;
             try
             {
-                ChannelFactory<ICompany> factory = this.GetFactory();
+                factory = this.GetFactory();
                 var result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
 
@@ -88,6 +93,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -99,14 +105,16 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns></returns>
         public async Task Update(AuditLog auditLog, Core.Domain.Company.Company<Guid> contract)
         {
+            ChannelFactory<ICompany> factory = null;
             try
             {
-                ChannelFactory<ICompany> factory = this.GetFactory();
+                factory = this.GetFactory();
                 await factory.CreateChannel().Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

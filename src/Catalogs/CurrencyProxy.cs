@@ -17,9 +17,10 @@ namespace Galsavel.Milefen.Services.Proxies
         }
         public async Task<Currency<Guid>> Get(Guid id)
         {
+            ChannelFactory<ICurrency> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 var result = await proxy.Get(id);
                 channelFactory.Close();
@@ -27,14 +28,16 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task<GridResult<Currency<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ICurrency> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 var result = await proxy.GetList(gridOptions);
                 channelFactory.Close();
@@ -42,14 +45,16 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<Currency<Guid>> Add(AuditLog auditLog, Currency<Guid> contract)
         {
+            ChannelFactory<ICurrency> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 var result = await proxy.Add(auditLog, contract);
                 channelFactory.Close();
@@ -57,30 +62,41 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, Currency<Guid> contract)
         {
+            ChannelFactory<ICurrency> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 await proxy.Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task Delete(AuditLog auditLog, Currency<Guid> contract)
         {
             var channelFactory = GetFactory();
-            var proxy = channelFactory.CreateChannel();
-            await proxy.Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                var proxy = channelFactory.CreateChannel();
+                await proxy.Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<ICurrency> GetFactory()

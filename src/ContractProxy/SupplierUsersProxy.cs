@@ -28,9 +28,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns></returns>
         public async Task<SupplierUsers<Guid>> Get(Guid id)
         {
+            ChannelFactory<ISupplierUsers> factory = null;
             try
             {
-                ChannelFactory<ISupplierUsers> factory = GetFactory();
+                factory = GetFactory();
 
                 SupplierUsers<Guid> result = await factory.CreateChannel().Get(id);
 
@@ -40,6 +41,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -48,10 +50,18 @@ namespace Galsavel.Milefen.Services.Proxy
         {
 
             ChannelFactory<ISupplierUsers> factory = GetFactory();
-            SupplierUsers<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+            try
+            {
+                SupplierUsers<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
 
-            factory.Close();
-            return result;
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -61,9 +71,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns></returns>
         public async Task Update(AuditLog auditLog, SupplierUsers<Guid> contract)
         {
+            ChannelFactory<ISupplierUsers> factory = null;
             try
             {
-                ChannelFactory<ISupplierUsers> factory = GetFactory();
+                factory = GetFactory();
 
                 await factory.CreateChannel().Update(auditLog,contract);
 
@@ -71,6 +82,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -82,15 +94,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns></returns>
         public async Task Delete(AuditLog auditLog, SupplierUsers<Guid> contract)
         {
+            ChannelFactory<ISupplierUsers> factory = null;
             try
             {
-                ChannelFactory<ISupplierUsers> factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Delete(auditLog, contract);
 
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -102,9 +116,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns></returns>
         public async Task<GridResult<SupplierUsers<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierUsers> factory = null;
             try
             {
-                ChannelFactory<ISupplierUsers> factory = GetFactory();
+                factory = GetFactory();
 
                 GridResult<SupplierUsers<Guid>> result = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
@@ -113,6 +128,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
 

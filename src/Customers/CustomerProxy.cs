@@ -18,9 +18,10 @@ namespace Galsavel.Milefen.Services.Proxies
         }
         public async Task<Customer<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<ICustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 var result = await proxy.Get(auditLog, id);
                 channelFactory.Close();
@@ -28,14 +29,16 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task<GridResult<Customer<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 var result = await proxy.GetList(auditLog, gridOptions);
                 channelFactory.Close();
@@ -43,14 +46,16 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task<Customer<Guid>> Add(AuditLog auditLog, Customer<Guid> contract)
         {
+            ChannelFactory<ICustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 var result = await proxy.Add(auditLog, contract);
                 channelFactory.Close();
@@ -58,6 +63,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -65,24 +71,34 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Update(AuditLog auditLog, Customer<Guid> contract)
         {
 
+            ChannelFactory<ICustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 await proxy.Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task Delete(AuditLog auditLog, Customer<Guid> contract)
         {
             var channelFactory = GetFactory();
-            var proxy = channelFactory.CreateChannel();
-            await proxy.Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                var proxy = channelFactory.CreateChannel();
+                await proxy.Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<ICustomer> GetFactory()

@@ -18,9 +18,10 @@ namespace Galsavel.Milefen.Services.Proxies
         }
         public async Task<AwardChangeReason<Guid>> Get(Guid id)
         {
+            ChannelFactory<IAwardChangeReason> channelFactory = null;
             try
             {
-                ChannelFactory<IAwardChangeReason> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 AwardChangeReason<Guid>  objDto = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
@@ -28,14 +29,16 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
         public async Task<GridResult<AwardChangeReason<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IAwardChangeReason> channelFactory = null;
             try
             {
-                ChannelFactory<IAwardChangeReason> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<AwardChangeReason<Guid>> iffs = await channelFactory.CreateChannel().GetList(gridOptions);
                 channelFactory.Close();
@@ -43,14 +46,16 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
         public async Task<AwardChangeReason<Guid>> Add(AuditLog auditLog, AwardChangeReason<Guid> contract)
         {
+            ChannelFactory<IAwardChangeReason> channelFactory = null;
             try
             {
-                ChannelFactory<IAwardChangeReason> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 AwardChangeReason<Guid> results = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
@@ -58,29 +63,40 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
         public async Task Update(AuditLog auditLog, AwardChangeReason<Guid> contract)
         {
+            ChannelFactory<IAwardChangeReason> channelFactory = null;
             try
             {
-                ChannelFactory<IAwardChangeReason> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
         public async Task Delete(AuditLog auditLog, AwardChangeReason<Guid> contract)
         {
             ChannelFactory<IAwardChangeReason> channelFactory = GetFactory();
+            try
+            {
 
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         //_______________________________________________________________________________________________

@@ -19,9 +19,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<BiddingStatus<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IBiddingStatus> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingStatus> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 BiddingStatus<Guid> result = await channelFactory.CreateChannel().Get(auditLog, id);
 
@@ -30,15 +31,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<BiddingStatus<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingStatus> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingStatus> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<BiddingStatus<Guid>> result = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
 
@@ -47,15 +50,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<BiddingStatus<Guid>> Add(AuditLog auditLog, BiddingStatus<Guid> contract)
         {
+            ChannelFactory<IBiddingStatus> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingStatus> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 BiddingStatus<Guid> result = await channelFactory.CreateChannel().Add(auditLog, contract);
 
@@ -64,6 +69,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }

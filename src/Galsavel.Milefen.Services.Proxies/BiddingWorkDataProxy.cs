@@ -17,10 +17,11 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<BiddingWorkData<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IBiddingWorkData> factory = null;
             try
             {
 
-                ChannelFactory<IBiddingWorkData> factory = GetFactory();
+                factory = GetFactory();
 
                 BiddingWorkData<Guid> BiddingWorkData = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
@@ -29,6 +30,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -37,45 +39,64 @@ namespace Galsavel.Milefen.Services.Proxy
         {
 
             ChannelFactory<IBiddingWorkData> factory = GetFactory();
+            try
+            {
 
-            BiddingWorkData<Guid> BiddingWorkData = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
+                BiddingWorkData<Guid> BiddingWorkData = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
 
-            return BiddingWorkData;
+                return BiddingWorkData;
 
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, BiddingWorkData<Guid> contract)
         {
             ChannelFactory<IBiddingWorkData> factory = GetFactory();
+            try
+            {
 
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
 
 
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, BiddingWorkData<Guid> contract)
         {
+            ChannelFactory<IBiddingWorkData> factory = null;
             try
             {
-                ChannelFactory<IBiddingWorkData> factory = GetFactory();
+                factory = GetFactory();
 
                 await factory.CreateChannel().Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<BiddingWorkData<Guid>>> GetListByOtherValues(AuditLog auditLog,  Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingWorkData> factory = null;
             try
             {
 
-                ChannelFactory<IBiddingWorkData> factory = GetFactory();
+                factory = GetFactory();
 
                 GridResult<BiddingWorkData<Guid>> BiddingWorkData = await factory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
                 factory.Close();
@@ -84,6 +105,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -192,45 +214,51 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task InsertBiddingWorkDataIndividualProduct(AuditLog auditLog, BiddingProduct<Guid> contract)
         {
+            ChannelFactory<IBiddingWorkData> factory = null;
             try
             {
-                ChannelFactory<IBiddingWorkData> factory = GetFactory();
+                factory = GetFactory();
 
                 await factory.CreateChannel().InsertBiddingWorkDataIndividualProduct(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task DeleteBiddingWorkDataIndividualProduct(AuditLog auditLog, BiddingProduct<Guid> contract)
         {
+            ChannelFactory<IBiddingWorkData> factory = null;
             try
             {
-                ChannelFactory<IBiddingWorkData> factory = GetFactory();
+                factory = GetFactory();
 
                 await factory.CreateChannel().DeleteBiddingWorkDataIndividualProduct(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task UpdateBiddingWorkDataIndividualProduct(AuditLog auditLog, BiddingProduct<Guid> contract)
         {
+            ChannelFactory<IBiddingWorkData> factory = null;
             try
             {
-                ChannelFactory<IBiddingWorkData> factory = GetFactory();
+                factory = GetFactory();
 
                 await factory.CreateChannel().UpdateBiddingWorkDataIndividualProduct(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -19,9 +19,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<City<Guid>> Get(Guid id)
         {
+            ChannelFactory<ICity> channelFactory = null;
             try
             {
-                ChannelFactory<ICity> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 City<Guid> response = await channelFactory.CreateChannel().Get(id);
 
@@ -30,15 +31,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<City<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ICity> channelFactory = null;
             try
             {
-                ChannelFactory<ICity> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<City<Guid>> response = await channelFactory.CreateChannel().GetList(gridOptions);
 
@@ -47,15 +50,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<City<Guid>>> GetListByIdOptionTwo(Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICity> channelFactory = null;
             try
             {
-                ChannelFactory<ICity> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<City<Guid>> response = await channelFactory.CreateChannel().GetListByIdOptionTwo(id, gridOptions);
 
@@ -64,15 +69,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<City<Guid>> Add(AuditLog auditLog, City<Guid> contract)
         {
+            ChannelFactory<ICity> channelFactory = null;
             try
             {
-                ChannelFactory<ICity> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 City<Guid> response = await channelFactory.CreateChannel().Add(auditLog, contract);
 
@@ -81,15 +88,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, City<Guid> contract)
         {
+            ChannelFactory<ICity> channelFactory = null;
             try
             {
-                ChannelFactory<ICity> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 await channelFactory.CreateChannel().Update(auditLog, contract);
 
@@ -97,6 +106,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -104,10 +114,18 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, City<Guid> contract)
         {
             ChannelFactory<ICity> channelFactory = GetFactory();
+            try
+            {
 
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
 
-            channelFactory.Close();
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public long maxBufferPoolSize { get; set; }

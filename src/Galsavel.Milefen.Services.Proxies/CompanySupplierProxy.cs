@@ -19,84 +19,110 @@ namespace Galsavel.Milefen.Services.Proxies
         }
         public async Task<CompanySupplier<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<ICompanySupplier> channelFactory = null;
             try
             {
-                ChannelFactory<ICompanySupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 CompanySupplier<Guid>  objDto = await channelFactory.CreateChannel().Get(auditLog, id);
                 channelFactory.Close();
                 return objDto;
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task<GridResult<CompanySupplier<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICompanySupplier> channelFactory = null;
             try
             {
-                ChannelFactory<ICompanySupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 GridResult<CompanySupplier<Guid>> commonEquipments = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
                 channelFactory.Close();
                 return commonEquipments;
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
         public async Task<CompanySupplier<Guid>> Add(AuditLog auditLog, CompanySupplier<Guid> contract)
         {
             ChannelFactory<ICompanySupplier> channelFactory = GetFactory();
-            CompanySupplier<Guid> CompanySupplier = await channelFactory.CreateChannel().Add(auditLog, contract);
-            channelFactory.Close();
-            return CompanySupplier;
+            try
+            {
+                CompanySupplier<Guid> CompanySupplier = await channelFactory.CreateChannel().Add(auditLog, contract);
+                channelFactory.Close();
+                return CompanySupplier;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
         public async Task Update(AuditLog auditLog, CompanySupplier<Guid> contract)
         {
+            ChannelFactory<ICompanySupplier> channelFactory = null;
             try
             {
-                ChannelFactory<ICompanySupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
         public async Task Delete(AuditLog auditLog, CompanySupplier<Guid> contract)
         {
             ChannelFactory<ICompanySupplier> channelFactory = GetFactory();
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
         public async Task<GridResult<CompanySupplier<Guid>>> GetSupplierActiveByCategory(AuditLog auditLog, Guid identifer, Guid identifer3 = new Guid(), string identifer2 = null, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICompanySupplier> channelFactory = null;
             try
             {
-                ChannelFactory<ICompanySupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 GridResult<CompanySupplier<Guid>> util = await channelFactory.CreateChannel().GetSupplierActiveByCategory(auditLog, identifer, identifer3, identifer2, gridOptions);
                 channelFactory.Close();
                 return util;
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
         public async Task<GridResult<CompanySupplier<Guid>>> GetCompanySupplierByState(AuditLog auditLog, bool State, GridOptions gridOptions = null, bool DeleteSupplier = false)
         {
+            ChannelFactory<ICompanySupplier> channelFactory = null;
             try
             {
-                ChannelFactory<ICompanySupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 GridResult<CompanySupplier<Guid>> util = await channelFactory.CreateChannel().GetCompanySupplierByState(auditLog, State, gridOptions, DeleteSupplier);
                 channelFactory.Close();
                 return util;
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }

@@ -33,9 +33,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem </exception>
         public async Task<CompanyTypeLicense<Guid>> Get(Guid id)
         {
+            ChannelFactory<ICompanyTypeLicense> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var resultData = await factory.CreateChannel().Get(id);
                 factory.Close();
 
@@ -43,6 +44,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -55,9 +57,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem </exception>
         public async Task<GridResult<CompanyTypeLicense<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ICompanyTypeLicense> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var resultGridResult = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
 
@@ -65,6 +68,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -78,9 +82,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem </exception>
         public async Task<CompanyTypeLicense<Guid>> Add(AuditLog auditLog, CompanyTypeLicense<Guid> contract)
         {
+            ChannelFactory<ICompanyTypeLicense> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var resultData = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
 
@@ -88,6 +93,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -101,14 +107,16 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem</exception>
         public async Task Update(AuditLog auditLog, CompanyTypeLicense<Guid> contract)
         {
+            ChannelFactory<ICompanyTypeLicense> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -121,14 +129,16 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem</exception>
         public async Task Delete(AuditLog auditLog, CompanyTypeLicense<Guid> contract)
         {
+            ChannelFactory<ICompanyTypeLicense> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -34,15 +34,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Retorna un Objeto</returns>
         public async Task<GridResult<ConfigurationTable<Guid>>> GetListByOtherValues(Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IConfigurationTable> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().GetListByOtherValues(id, id3, id2, gridOptions);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception exc)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", exc);
             }
         }

@@ -18,106 +18,128 @@ namespace Galsavel.Milefen.Services.Proxies
         }
         public async Task<ContractBlock<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IContractBlock> channelFactory = null;
             try
             {
-                ChannelFactory<IContractBlock> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 ContractBlock<Guid>  objDto = await channelFactory.CreateChannel().Get(auditLog, id);
                 channelFactory.Close();
                 return objDto;
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
         public async Task<GridResult<ContractBlock<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractBlock> channelFactory = null;
             try
             {
-                ChannelFactory<IContractBlock> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 GridResult<ContractBlock<Guid>> contractblock = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
                 channelFactory.Close();
                 return contractblock;
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
 
         public async Task<GridResult<ContractBlock<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractBlock> channelFactory = null;
             try
             {
-                ChannelFactory<IContractBlock> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 GridResult<ContractBlock<Guid>> results = await channelFactory.CreateChannel().GetListByIdOptionTwo(auditLog, id, gridOptions);
                 channelFactory.Close();
                 return results;
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
         public async Task<GridResult<ContractBlock<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractBlock> channelFactory = null;
             try
             {
-                ChannelFactory<IContractBlock> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 GridResult<ContractBlock<Guid>> results = await channelFactory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
                 channelFactory.Close();
                 return results;
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
         public async Task<GridResult<ContractBlock<Guid>>> GetListPaginadoById(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractBlock> channelFactory = null;
             try
             {
-                ChannelFactory<IContractBlock> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 GridResult<ContractBlock<Guid>> results = await channelFactory.CreateChannel().GetListPaginadoById(auditLog, id, gridOptions);
                 channelFactory.Close();
                 return results;
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
         public async Task<ContractBlock<Guid>> Add(AuditLog auditLog, ContractBlock<Guid> contract)
         {
             ChannelFactory<IContractBlock> channelFactory = GetFactory();
-            ContractBlock<Guid> status = await channelFactory.CreateChannel().Add(auditLog, contract);
-            channelFactory.Close();
-            return status;
+            try
+            {
+                ContractBlock<Guid> status = await channelFactory.CreateChannel().Add(auditLog, contract);
+                channelFactory.Close();
+                return status;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, ContractBlock<Guid> contract)
         {
+            ChannelFactory<IContractBlock> channelFactory = null;
             try
             {
-                ChannelFactory<IContractBlock> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
         public async Task Delete(AuditLog auditLog, ContractBlock<Guid> contract)
         {
+            ChannelFactory<IContractBlock> channelFactory = null;
             try
             {
-                ChannelFactory<IContractBlock> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Delete(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception e)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }

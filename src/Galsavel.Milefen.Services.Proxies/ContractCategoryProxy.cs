@@ -33,15 +33,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Retorna un Objeto</returns>
         public async Task<ContractCategory<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IContractCategory> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().Get(auditLog, id);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception exc)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", exc);
             }
         }
@@ -54,15 +56,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Retorna un Objeto</returns>
         public async Task<GridResult<ContractCategory<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractCategory> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception exc)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", exc);
             }
         }
@@ -76,15 +80,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Retorna un Objeto</returns>
         public async Task<GridResult<ContractCategory<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractCategory> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().GetListByIdOptionTwo(auditLog, id, gridOptions);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception exc)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", exc);
             }
         }
@@ -95,15 +101,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Retorna una GridResult con la lista asociada</returns>
         public async Task<GridResult<ContractCategory<Guid>>> GetListPaginadoById(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractCategory> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().GetListPaginadoById(auditLog, id, gridOptions);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception exc)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", exc);
             }
 
@@ -118,9 +126,17 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<ContractCategory<Guid>> Add(AuditLog auditLog, ContractCategory<Guid> contract)
         {
             var channelFactory = GetFactory();
-            var result = await channelFactory.CreateChannel().Add(auditLog, contract);
-            channelFactory.Close();
-            return result;
+            try
+            {
+                var result = await channelFactory.CreateChannel().Add(auditLog, contract);
+                channelFactory.Close();
+                return result;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -131,14 +147,16 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>No Retorna nada</returns>
         public async Task Update(AuditLog auditLog, ContractCategory<Guid> contract)
         {
+            ChannelFactory<IContractCategory> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception exc)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", exc);
             }
         }
@@ -151,14 +169,16 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>No Retorna nada</returns>
         public async Task Delete(AuditLog auditLog, ContractCategory<Guid> contract)
         {
+            ChannelFactory<IContractCategory> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Delete(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception exc)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", exc);
             }
         }

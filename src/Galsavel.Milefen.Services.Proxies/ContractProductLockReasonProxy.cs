@@ -18,9 +18,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<ContractProductLockReason<Guid>> Get(Guid id)
         {
+            ChannelFactory<IContractProductLockReason> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
 
@@ -28,14 +29,16 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task<GridResult<ContractProductLockReason<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractProductLockReason> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().GetList(gridOptions);
                 channelFactory.Close();
 
@@ -43,14 +46,16 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception(@"The configuration of en point has problem ", ex);
             }
         }
         public async Task<ContractProductLockReason<Guid>> Add(AuditLog auditLog, ContractProductLockReason<Guid> contract)
         {
+            ChannelFactory<IContractProductLockReason> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
 
@@ -58,27 +63,38 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task Update(AuditLog auditLog, ContractProductLockReason<Guid> contract)
         {
+            ChannelFactory<IContractProductLockReason> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task Delete(AuditLog auditLog, ContractProductLockReason<Guid> contract)
         {
             var channelFactory = GetFactory();
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
 

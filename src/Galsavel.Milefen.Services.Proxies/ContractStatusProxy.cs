@@ -38,15 +38,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>The <see cref="Task{ContractStatus}"/>.</returns>
         public async Task<ContractStatus<Guid>> Get(Guid id)
         {
+            ChannelFactory<IContractStatus> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 var contract = await factory.CreateChannel().Get(id);
                 factory.Close();
                 return contract;
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
@@ -63,15 +65,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task<GridResult<ContractStatus<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractStatus> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 var defaultContractsInformation = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
                 return defaultContractsInformation;
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
@@ -91,15 +95,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task<ContractStatus<Guid>> Add(AuditLog auditLog, ContractStatus<Guid> contract)
         {
+            ChannelFactory<IContractStatus> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 var contractCustomer = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
                 return contractCustomer;
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         

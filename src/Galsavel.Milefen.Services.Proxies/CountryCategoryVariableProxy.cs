@@ -27,9 +27,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Task</returns>
         public async Task<CountryCategoryVariable<Guid>> Get(Guid id)
         {
+            ChannelFactory<ICountryCategoryVariable> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
 
                 var result = await factory.CreateChannel().Get(id);
 
@@ -39,6 +40,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception exeption)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", exeption);
             }
         }
@@ -50,9 +52,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Task</returns>
         public async Task<GridResult<CountryCategoryVariable<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ICountryCategoryVariable> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
 
                 var result = await factory.CreateChannel().GetList(gridOptions);
 
@@ -62,6 +65,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception exeption)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", exeption);
             }
         }
@@ -73,9 +77,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Task</returns>
         public async Task<GridResult<CountryCategoryVariable<Guid>>> GetListByCountry(Guid CountryID, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICountryCategoryVariable> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
 
                 var result = await factory.CreateChannel().GetListByCountry(CountryID, gridOptions);
 
@@ -85,6 +90,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception exeption)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", exeption);
             }
         }
@@ -98,12 +104,20 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<CountryCategoryVariable<Guid>> Add(AuditLog auditLog, CountryCategoryVariable<Guid> contract)
         {
             var factory = GetFactory();
+            try
+            {
 
-            var result = await factory.CreateChannel().Add(auditLog, contract);
+                var result = await factory.CreateChannel().Add(auditLog, contract);
 
-            factory.Close();
+                factory.Close();
 
-            return result;
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -114,9 +128,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Task</returns>
         public async Task Update(AuditLog auditLog, CountryCategoryVariable<Guid> contract)
         {
+            ChannelFactory<ICountryCategoryVariable> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
 
                 await factory.CreateChannel().Update(auditLog, contract);
 
@@ -124,6 +139,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception exception)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", exception);
             }
         }
@@ -137,10 +153,18 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, CountryCategoryVariable<Guid> contract)
         {
             var factory = GetFactory();
+            try
+            {
 
-            await factory.CreateChannel().Delete(auditLog, contract);
+                await factory.CreateChannel().Delete(auditLog, contract);
 
-            factory.Close();
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
 

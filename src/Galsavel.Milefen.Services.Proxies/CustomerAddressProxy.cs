@@ -19,9 +19,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<CustomerAddress<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<ICustomerAddress> channelFactory = null;
             try
             {
-                ChannelFactory<ICustomerAddress> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 CustomerAddress<Guid> response = await channelFactory.CreateChannel().Get(auditLog, id);
 
@@ -30,15 +31,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<CustomerAddress<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICustomerAddress> channelFactory = null;
             try
             {
-                ChannelFactory<ICustomerAddress> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<CustomerAddress<Guid>> response = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
 
@@ -47,6 +50,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -54,27 +58,44 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<CustomerAddress<Guid>> Add(AuditLog auditLog, CustomerAddress<Guid> contract)
         {
             ChannelFactory<ICustomerAddress> channelFactory = GetFactory();
+            try
+            {
 
-            CustomerAddress<Guid> response = await channelFactory.CreateChannel().Add(auditLog, contract);
+                CustomerAddress<Guid> response = await channelFactory.CreateChannel().Add(auditLog, contract);
 
-            channelFactory.Close();
-            return response;
+                channelFactory.Close();
+                return response;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, CustomerAddress<Guid> contract)
         {
             ChannelFactory<ICustomerAddress> channelFactory = GetFactory();
+            try
+            {
 
-            await channelFactory.CreateChannel().Update(auditLog, contract);
+                await channelFactory.CreateChannel().Update(auditLog, contract);
 
-            channelFactory.Close();
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, CustomerAddress<Guid> contract)
         {
+            ChannelFactory<ICustomerAddress> channelFactory = null;
             try
             {
-                ChannelFactory<ICustomerAddress> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 await channelFactory.CreateChannel().Delete(auditLog, contract);
 
@@ -82,15 +103,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<CustomerAddress<Guid>>> GetListPaginadoById(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICustomerAddress> channelFactory = null;
             try
             {
-                ChannelFactory<ICustomerAddress> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<CustomerAddress<Guid>> response = await channelFactory.CreateChannel().GetListPaginadoById(auditLog, id, gridOptions);
 
@@ -99,6 +122,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

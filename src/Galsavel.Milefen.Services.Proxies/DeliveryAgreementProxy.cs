@@ -46,9 +46,10 @@ namespace Galsavel.Milefen.Services.Proxies
        /// <returns>Objeto con la información del registro</returns>
        public async Task<DeliveryAgreement<Guid>> Get(Guid id)
         {
+            ChannelFactory<IDeliveryAgreement> channelFactory = null;
             try
             {
-                ChannelFactory<IDeliveryAgreement> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 DeliveryAgreement<Guid> contract = await channelFactory
                     .CreateChannel()
@@ -60,6 +61,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -76,9 +78,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task<GridResult<DeliveryAgreement<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IDeliveryAgreement> channelFactory = null;
             try
             {
-                ChannelFactory<IDeliveryAgreement> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<DeliveryAgreement<Guid>> contract = await channelFactory
                     .CreateChannel()
@@ -90,6 +93,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -108,9 +112,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task<DeliveryAgreement<Guid>> Add(AuditLog auditLog, DeliveryAgreement<Guid> contract)
         {
+            ChannelFactory<IDeliveryAgreement> channelFactory = null;
             try
             {
-                ChannelFactory<IDeliveryAgreement> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 DeliveryAgreement<Guid> contractAdded = await channelFactory
                     .CreateChannel()
@@ -122,6 +127,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -137,9 +143,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </param>
         public async Task Update(AuditLog auditLog, DeliveryAgreement<Guid> contract)
         {
+            ChannelFactory<IDeliveryAgreement> channelFactory = null;
             try
             {
-                ChannelFactory<IDeliveryAgreement> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 await channelFactory
                    .CreateChannel()
@@ -149,6 +156,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -164,9 +172,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </param>
         public async Task Delete(AuditLog auditLog, DeliveryAgreement<Guid> contract)
         {
+            ChannelFactory<IDeliveryAgreement> channelFactory = null;
             try
             {
-                ChannelFactory<IDeliveryAgreement> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory
                    .CreateChannel()
                    .Delete(auditLog, contract);
@@ -175,6 +184,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -33,9 +33,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem </exception>
         public async Task<GeographicalState<Guid>> Get(Guid id)
         {
+            ChannelFactory<IGeographicalState> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var resultData = await factory.CreateChannel().Get(id);
                 factory.Close();
 
@@ -43,6 +44,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -55,9 +57,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem </exception>
         public async Task<GridResult<GeographicalState<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IGeographicalState> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var resultGridResult = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
 
@@ -65,6 +68,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -78,9 +82,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem </exception>
         public async Task<GridResult<GeographicalState<Guid>>> GetListByIdOptionTwo(Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IGeographicalState> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var resultGridResult = await factory.CreateChannel().GetListByIdOptionTwo(id, gridOptions);
                 factory.Close();
 
@@ -88,6 +93,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -101,9 +107,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem </exception>
         public async Task<GeographicalState<Guid>> Add(AuditLog auditLog, GeographicalState<Guid> contract)
         {
+            ChannelFactory<IGeographicalState> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var resultData = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
 
@@ -111,6 +118,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -124,14 +132,16 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem</exception>
         public async Task Update(AuditLog auditLog, GeographicalState<Guid> contract)
         {
+            ChannelFactory<IGeographicalState> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -145,9 +155,17 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Delete(AuditLog auditLog, GeographicalState<Guid> contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
 
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         /// <summary>
         /// Gets the factory.

@@ -46,9 +46,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Objeto con la información del registro</returns>
         public async Task<IntegrationMode<Guid>> Get(Guid id)
         {
+            ChannelFactory<IIntegrationMode> channelFactory = null;
             try
             {
-                ChannelFactory<IIntegrationMode> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 IntegrationMode<Guid> contract = await channelFactory
                     .CreateChannel()
@@ -60,6 +61,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -76,9 +78,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task<GridResult<IntegrationMode<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IIntegrationMode> channelFactory = null;
             try
             {
-                ChannelFactory<IIntegrationMode> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<IntegrationMode<Guid>> contract = await channelFactory
                     .CreateChannel()
@@ -90,6 +93,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -108,9 +112,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task<IntegrationMode<Guid>> Add(AuditLog auditLog, IntegrationMode<Guid> contract)
         {
+            ChannelFactory<IIntegrationMode> channelFactory = null;
             try
             {
-                ChannelFactory<IIntegrationMode> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 IntegrationMode<Guid> contractAdded = await channelFactory
                     .CreateChannel()
@@ -122,6 +127,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -137,9 +143,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </param>
         public async Task Update(AuditLog auditLog, IntegrationMode<Guid> contract)
         {
+            ChannelFactory<IIntegrationMode> channelFactory = null;
             try
             {
-                ChannelFactory<IIntegrationMode> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 await channelFactory
                    .CreateChannel()
@@ -149,6 +156,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -164,9 +172,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </param>
         public async Task Delete(AuditLog auditLog, IntegrationMode<Guid> contract)
         {
+            ChannelFactory<IIntegrationMode> channelFactory = null;
             try
             {
-                ChannelFactory<IIntegrationMode> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory
                    .CreateChannel()
                    .Delete(auditLog, contract);
@@ -175,6 +184,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -46,9 +46,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Objeto con la información del registro</returns>
         public async Task<LogisticCompany<Guid>> Get(Guid id)
         {
+            ChannelFactory<ILogisticCompany> channelFactory = null;
             try
             {
-                ChannelFactory<ILogisticCompany> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 LogisticCompany<Guid> contract = await channelFactory
                     .CreateChannel()
@@ -60,6 +61,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -76,9 +78,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task<GridResult<LogisticCompany<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ILogisticCompany> channelFactory = null;
             try
             {
-                ChannelFactory<ILogisticCompany> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<LogisticCompany<Guid>> contract = await channelFactory
                     .CreateChannel()
@@ -90,6 +93,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -108,9 +112,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task<LogisticCompany<Guid>> Add(AuditLog auditLog, LogisticCompany<Guid> contract)
         {
+            ChannelFactory<ILogisticCompany> channelFactory = null;
             try
             {
-                ChannelFactory<ILogisticCompany> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 LogisticCompany<Guid> contractAdded = await channelFactory
                     .CreateChannel()
@@ -122,6 +127,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -137,9 +143,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </param>
         public async Task Update(AuditLog auditLog, LogisticCompany<Guid> contract)
         {
+            ChannelFactory<ILogisticCompany> channelFactory = null;
             try
             {
-                ChannelFactory<ILogisticCompany> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 await channelFactory
                    .CreateChannel()
@@ -149,6 +156,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -165,11 +173,19 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, LogisticCompany<Guid> contract)
         {
             ChannelFactory<ILogisticCompany> channelFactory = GetFactory();
-            await channelFactory
-               .CreateChannel()
-               .Delete(auditLog, contract);
+            try
+            {
+                await channelFactory
+                   .CreateChannel()
+                   .Delete(auditLog, contract);
 
-            channelFactory.Close();
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         /// <summary>

@@ -33,9 +33,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem </exception>
         public async Task<PaymentMethod<Guid>> Get(Guid id)
         {
+            ChannelFactory<IPaymentMethod> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var resultData = await factory.CreateChannel().Get(id);
                 factory.Close();
 
@@ -43,6 +44,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -55,9 +57,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <exception cref="System.Exception">The configuration of en point has problem </exception>
         public async Task<GridResult<PaymentMethod<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IPaymentMethod> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var resultGridResult = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
 
@@ -65,6 +68,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -79,10 +83,18 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<PaymentMethod<Guid>> Add(AuditLog auditLog, PaymentMethod<Guid> contract)
         {
             var factory = GetFactory();
-            var resultData = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
+            try
+            {
+                var resultData = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
 
-            return resultData;
+                return resultData;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -95,8 +107,16 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Update(AuditLog auditLog, PaymentMethod<Guid> contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         /// <summary>
         /// Logicall update record
@@ -108,9 +128,17 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Delete(AuditLog auditLog, PaymentMethod<Guid> contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
 
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         /// <summary>
         /// Gets the factory.

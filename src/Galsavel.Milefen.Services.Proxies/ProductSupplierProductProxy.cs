@@ -17,30 +17,34 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<P.ProductSupplierProduct<Guid>> Get(AuditLog auditLog, System.Guid id)
         {
+            ChannelFactory<IProductSupplierProduct> channel = null;
             try
             {
-                var channel = GetFactory();
+                channel = GetFactory();
                 var result = await channel.CreateChannel().Get(auditLog, id);
                 channel.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channel?.Abort();
                 throw new System.Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<P.ProductSupplierProduct<System.Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IProductSupplierProduct> channel = null;
             try
             {
-                var channel = GetFactory();
+                channel = GetFactory();
                 var result = await channel.CreateChannel().GetList(auditLog, gridOptions);
                 channel.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channel?.Abort();
                 throw new System.Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -51,22 +55,32 @@ namespace Galsavel.Milefen.Services.Proxies
             P.ProductSupplierProduct<Guid> contract)
         {
             var channel = GetFactory();
+            try
+            {
             
-            var result = await channel.CreateChannel().Add( auditLog,contract);
-            channel.Close();
-            return result;
+                var result = await channel.CreateChannel().Add( auditLog,contract);
+                channel.Close();
+                return result;
+            }
+            catch
+            {
+                channel.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, P.ProductSupplierProduct<System.Guid> contract)
         {
+            ChannelFactory<IProductSupplierProduct> channel = null;
             try
             {
-                var channel = GetFactory();
+                channel = GetFactory();
                 await channel.CreateChannel().Update(auditLog,contract);
                 channel.Close();
             }
             catch (Exception ex)
             {
+                channel?.Abort();
                 throw new System.Exception("The configuration of en point has problem", ex);
             }
         }
@@ -74,8 +88,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, P.ProductSupplierProduct<System.Guid>  contract)
         {
             var channel = GetFactory();
-            await channel.CreateChannel().Delete(auditLog,contract);
-            channel.Close();
+            try
+            {
+                await channel.CreateChannel().Delete(auditLog,contract);
+                channel.Close();
+            }
+            catch
+            {
+                channel.Abort();
+                throw;
+            }
         }
 
 

@@ -19,9 +19,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<PurchaseOrderProductDetail<Guid>> Get(AuditLog auditLog, System.Guid id)
         {
+            ChannelFactory<IPurchaseOrderProductDetail> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 var result = await service.Get(auditLog, id);
@@ -31,6 +32,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -39,9 +41,10 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<GridResult<PurchaseOrderProductDetail<Guid>>> GetListByIdOptionOne(AuditLog auditLog, Guid identifer,
             GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchaseOrderProductDetail> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 var result = await service.GetListByIdOptionOne(auditLog, identifer, gridOptions);
@@ -51,6 +54,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -58,9 +62,10 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<GridResult<PurchaseOrderProductDetail<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer,
             GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchaseOrderProductDetail> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 var result = await service.GetListByIdOptionTwo(auditLog, identifer, gridOptions);
@@ -70,6 +75,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -77,9 +83,10 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<GridResult<PurchaseOrderProductDetail<Guid>>> GetListPaginadoById(AuditLog auditLog, Guid identifer,
             GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchaseOrderProductDetail> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 var result = await service.GetListPaginadoById(auditLog, identifer, gridOptions);
@@ -89,6 +96,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -97,9 +105,10 @@ namespace Galsavel.Milefen.Services.Proxies
             string id2,
             GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchaseOrderProductDetail> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 var result = await service.GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
@@ -109,15 +118,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<PurchaseOrderProductDetail<Guid>> Add(AuditLog auditLog, PurchaseOrderProductDetail<Guid> contract)
         {
+            ChannelFactory<IPurchaseOrderProductDetail> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 var result = await service.Add(auditLog, contract);
@@ -127,15 +138,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, PurchaseOrderProductDetail<Guid> contract)
         {
+            ChannelFactory<IPurchaseOrderProductDetail> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 await service.Update(auditLog, contract);
@@ -143,15 +156,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Delete(AuditLog auditLog, PurchaseOrderProductDetail<Guid> contract)
         {
+            ChannelFactory<IPurchaseOrderProductDetail> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 await service.Delete(auditLog, contract);
@@ -159,6 +174,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -167,9 +183,10 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<GridResult<PurchaseOrderProductDetail<Guid>>> SendProductsfromSupplier(AuditLog auditLog, string email,
             List<PurchaseOrderProductDetail<Guid>> products, bool Excel, Guid UserID)
         {
+            ChannelFactory<IPurchaseOrderProductDetail> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 var result = await service.SendProductsfromSupplier(auditLog, email, products, Excel, UserID);
@@ -179,6 +196,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -186,9 +204,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task GenerateExcelSendMassive(AuditLog auditLog, Guid Identifier, string email)
         {
+            ChannelFactory<IPurchaseOrderProductDetail> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 await service.GenerateExcelSendMassive(auditLog, Identifier, email);
@@ -196,6 +215,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -18,9 +18,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<PurchaseOrderReason<Guid>> Get(System.Guid id)
         {
+            ChannelFactory<IPurchaseOrderReason> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 var result = await service.Get(id);
@@ -30,6 +31,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -38,9 +40,10 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<GridResult<PurchaseOrderReason<Guid>>> GetList(
             GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchaseOrderReason> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 var result = await service.GetList(gridOptions);
@@ -50,15 +53,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<PurchaseOrderReason<Guid>> Add(AuditLog auditLog, PurchaseOrderReason<Guid> contract)
         {
+            ChannelFactory<IPurchaseOrderReason> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 var result = await service.Add(auditLog, contract);
@@ -68,15 +73,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, PurchaseOrderReason<Guid> contract)
         {
+            ChannelFactory<IPurchaseOrderReason> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 await service.Update(auditLog, contract);
@@ -84,6 +91,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -91,10 +99,18 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, PurchaseOrderReason<Guid> contract)
         {
             var factory = GetFactory();
-            var service = factory.CreateChannel();
+            try
+            {
+                var service = factory.CreateChannel();
 
-            await service.Delete(auditLog, contract);
-            factory.Close();
+                await service.Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         #region Propiedades 

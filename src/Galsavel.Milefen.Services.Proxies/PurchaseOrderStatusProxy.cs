@@ -18,9 +18,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<PurchaseOrderStatus<Guid>> Get(Guid id)
         {
+            ChannelFactory<IPurchaseOrderStatus> factory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderStatus> factory = GetFactory();
+                factory = GetFactory();
 
                 PurchaseOrderStatus<Guid> result = await factory.CreateChannel().Get(id);
 
@@ -31,16 +32,18 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<PurchaseOrderStatus<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchaseOrderStatus> factory = null;
             try
             {
 
-                ChannelFactory<IPurchaseOrderStatus> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<PurchaseOrderStatus<Guid>> gridResult = await factory.CreateChannel().GetList(gridOptions);
 
                 factory.Close();
@@ -48,15 +51,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<PurchaseOrderStatus<Guid>> Add(AuditLog auditLog, PurchaseOrderStatus<Guid> contract)
         {
+            ChannelFactory<IPurchaseOrderStatus> factory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderStatus> factory = GetFactory();
+                factory = GetFactory();
                 PurchaseOrderStatus<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
 
@@ -64,6 +69,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }

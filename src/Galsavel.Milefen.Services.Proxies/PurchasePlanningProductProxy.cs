@@ -18,9 +18,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<PurchasePlanningProduct<Guid>> Get(AuditLog auditLog,Guid id)
         {
+            ChannelFactory<IPurchasePlanningProduct> factory = null;
             try
             {
-                ChannelFactory<IPurchasePlanningProduct> factory = GetFactory();
+                factory = GetFactory();
 
                 PurchasePlanningProduct<Guid> PurchasePlanningProduct = await factory.CreateChannel().Get(auditLog, id);
 
@@ -31,16 +32,18 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
 
         public async Task<GridResult<PurchasePlanningProduct<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchasePlanningProduct> factory = null;
             try
             {
 
-                ChannelFactory<IPurchasePlanningProduct> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<PurchasePlanningProduct<Guid>> gridResult = await factory.CreateChannel().GetList(auditLog, gridOptions);
 
                 factory.Close();
@@ -50,16 +53,18 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
 
         public async Task<GridResult<PurchasePlanningProduct<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchasePlanningProduct> factory = null;
             try
             {
 
-                ChannelFactory<IPurchasePlanningProduct> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<PurchasePlanningProduct<Guid>> gridResult = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, identifer, gridOptions);
 
                 factory.Close();
@@ -69,16 +74,18 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem ", ex);
             }
         }
 
         public async Task<GridResult<PurchasePlanningProduct<Guid>>> GetListPagingQuery(AuditLog auditLog, QueryDefinition query, GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchasePlanningProduct> factory = null;
             try
             {
 
-                ChannelFactory<IPurchasePlanningProduct> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<PurchasePlanningProduct<Guid>> gridResult = await factory.CreateChannel().GetListPagingQuery(auditLog, query, gridOptions);
 
                 factory.Close();
@@ -88,6 +95,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem ", ex);
             }
         }
@@ -95,29 +103,33 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<PurchasePlanningProduct<Guid>> Add(AuditLog auditLog, PurchasePlanningProduct<Guid> pp)
         {
+            ChannelFactory<IPurchasePlanningProduct> factory = null;
             try
             {
-                ChannelFactory<IPurchasePlanningProduct> factory = GetFactory();
+                factory = GetFactory();
                 PurchasePlanningProduct<Guid> result = await factory.CreateChannel().Add(auditLog, pp);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, PurchasePlanningProduct<Guid> pp)
         {
+            ChannelFactory<IPurchasePlanningProduct> factory = null;
             try
             {
-                ChannelFactory<IPurchasePlanningProduct> factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Update(auditLog, pp);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
@@ -125,8 +137,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, PurchasePlanningProduct<Guid> pp)
         {
             ChannelFactory<IPurchasePlanningProduct> factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, pp);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, pp);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<IPurchasePlanningProduct> GetFactory()

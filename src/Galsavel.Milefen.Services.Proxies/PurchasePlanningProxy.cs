@@ -18,9 +18,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<PurchasePlanningData> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IPurchasePlanning> factory = null;
             try
             {
-                ChannelFactory<IPurchasePlanning> factory = GetFactory();
+                factory = GetFactory();
 
                 PurchasePlanningData purchaseDocument = await factory.CreateChannel().Get(auditLog, id);
 
@@ -31,16 +32,18 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
 
         public async Task<GridResult<PurchasePlanningData>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchasePlanning> factory = null;
             try
             {
 
-                ChannelFactory<IPurchasePlanning> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<PurchasePlanningData> gridResult = await factory.CreateChannel().GetList(auditLog, gridOptions);
 
                 factory.Close();
@@ -50,35 +53,40 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
 
         public async Task<PurchasePlanningData> Add(AuditLog auditLog, PurchasePlanningData pp)
         {
+            ChannelFactory<IPurchasePlanning> factory = null;
             try
             {
-                ChannelFactory<IPurchasePlanning> factory = GetFactory();
+                factory = GetFactory();
                 PurchasePlanningData result = await factory.CreateChannel().Add(auditLog, pp);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, PurchasePlanningData pp)
         {
+            ChannelFactory<IPurchasePlanning> factory = null;
             try
             {
-                ChannelFactory<IPurchasePlanning> factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Update(auditLog, pp);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
@@ -86,8 +94,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, PurchasePlanningData pp)
         {
             ChannelFactory<IPurchasePlanning> factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, pp);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, pp);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<IPurchasePlanning> GetFactory()

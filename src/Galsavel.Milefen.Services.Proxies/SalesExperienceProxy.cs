@@ -32,15 +32,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Retorna un Objeto</returns>
         public async Task<SalesExperience<Guid>> Get(Guid id)
         {
+            ChannelFactory<ISalesExperience> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception exc)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", exc);
             }
         }
@@ -52,15 +54,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Retorna un Objeto</returns>
         public async Task<GridResult<SalesExperience<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ISalesExperience> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().GetList(gridOptions);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception exc)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", exc);
             }
         }
@@ -74,9 +78,17 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<SalesExperience<Guid>> Add(AuditLog auditLog, SalesExperience<Guid> contract)
         {
             var channelFactory = GetFactory();
-            var result = await channelFactory.CreateChannel().Add(auditLog, contract);
-            channelFactory.Close();
-            return result;
+            try
+            {
+                var result = await channelFactory.CreateChannel().Add(auditLog, contract);
+                channelFactory.Close();
+                return result;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -88,8 +100,16 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Update(AuditLog auditLog, SalesExperience<Guid> contract)
         {
             var channelFactory = GetFactory();
-            await channelFactory.CreateChannel().Update(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Update(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -101,9 +121,17 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Delete(AuditLog auditLog, SalesExperience<Guid> contract)
         {
             var channelFactory = GetFactory();
+            try
+            {
 
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
         #endregion
 

@@ -105,9 +105,10 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<SupplierCategory<Guid>> Get(Guid id)
         {
+            ChannelFactory<ISupplierCategory> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var result = await client.Get(id);
                 factory.Close();
@@ -115,15 +116,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<SupplierCategory<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierCategory> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var result = await client.GetList(gridOptions);
                 factory.Close();
@@ -131,15 +134,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<SupplierCategory<Guid>>> GetListByIdOptionTwo(Guid identifer, GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierCategory> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var result = await client.GetListByIdOptionTwo(identifer, gridOptions);
                 factory.Close();
@@ -147,15 +152,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<SupplierCategory<Guid>>> GetListPaginadoById(Guid Id, GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierCategory> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var result = await client.GetListPaginadoById(Id, gridOptions);
                 factory.Close();
@@ -163,6 +170,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -175,10 +183,18 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<SupplierCategory<Guid>> Add(AuditLog auditLog, SupplierCategory<Guid> contract)
         {
             var factory = GetFactory();
-            var client = factory.CreateChannel();
-            var result = await client.Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                var client = factory.CreateChannel();
+                var result = await client.Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -188,15 +204,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Return the result of the crud operation.</returns>
         public async Task Update(AuditLog auditLog, SupplierCategory<Guid> contract)
         {
+            ChannelFactory<ISupplierCategory> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 await client.Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -208,15 +226,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Return the result of the crud operation.</returns>
         public async Task Delete(AuditLog auditLog, SupplierCategory<Guid> contract)
         {
+            ChannelFactory<ISupplierCategory> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 await client.Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }         

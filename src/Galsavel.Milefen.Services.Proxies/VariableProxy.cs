@@ -27,9 +27,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Task</returns>
         public async Task<Variable<Guid>> Get(Guid id)
         {
+            ChannelFactory<IVariable> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
 
                 var result = await factory.CreateChannel().Get(id);
 
@@ -39,6 +40,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception exeption)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", exeption);
             }
         }
@@ -50,9 +52,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Task</returns>
         public async Task<GridResult<Variable<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IVariable> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
 
                 var result = await factory.CreateChannel().GetList(gridOptions);
 
@@ -62,6 +65,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception exeption)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", exeption);
             }
         }
@@ -75,12 +79,20 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<Variable<Guid>> Add(AuditLog auditLog, Variable<Guid> contract)
         {
             var factory = GetFactory();
+            try
+            {
 
-            var result = await factory.CreateChannel().Add(auditLog, contract);
+                var result = await factory.CreateChannel().Add(auditLog, contract);
 
-            factory.Close();
+                factory.Close();
 
-            return result;
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -91,9 +103,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>Task</returns>
         public async Task Update(AuditLog auditLog, Variable<Guid> contract)
         {
+            ChannelFactory<IVariable> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
 
                 await factory.CreateChannel().Update(auditLog, contract);
 
@@ -101,6 +114,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception exception)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", exception);
             }
         }
@@ -114,10 +128,18 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, Variable<Guid> contract)
         {
             var factory = GetFactory();
+            try
+            {
 
-            await factory.CreateChannel().Delete(auditLog, contract);
+                await factory.CreateChannel().Delete(auditLog, contract);
 
-            factory.Close();
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
 

@@ -21,30 +21,34 @@ namespace Galsavel.Milefen.Services.Proxy
         #region Abstracts
         public async Task<Acknowledgment<Guid>> Get(Guid id)
         {
+            ChannelFactory<IAcknowledgment> factory = null;
             try
             {
-                ChannelFactory<IAcknowledgment> factory = GetFactory();
+                factory = GetFactory();
                 Acknowledgment<Guid> result = await factory.CreateChannel().Get(id);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<Acknowledgment<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IAcknowledgment> factory = null;
             try
             {
-                ChannelFactory<IAcknowledgment> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<Acknowledgment<Guid>> result = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -52,23 +56,47 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<Acknowledgment<Guid>> Add(AuditLog auditLog, Acknowledgment<Guid> contract)
         {
             ChannelFactory<IAcknowledgment> factory = GetFactory();
-            Acknowledgment<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                Acknowledgment<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, Acknowledgment<Guid> contract)
         {
             ChannelFactory<IAcknowledgment> factory = GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, Acknowledgment<Guid> contract)
         {
             ChannelFactory<IAcknowledgment> factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         #endregion
 

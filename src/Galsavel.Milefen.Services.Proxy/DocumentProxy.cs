@@ -21,30 +21,34 @@ namespace Galsavel.Milefen.Services.Proxy
         #region Abstracts
         public async Task<Document<Guid>> Get(Guid id)
         {
+            ChannelFactory<IDocument> factory = null;
             try
             {
-                ChannelFactory<IDocument> factory = GetFactory();
+                factory = GetFactory();
                 Document<Guid> result = await factory.CreateChannel().Get(id);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<Document<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IDocument> factory = null;
             try
             {
-                ChannelFactory<IDocument> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<Document<Guid>> result = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -52,23 +56,47 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<Document<Guid>> Add(AuditLog auditLog, Document<Guid> contract)
         {
             ChannelFactory<IDocument> factory = GetFactory();
-            Document<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                Document<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, Document<Guid> contract)
         {
             ChannelFactory<IDocument> factory = GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, Document<Guid> contract)
         {
             ChannelFactory<IDocument> factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         #endregion
 

@@ -21,30 +21,34 @@ namespace Galsavel.Milefen.Services.Proxy
         #region Abstracts
         public async Task<DomainEntity<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IDomainEntity> factory = null;
             try
             {
-                ChannelFactory<IDomainEntity> factory = GetFactory();
+                factory = GetFactory();
                 DomainEntity<Guid> result = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<DomainEntity<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IDomainEntity> factory = null;
             try
             {
-                ChannelFactory<IDomainEntity> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<DomainEntity<Guid>> result = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -52,23 +56,47 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<DomainEntity<Guid>> Add(AuditLog auditLog, DomainEntity<Guid> contract)
         {
             ChannelFactory<IDomainEntity> factory = GetFactory();
-            DomainEntity<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                DomainEntity<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, DomainEntity<Guid> contract)
         {
             ChannelFactory<IDomainEntity> factory = GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, DomainEntity<Guid> contract)
         {
             ChannelFactory<IDomainEntity> factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         #endregion
 

@@ -21,30 +21,34 @@ namespace Galsavel.Milefen.Services.Proxy
         #region Abstracts
         public async Task<DomainObject<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IDomainObject> factory = null;
             try
             {
-                ChannelFactory<IDomainObject> factory = GetFactory();
+                factory = GetFactory();
                 DomainObject<Guid> result = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<DomainObject<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IDomainObject> factory = null;
             try
             {
-                ChannelFactory<IDomainObject> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<DomainObject<Guid>> result = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -52,23 +56,47 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<DomainObject<Guid>> Add(AuditLog auditLog, DomainObject<Guid> contract)
         {
             ChannelFactory<IDomainObject> factory = GetFactory();
-            DomainObject<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                DomainObject<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, DomainObject<Guid> contract)
         {
             ChannelFactory<IDomainObject> factory = GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, DomainObject<Guid> contract)
         {
             ChannelFactory<IDomainObject> factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         #endregion
 

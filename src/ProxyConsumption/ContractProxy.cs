@@ -20,9 +20,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns></returns>
         public async Task<Core.Domain.Contract.Contract<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IContract> factory = null;
             try
             {
-                ChannelFactory<IContract> factory = GetFactory();
+                factory = GetFactory();
 
                 Core.Domain.Contract.Contract<Guid> result = await factory.CreateChannel().Get(auditLog, id);
 
@@ -30,6 +31,7 @@ namespace Galsavel.Milefen.Services.Proxy
                 return result;
             }
             catch(Exception ex) {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -43,9 +45,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns></returns>
         public async Task<GridResult<Core.Domain.Contract.Contract<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContract> factory = null;
             try
             {
-                ChannelFactory<IContract> factory = GetFactory();
+                factory = GetFactory();
 
                 GridResult<Core.Domain.Contract.Contract<Guid>> result = await factory.CreateChannel().GetList(auditLog,gridOptions);
                 factory.Close();
@@ -54,15 +57,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
 
         }
         public async Task<GridResult<Core.Domain.Contract.Contract<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContract> factory = null;
             try
             {
-                ChannelFactory<IContract> factory = GetFactory();
+                factory = GetFactory();
 
                 GridResult<Core.Domain.Contract.Contract<Guid>> result = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, id, gridOptions);
                 factory.Close();
@@ -71,14 +76,16 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<Core.Domain.Contract.Contract<Guid>>> GetListByIdOptionOne(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContract> factory = null;
             try
             {
-                ChannelFactory<IContract> factory = GetFactory();
+                factory = GetFactory();
 
                 GridResult<Core.Domain.Contract.Contract<Guid>> result = await factory.CreateChannel().GetListByIdOptionOne(auditLog, id, gridOptions);
                 factory.Close();
@@ -87,6 +94,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -97,9 +105,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns></returns>
         public async Task<GridResult<Core.Domain.Contract.Contract<Guid>>> GetListPaging(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContract> factory = null;
             try
             {
-                ChannelFactory<IContract> factory = GetFactory();
+                factory = GetFactory();
 
                 GridResult<Core.Domain.Contract.Contract<Guid>> result = await factory.CreateChannel().GetListPaging(auditLog,gridOptions);
                 factory.Close();
@@ -108,6 +117,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -122,16 +132,25 @@ namespace Galsavel.Milefen.Services.Proxy
         {
 
             ChannelFactory<IContract> factory = GetFactory();
-            List<Core.Domain.Contract.Contract<Guid>> result = await factory.CreateChannel().Add(auditLog,contract, Email);
+            try
+            {
+                List<Core.Domain.Contract.Contract<Guid>> result = await factory.CreateChannel().Add(auditLog,contract, Email);
 
-            factory.Close();
-            return result;
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         public async Task<GridResult<Core.Domain.Contract.Contract<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid identifer, Guid identifer3, string identifer2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContract> factory = null;
             try
             {
-                ChannelFactory<IContract> factory = GetFactory();
+                factory = GetFactory();
 
                 GridResult<Core.Domain.Contract.Contract<Guid>> result = await factory.CreateChannel().GetListByOtherValues(auditLog, identifer, identifer3, identifer2, gridOptions);
                 factory.Close();
@@ -140,6 +159,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
 
@@ -154,10 +174,18 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Update(AuditLog auditLog, Core.Domain.Contract.Contract<Guid> contract)
         {
             ChannelFactory<IContract> factory = GetFactory();
+            try
+            {
 
-            await factory.CreateChannel().Update(auditLog,contract);
+                await factory.CreateChannel().Update(auditLog,contract);
 
-            factory.Close();
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -167,15 +195,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns></returns>
         public async Task Delete(AuditLog auditLog, Core.Domain.Contract.Contract<Guid> contract)
         {
+            ChannelFactory<IContract> factory = null;
             try
             {
-                ChannelFactory<IContract> factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Delete(auditLog, contract);
 
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -187,9 +217,10 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns></returns>
         public async Task<GridResult<Core.Domain.Contract.Contract<Guid>>> GetContractsforPurchaseOrderCreate(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContract> factory = null;
             try
             {
-                ChannelFactory<IContract> factory = GetFactory();
+                factory = GetFactory();
 
                 GridResult<Core.Domain.Contract.Contract<Guid>> result = await factory.CreateChannel().GetContractsforPurchaseOrderCreate(auditLog,gridOptions);
                 factory.Close();
@@ -198,6 +229,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -207,9 +239,10 @@ namespace Galsavel.Milefen.Services.Proxy
             string identifer2,
             GridOptions gridOptions = null)
         {
+            ChannelFactory<IContract> factory = null;
             try
             {
-                ChannelFactory<IContract> factory = GetFactory();
+                factory = GetFactory();
 
                 GridResult<Core.Domain.Contract.Contract<Guid>> result = await factory.CreateChannel().GetListContractToSupplier(identifer,
                     identifer3,
@@ -220,6 +253,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Reflection;
 using System.ServiceModel;
 using System.Threading.Tasks;
@@ -79,6 +80,29 @@ namespace Galsavel.Milefen.Services.Proxies.Tests
 
             Assert.True(Same(call.Answer, returned), "the proxy did not return the stand-in's answer");
         }
+
+        [Theory]
+        [MemberData(nameof(Methods))]
+        public async Task EveryProxyMethodLetsGoOfItsConnectionWhenTheCallFails(string row)
+        {
+            MethodInfo method = Proxies.GetExportedTypes().SelectMany(type => type.GetMethods()).Single(m => RowName(m) == row);
+            object proxy = StandInFixture.Configure(Activator.CreateInstance(method.DeclaringType, new object[] { true }), ConfigurationManager.AppSettings["CompanyEndPoint"], "wrong");
+            object[] arguments = method.GetParameters().Select(parameter => Make(parameter.ParameterType)).ToArray();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            int before = OpenConnections();
+
+            await Assert.ThrowsAnyAsync<Exception>(() => (Task)method.Invoke(proxy, arguments));
+
+            Assert.Equal(before, OpenConnections());
+        }
+
+        /// <summary>
+        /// The connections that this process holds open to the stand-in.
+        /// </summary>
+        private static int OpenConnections() =>
+            IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+                .Count(c => c.State == TcpState.Established && c.RemoteEndPoint.Port == new Uri(ConfigurationManager.AppSettings["CompanyEndPoint"]).Port);
 
         private static string RowName(MethodInfo method) =>
             $"{method.DeclaringType.Name}.{method.Name}({string.Join(", ", method.GetParameters().Select(p => p.ParameterType.Name.Split('`')[0]))})";

@@ -26,7 +26,7 @@ namespace Galsavel.Milefen.Services.Proxies.Tests
         /// </summary>
         public static T Configure<T>(T proxy, string endPoint, string password = null)
         {
-            foreach (var property in typeof(T).GetProperties())
+            foreach (var property in proxy.GetType().GetProperties())
             {
                 string value = property.Name switch
                 {

@@ -22,9 +22,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<CustomerContact<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<ICustomerContact> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.Get(auditLog, id);
                 factory.Close();
@@ -32,15 +33,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task<GridResult<CustomerContact<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<ICustomerContact> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.GetList(auditLog, gridOptions);
                 factory.Close();
@@ -48,15 +51,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task<GridResult<CustomerContact<Guid>>> GetListPaginadoById(AuditLog auditLog, Guid id, GridOptions gridOptions)
         {
+            ChannelFactory<ICustomerContact> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.GetListPaginadoById(auditLog, id, gridOptions);
                 factory.Close();
@@ -64,6 +69,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
@@ -71,31 +77,49 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<CustomerContact<Guid>> Add(AuditLog auditLog, CustomerContact<Guid> contract)
         {
             var factory = GetFactory();
-            var channel = factory.CreateChannel();
-            var result = await channel.Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                var channel = factory.CreateChannel();
+                var result = await channel.Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, CustomerContact<Guid> contract)
         {
             var factory = GetFactory();
-            var channel = factory.CreateChannel();
-            await channel.Update(auditLog, contract);
-            factory.Close();            
+            try
+            {
+                var channel = factory.CreateChannel();
+                await channel.Update(auditLog, contract);
+                factory.Close();            
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, CustomerContact<Guid> contract)
         {
+            ChannelFactory<ICustomerContact> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 await channel.Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }

@@ -22,9 +22,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<SupplierContact<Guid>> Get(Guid id)
         {
+            ChannelFactory<ISupplierContact> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.Get(id);
                 factory.Close();
@@ -32,15 +33,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task<GridResult<SupplierContact<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierContact> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.GetList(gridOptions);
                 factory.Close();
@@ -48,15 +51,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task<GridResult<SupplierContact<Guid>>> GetListPaginadoById(Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierContact> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.GetListPaginadoById(id, gridOptions);
                 factory.Close();
@@ -64,6 +69,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
@@ -71,32 +77,50 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<SupplierContact<Guid>> Add(AuditLog auditLog, SupplierContact<Guid> contract)
         {
             var factory = GetFactory();
-            var channel = factory.CreateChannel();
-            var result = await channel.Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                var channel = factory.CreateChannel();
+                var result = await channel.Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
 
         public async Task Update(AuditLog auditLog, SupplierContact<Guid> contract)
         {
             var factory = GetFactory();
-            var channel = factory.CreateChannel();
-            await channel.Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                var channel = factory.CreateChannel();
+                await channel.Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, SupplierContact<Guid> contract)
         {
+            ChannelFactory<ISupplierContact> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 await channel.Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }

@@ -22,9 +22,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<Supplier<Guid>> Get(Guid id)
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.Get(id);
                 factory.Close();
@@ -32,15 +33,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task<Supplier<Guid>> GetByTIN(string TIN)
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.GetByTIN(TIN);
                 factory.Close();
@@ -48,6 +51,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
@@ -55,38 +59,50 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<Supplier<Guid>> Add(AuditLog auditLog, Supplier<Guid> contract)
         {
             var factory = GetFactory();
-            var channel = factory.CreateChannel();
-            var result = await channel.Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                var channel = factory.CreateChannel();
+                var result = await channel.Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, Supplier<Guid> contract)
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 await channel.Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task Delete(AuditLog auditLog, Supplier<Guid> contract)
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 await channel.Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
@@ -94,9 +110,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GridResult<Supplier<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.GetList(gridOptions);
                 factory.Close();
@@ -104,15 +121,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
 
         public async Task<GridResult<Supplier<Guid>>> GetListByIdOptionTwo(Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.GetListByIdOptionTwo(id, gridOptions);
                 factory.Close();
@@ -120,15 +139,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task<GridResult<Supplier<Guid>>> GetListByOtherValues(Guid identifier, Guid identifier3, string identifier2, GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.GetListByOtherValues(identifier, identifier3, identifier2, gridOptions);
                 factory.Close();
@@ -136,15 +157,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task<GridResult<Supplier<Guid>>> GetListSupplier(bool aprobado, GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.GetListSupplier(aprobado, gridOptions);
                 factory.Close();
@@ -152,15 +175,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task<decimal> Evaluation(Supplier<Guid> supplier)
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.Evaluation(supplier);
                 factory.Close();
@@ -168,15 +193,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task<Formula> GetFormula()
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 var result = await channel.GetFormula();
                 factory.Close();
@@ -184,21 +211,24 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
 
         public async Task SaveFormula(string formula)
         {
+            ChannelFactory<ISupplier> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var channel = factory.CreateChannel();
                 await channel.SaveFormula(formula);
                 factory.Close();
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }

@@ -17,15 +17,17 @@ namespace Galsavel.Milefen.Services.Proxy
         }
         public async Task<BiddingPodiumCriteria<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IBiddingPodiumCriteria> factory = null;
             try
             {
-                ChannelFactory<IBiddingPodiumCriteria> factory = this.GetFactory();
+                factory = this.GetFactory();
                 BiddingPodiumCriteria<Guid> result = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -33,58 +35,80 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<BiddingPodiumCriteria<Guid>> Add(AuditLog auditLog, BiddingPodiumCriteria<Guid> contract)
         {
             ChannelFactory<IBiddingPodiumCriteria> factory = this.GetFactory();
-            BiddingPodiumCriteria<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                BiddingPodiumCriteria<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, BiddingPodiumCriteria<Guid> contract)
         {
             ChannelFactory<IBiddingPodiumCriteria> factory = this.GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, BiddingPodiumCriteria<Guid> contract)
         {
+            ChannelFactory<IBiddingPodiumCriteria> factory = null;
             try
             {
-                ChannelFactory<IBiddingPodiumCriteria> factory = this.GetFactory();
+                factory = this.GetFactory();
                 await factory.CreateChannel().Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<BiddingPodiumCriteria<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingPodiumCriteria> factory = null;
             try
             {
-                ChannelFactory<IBiddingPodiumCriteria> factory = this.GetFactory();
+                factory = this.GetFactory();
                 GridResult<BiddingPodiumCriteria<Guid>> result = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<BiddingPodiumCriteria<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingPodiumCriteria> factory = null;
             try
             {
-                ChannelFactory<IBiddingPodiumCriteria> factory = this.GetFactory();
+                factory = this.GetFactory();
                 GridResult<BiddingPodiumCriteria<Guid>> result = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, identifer, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }

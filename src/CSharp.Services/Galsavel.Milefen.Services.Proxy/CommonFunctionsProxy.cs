@@ -18,8 +18,16 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task SendEmailSupport(AuditLog auditLog, string Body, string email)
         {
             ChannelFactory<ICommonFunctions> factory = this.GetFactory();
-            await factory.CreateChannel().SendEmailSupport(auditLog, Body, email);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().SendEmailSupport(auditLog, Body, email);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<ICommonFunctions> GetFactory()

@@ -17,75 +17,85 @@ namespace Galsavel.Milefen.Services.Proxy
         }
         public async Task<JoinContract<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IJoinContract> factory = null;
             try
             {
-                ChannelFactory<IJoinContract> factory = this.GetFactory();
+                factory = this.GetFactory();
                 JoinContract<Guid> result = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<JoinContract<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IJoinContract> factory = null;
             try
             {
-                ChannelFactory<IJoinContract> factory = this.GetFactory();
+                factory = this.GetFactory();
                 GridResult<JoinContract<Guid>> result = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<JoinContract<Guid>>> GetListPaginadoById(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IJoinContract> factory = null;
             try
             {
-                ChannelFactory<IJoinContract> factory = this.GetFactory();
+                factory = this.GetFactory();
                 GridResult<JoinContract<Guid>> result = await factory.CreateChannel().GetListPaginadoById(auditLog, id, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<JoinContract<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, String id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IJoinContract> factory = null;
             try
             {
-                ChannelFactory<IJoinContract> factory = this.GetFactory();
+                factory = this.GetFactory();
                 GridResult<JoinContract<Guid>> result = await factory.CreateChannel().GetListByOtherValues(auditLog,id, id3, id2, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<JoinContract<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
+            ChannelFactory<IJoinContract> factory = null;
             try
             {
-                ChannelFactory<IJoinContract> factory = this.GetFactory();
+                factory = this.GetFactory();
                 GridResult<JoinContract<Guid>> result = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, identifer, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -93,21 +103,31 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<JoinContract<Guid>> Add(AuditLog auditLog, JoinContract<Guid> contract)
         {
             ChannelFactory<IJoinContract> factory = this.GetFactory();
-            JoinContract<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                JoinContract<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, JoinContract<Guid> contract)
         {
+            ChannelFactory<IJoinContract> factory = null;
             try
             {
-                ChannelFactory<IJoinContract> factory = this.GetFactory();
+                factory = this.GetFactory();
                 await factory.CreateChannel().Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -115,8 +135,16 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Delete(AuditLog auditLog, JoinContract<Guid> contract)
         {
             ChannelFactory<IJoinContract> factory = this.GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<IJoinContract> GetFactory()

@@ -34,9 +34,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<FeatureConfigurationCompany<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IFeatureConfigurationCompany> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var response = await client.Get(auditLog, id);
                 factory.Close();
@@ -44,15 +45,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<FeatureConfigurationCompany<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IFeatureConfigurationCompany> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var response = await client.GetList(auditLog,  gridOptions);
                 factory.Close();
@@ -60,15 +63,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
       public async Task<GridResult<FeatureConfigurationCompany<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid identifer, Guid identifer3 = default(Guid), string identifer2 = null, GridOptions gridOptions = null)
         {
+            ChannelFactory<IFeatureConfigurationCompany> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var response = await client.GetListByOtherValues(auditLog, identifer, identifer3, identifer2, gridOptions);
                 factory.Close();
@@ -76,6 +81,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -83,23 +89,33 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<FeatureConfigurationCompany<Guid>> Add(AuditLog auditLog, FeatureConfigurationCompany<Guid> contract)
         {
             var factory = GetFactory();
-            var client = factory.CreateChannel();
-            var response = await client.Add(auditLog, contract);
-            factory.Close();
-            return response;
+            try
+            {
+                var client = factory.CreateChannel();
+                var response = await client.Add(auditLog, contract);
+                factory.Close();
+                return response;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, FeatureConfigurationCompany<Guid> contract)
         {
+            ChannelFactory<IFeatureConfigurationCompany> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 await client.Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -107,9 +123,17 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, FeatureConfigurationCompany<Guid> contract)
         {
             var factory = GetFactory();
-            var client = factory.CreateChannel();
-            await client.Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                var client = factory.CreateChannel();
+                await client.Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<IFeatureConfigurationCompany> GetFactory()

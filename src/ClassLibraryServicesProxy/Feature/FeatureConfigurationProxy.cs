@@ -34,9 +34,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<FeatureConfiguration<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IFeatureConfiguration> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var response = await client.Get(auditLog, id);
                 factory.Close();
@@ -44,15 +45,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<FeatureConfiguration<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IFeatureConfiguration> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var response = await client.GetList(auditLog,  gridOptions);
                 factory.Close();
@@ -60,6 +63,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -67,23 +71,33 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<FeatureConfiguration<Guid>> Add(AuditLog auditLog, FeatureConfiguration<Guid> contract)
         {
             var factory = GetFactory();
-            var client = factory.CreateChannel();
-            var response = await client.Add(auditLog, contract);
-            factory.Close();
-            return response;
+            try
+            {
+                var client = factory.CreateChannel();
+                var response = await client.Add(auditLog, contract);
+                factory.Close();
+                return response;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, FeatureConfiguration<Guid> contract)
         {
+            ChannelFactory<IFeatureConfiguration> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 await client.Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -91,9 +105,17 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, FeatureConfiguration<Guid> contract)
         {
             var factory = GetFactory();
-            var client = factory.CreateChannel();
-            await client.Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                var client = factory.CreateChannel();
+                await client.Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<IFeatureConfiguration> GetFactory()

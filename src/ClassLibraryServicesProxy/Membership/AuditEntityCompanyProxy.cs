@@ -35,9 +35,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<AuditEntityCompany<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IAuditEntityCompany> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var response = await client.Get(auditLog, id);
                 factory.Close();
@@ -45,15 +46,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<AuditEntityCompany<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IAuditEntityCompany> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var response = await client.GetList(auditLog, gridOptions);
                 factory.Close();
@@ -61,6 +64,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -68,23 +72,33 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<AuditEntityCompany<Guid>> Add(AuditLog auditLog, AuditEntityCompany<Guid> contract)
         {
             var factory = GetFactory();
-            var client = factory.CreateChannel();
-            var response = await client.Add(auditLog, contract);
-            factory.Close();
-            return response;
+            try
+            {
+                var client = factory.CreateChannel();
+                var response = await client.Add(auditLog, contract);
+                factory.Close();
+                return response;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, AuditEntityCompany<Guid> contract)
         {
+            ChannelFactory<IAuditEntityCompany> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 await client.Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -92,9 +106,17 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, AuditEntityCompany<Guid> contract)
         {
             var factory = GetFactory();
-            var client = factory.CreateChannel();
-            await client.Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                var client = factory.CreateChannel();
+                await client.Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<IAuditEntityCompany> GetFactory()

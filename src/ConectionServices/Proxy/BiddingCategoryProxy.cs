@@ -41,9 +41,10 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<BiddingCategory<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IBiddingCategory> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingCategory> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 BiddingCategory<Guid> bidding = await channelFactory.CreateChannel().Get(auditLog, id);
 
@@ -53,15 +54,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<BiddingCategory<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingCategory> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingCategory> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<BiddingCategory<Guid>> Listbiddings = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
 
@@ -71,15 +74,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<BiddingCategory<Guid>>> GetListPaginadoById(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingCategory> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingCategory> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<BiddingCategory<Guid>> bidding = await channelFactory.CreateChannel().GetListPaginadoById(auditLog, id, gridOptions);
 
@@ -89,15 +94,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<BiddingCategory<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingCategory> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingCategory> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<BiddingCategory<Guid>> bidding = await channelFactory.CreateChannel().GetListByIdOptionTwo(auditLog, identifer, gridOptions);
 
@@ -107,6 +114,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -114,34 +122,45 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<BiddingCategory<Guid>> Add(AuditLog auditLog, BiddingCategory<Guid> contract)
         {
             ChannelFactory<IBiddingCategory> channelFactory = GetFactory();
+            try
+            {
 
-            BiddingCategory<Guid> result = await channelFactory.CreateChannel().Add(auditLog, contract);
+                BiddingCategory<Guid> result = await channelFactory.CreateChannel().Add(auditLog, contract);
 
-            channelFactory.Close();
+                channelFactory.Close();
 
-            return result;
+                return result;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, BiddingCategory<Guid> contract)
         {
+            ChannelFactory<IBiddingCategory> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingCategory> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
 
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Delete(AuditLog auditLog, BiddingCategory<Guid> contract)
         {
+            ChannelFactory<IBiddingCategory> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingCategory> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 await channelFactory.CreateChannel().Delete(auditLog, contract);
 
@@ -149,6 +168,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -41,9 +41,10 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<BiddingSupplier<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IBiddingSupplier> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 BiddingSupplier<Guid> biddingSupplier = await channelFactory.CreateChannel().Get(auditLog, id);
 
@@ -53,15 +54,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<BiddingSupplier<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingSupplier> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<BiddingSupplier<Guid>> biddingSupplier = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
 
@@ -71,15 +74,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<BiddingSupplier<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingSupplier> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<BiddingSupplier<Guid>> biddingSupplier = await channelFactory.CreateChannel().GetListByIdOptionTwo(auditLog, identifer, gridOptions);
 
@@ -89,15 +94,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<BiddingSupplier<Guid>>> GetListByIdOptionOne(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingSupplier> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<BiddingSupplier<Guid>> biddingSupplier = await channelFactory.CreateChannel().GetListByIdOptionOne(auditLog, identifer, gridOptions);
 
@@ -107,14 +114,16 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<BiddingSupplier<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3,string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingSupplier> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<BiddingSupplier<Guid>> biddingSupplier = await channelFactory.CreateChannel().GetListByOtherValues(auditLog, id,id3, id2, gridOptions);
 
@@ -124,6 +133,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -131,34 +141,45 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<BiddingSupplier<Guid>> Add(AuditLog auditLog, BiddingSupplier<Guid> contract)
         {
             ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+            try
+            {
 
-            BiddingSupplier<Guid> result = await channelFactory.CreateChannel().Add(auditLog, contract);
+                BiddingSupplier<Guid> result = await channelFactory.CreateChannel().Add(auditLog, contract);
 
-            channelFactory.Close();
+                channelFactory.Close();
 
-            return result;
+                return result;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, BiddingSupplier<Guid> contract)
         {
+            ChannelFactory<IBiddingSupplier> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
 
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Delete(AuditLog auditLog, BiddingSupplier<Guid> contract)
         {
+            ChannelFactory<IBiddingSupplier> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 await channelFactory.CreateChannel().Delete(auditLog, contract);
 
@@ -166,15 +187,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<Boolean> IsRehabilitateOfferToSupplier(AuditLog auditLog, Guid BiddingSupplierID)
         {
+            ChannelFactory<IBiddingSupplier> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 Boolean offerRehabilitated = await channelFactory.CreateChannel().IsRehabilitateOfferToSupplier(auditLog, BiddingSupplierID);
 
@@ -184,14 +207,16 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<BiddingSupplier<Guid>>> GetListNewOffersToSupplier(Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingSupplier> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<BiddingSupplier<Guid>> offersToSupplier = await channelFactory.CreateChannel().GetListNewOffersToSupplier (id, id3, id2, gridOptions);
 
@@ -201,14 +226,16 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<BiddingSupplier<Guid>>> GetListOffersToSupplier(Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingSupplier> channelFactory = null;
             try
             {
-                ChannelFactory<IBiddingSupplier> channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 GridResult<BiddingSupplier<Guid>> offersToSupplier = await channelFactory.CreateChannel().GetListOffersToSupplier(id, id3, id2, gridOptions);
 
@@ -218,6 +245,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }

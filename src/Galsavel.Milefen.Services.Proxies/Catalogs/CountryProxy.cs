@@ -17,9 +17,10 @@ namespace Galsavel.Milefen.Services.Proxies
         }
         public async Task<Country<Guid>> Get(Guid id)
         {
+            ChannelFactory<ICountry> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 var result = await proxy.Get(id);
                 channelFactory.Close();
@@ -27,14 +28,16 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task<GridResult<Country<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ICountry> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 var result = await proxy.GetList(gridOptions);
                 channelFactory.Close();
@@ -42,6 +45,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -49,32 +53,50 @@ namespace Galsavel.Milefen.Services.Proxies
         {
 
             var channelFactory = GetFactory();
-            var proxy = channelFactory.CreateChannel();
-            var result = await proxy.Add(auditLog, contract);
-            channelFactory.Close();
-            return result;
+            try
+            {
+                var proxy = channelFactory.CreateChannel();
+                var result = await proxy.Add(auditLog, contract);
+                channelFactory.Close();
+                return result;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, Country<Guid> contract)
         {
+            ChannelFactory<ICountry> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var proxy = channelFactory.CreateChannel();
                 await proxy.Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task Delete(AuditLog auditLog, Country<Guid> contract)
         {
             var channelFactory = GetFactory();
-            var proxy = channelFactory.CreateChannel();
-            await proxy.Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                var proxy = channelFactory.CreateChannel();
+                await proxy.Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<ICountry> GetFactory()

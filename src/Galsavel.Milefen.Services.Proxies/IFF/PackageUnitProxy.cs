@@ -71,9 +71,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<PackageUnit<Guid>> Get(Guid id)
         {
+            ChannelFactory<IPackageUnit> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
 
@@ -81,15 +82,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<PackageUnit<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IPackageUnit> ChannelFactory = null;
             try
             {
-                var ChannelFactory = GetFactory();
+                ChannelFactory = GetFactory();
                 var result = await ChannelFactory.CreateChannel().GetList(gridOptions);
                 ChannelFactory.Close();
 
@@ -97,15 +100,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                ChannelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<PackageUnit<Guid>> Add(AuditLog auditLog, PackageUnit<Guid> contract)
         {
+            ChannelFactory<IPackageUnit> ChannelFactory = null;
             try
             {
-                var ChannelFactory = GetFactory();
+                ChannelFactory = GetFactory();
                 var result = await ChannelFactory.CreateChannel().Add(auditLog, contract);
                 ChannelFactory.Close();
 
@@ -113,20 +118,23 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                ChannelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, PackageUnit<Guid> contract)
         {
+            ChannelFactory<IPackageUnit> ChannelFactory = null;
             try
             {
-                var ChannelFactory = GetFactory();
+                ChannelFactory = GetFactory();
                 await ChannelFactory.CreateChannel().Update(auditLog, contract);
                 ChannelFactory.Close();
             }
             catch (Exception ex)
             {
+                ChannelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -134,8 +142,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, PackageUnit<Guid> contract)
         {
             var ChannelFactory = GetFactory();
-            await ChannelFactory.CreateChannel().Delete(auditLog, contract);
-            ChannelFactory.Close();
+            try
+            {
+                await ChannelFactory.CreateChannel().Delete(auditLog, contract);
+                ChannelFactory.Close();
+            }
+            catch
+            {
+                ChannelFactory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<IPackageUnit> GetFactory()

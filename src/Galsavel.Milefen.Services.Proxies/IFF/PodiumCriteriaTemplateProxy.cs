@@ -36,24 +36,27 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<PodiumCriteriaTemplate<Guid>> Get(Guid id)
         {
+            ChannelFactory<IPodiumCriteriaTemplate> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<PodiumCriteriaTemplate<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IPodiumCriteriaTemplate> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().GetList(gridOptions);
                 channelFactory.Close();
 
@@ -61,35 +64,40 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<PodiumCriteriaTemplate<Guid>> Add(AuditLog auditLog, PodiumCriteriaTemplate<Guid> contract)
         {
+            ChannelFactory<IPodiumCriteriaTemplate> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, PodiumCriteriaTemplate<Guid> contract)
         {
+            ChannelFactory<IPodiumCriteriaTemplate> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -97,8 +105,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, PodiumCriteriaTemplate<Guid> contract)
         {
             var channelFactory = GetFactory();
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
         #region Private Methods
 

@@ -19,10 +19,11 @@ namespace Galsavel.Milefen.Services.Proxies
         #region Methods
         public async Task<TeamFunction<Guid>> Get(Guid id)
         {
+            ChannelFactory<ITeamFunction> factory = null;
             try
             {
 
-                ChannelFactory<ITeamFunction> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 TeamFunction<Guid> result = await service.Get(id);
@@ -34,6 +35,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
 
@@ -42,10 +44,11 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<GridResult<TeamFunction<Guid>>> GetList(GridOptions gridOptions = null)
         {
 
+            ChannelFactory<ITeamFunction> factory = null;
             try
             {
 
-                ChannelFactory<ITeamFunction> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 GridResult<TeamFunction<Guid>> result = await service.GetList(gridOptions);
@@ -57,16 +60,18 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<TeamFunction<Guid>> Add(AuditLog auditLog, TeamFunction<Guid> contract)
         {
+            ChannelFactory<ITeamFunction> factory = null;
             try
             {
 
-                ChannelFactory<ITeamFunction> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 TeamFunction<Guid> result = await service.Add(auditLog, contract);
@@ -78,6 +83,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -85,10 +91,11 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Update(AuditLog auditLog, TeamFunction<Guid> contract)
         {
 
+            ChannelFactory<ITeamFunction> factory = null;
             try
             {
 
-                ChannelFactory<ITeamFunction> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 await service.Update(auditLog, contract);
@@ -97,6 +104,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
 
@@ -106,11 +114,19 @@ namespace Galsavel.Milefen.Services.Proxies
         {
 
             ChannelFactory<ITeamFunction> factory = GetFactory();
-            var service = factory.CreateChannel();
+            try
+            {
+                var service = factory.CreateChannel();
 
-            await service.Delete(auditLog, contract);
+                await service.Delete(auditLog, contract);
 
-            factory.Close();
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         #endregion
         #region Config

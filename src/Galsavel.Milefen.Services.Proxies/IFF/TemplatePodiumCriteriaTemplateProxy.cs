@@ -36,24 +36,27 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<TemplatePodiumCriteriaTemplate<Guid>> Get(Guid id)
         {
+            ChannelFactory<ITemplatePodiumCriteriaTemplate> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<TemplatePodiumCriteriaTemplate<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ITemplatePodiumCriteriaTemplate> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().GetList(gridOptions);
                 channelFactory.Close();
 
@@ -61,21 +64,24 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<TemplatePodiumCriteriaTemplate<Guid>>> GetListParent(Guid identifer)
         {
+            ChannelFactory<ITemplatePodiumCriteriaTemplate> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var result = await channelFactory.CreateChannel().GetListParent(identifer);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -83,23 +89,47 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<TemplatePodiumCriteriaTemplate<Guid>> Add(AuditLog auditLog, TemplatePodiumCriteriaTemplate<Guid> contract)
         {
             var channelFactory = GetFactory();
-            var result = await channelFactory.CreateChannel().Add(auditLog, contract);
-            channelFactory.Close();
-            return result;
+            try
+            {
+                var result = await channelFactory.CreateChannel().Add(auditLog, contract);
+                channelFactory.Close();
+                return result;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, TemplatePodiumCriteriaTemplate<Guid> contract)
         {
             var channelFactory = GetFactory();
-            await channelFactory.CreateChannel().Update(auditLog, contract); 
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Update(auditLog, contract); 
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, TemplatePodiumCriteriaTemplate<Guid> contract)
         {
             var channelFactory = GetFactory();
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
         #region Private Methods
 

@@ -37,129 +37,147 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<PurchaseOrderProduct<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IPurchaseOrderProduct> channelFactory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderProduct> channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 PurchaseOrderProduct<Guid> result = await channelFactory.CreateChannel().Get(auditLog, id);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<PurchaseOrderProduct<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchaseOrderProduct> channelFactory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderProduct> channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 GridResult<PurchaseOrderProduct<Guid>> result = await channelFactory.CreateChannel().GetListByIdOptionTwo(auditLog, identifer, gridOptions);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<PurchaseOrderProduct<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchaseOrderProduct> channelFactory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderProduct> channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 GridResult<PurchaseOrderProduct<Guid>> result = await channelFactory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<PurchaseOrderProduct<Guid>> Add(AuditLog auditLog, PurchaseOrderProduct<Guid> contract)
         {
+            ChannelFactory<IPurchaseOrderProduct> channelFactory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderProduct> channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 PurchaseOrderProduct<Guid> result = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, PurchaseOrderProduct<Guid> contract)
         {
+            ChannelFactory<IPurchaseOrderProduct> channelFactory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderProduct> channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task GetProductsForPurchaseOrder(AuditLog auditLog, Guid SupplierID,Guid ContractID, string email)
         {
+            ChannelFactory<IPurchaseOrderProduct> channelFactory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderProduct> channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 await channelFactory.CreateChannel().GetProductsForPurchaseOrder(auditLog, SupplierID, ContractID, email);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Delete(AuditLog auditLog, PurchaseOrderProduct<Guid> contract)
         {
+            ChannelFactory<IPurchaseOrderProduct> channelFactory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderProduct> channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 await channelFactory.CreateChannel().Delete(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<PurchaseOrderProduct<Guid>>> CargueArchivo(AuditLog auditLog, List<XElement> xmlElements, Guid identifier, GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchaseOrderProduct> channelFactory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderProduct> channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 GridResult<PurchaseOrderProduct<Guid>> result = await channelFactory.CreateChannel().CargueArchivo(auditLog, xmlElements, identifier, gridOptions);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task UpdateQuantitySupplierTaked(AuditLog auditLog, List<PurchaseOrderProduct<Guid>> contract)
         {
+            ChannelFactory<IPurchaseOrderProduct> channelFactory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderProduct> channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 await channelFactory.CreateChannel().UpdateQuantitySupplierTaked(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -168,14 +186,16 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task RejectPurchaseOrderProducts(AuditLog auditLog, Dictionary<string, object> dic)
         {
+            ChannelFactory<IPurchaseOrderProduct> channelFactory = null;
             try
             {
-                ChannelFactory<IPurchaseOrderProduct> channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 await channelFactory.CreateChannel().RejectPurchaseOrderProducts(auditLog, dic);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -20,10 +20,11 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GalsavelContracts.TeamMember<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<ITeamMember> factory = null;
             try
             {
 
-                ChannelFactory<ITeamMember> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 GalsavelContracts.TeamMember<Guid> result = await service.Get(auditLog, id);
@@ -35,6 +36,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
 
@@ -42,10 +44,11 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GalsavelContracts.TeamMember<Guid>> Add(AuditLog auditLog, GalsavelContracts.TeamMember<Guid> contract)
         {
+            ChannelFactory<ITeamMember> factory = null;
             try
             {
 
-                ChannelFactory<ITeamMember> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 GalsavelContracts.TeamMember<Guid> result = await service.Add(auditLog, contract);
@@ -57,6 +60,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -64,10 +68,11 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Update(AuditLog auditLog, GalsavelContracts.TeamMember<Guid> contract)
         {
 
+            ChannelFactory<ITeamMember> factory = null;
             try
             {
 
-                ChannelFactory<ITeamMember> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 await service.Update(auditLog, contract);
@@ -76,6 +81,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
 
@@ -85,20 +91,29 @@ namespace Galsavel.Milefen.Services.Proxies
         {
 
             ChannelFactory<ITeamMember> factory = GetFactory();
-            var service = factory.CreateChannel();
+            try
+            {
+                var service = factory.CreateChannel();
 
-            await service.Delete(auditLog, contract);
+                await service.Delete(auditLog, contract);
 
-            factory.Close();
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task<GridResult<GalsavelContracts.TeamMember<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
 
+            ChannelFactory<ITeamMember> factory = null;
             try
             {
 
-                ChannelFactory<ITeamMember> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 GridResult<GalsavelContracts.TeamMember<Guid>> result = await service.GetList(auditLog, gridOptions);
@@ -110,6 +125,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -117,10 +133,11 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<GridResult<GalsavelContracts.TeamMember<Guid>>> GetListParent(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
 
+            ChannelFactory<ITeamMember> factory = null;
             try
             {
 
-                ChannelFactory<ITeamMember> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 GridResult<GalsavelContracts.TeamMember<Guid>> result = await service.GetListByIdOptionTwo(auditLog, identifer, gridOptions);
@@ -132,6 +149,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }

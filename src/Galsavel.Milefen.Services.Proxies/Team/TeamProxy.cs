@@ -20,10 +20,11 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GalsavelContracts.Team<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<ITeam> factory = null;
             try
             {
 
-                ChannelFactory<ITeam> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 GalsavelContracts.Team<Guid> result = await service.Get(auditLog, id);
@@ -35,6 +36,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
 
@@ -43,10 +45,11 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<Infrastructure.GridResult<GalsavelContracts.Team<Guid>>> GetList(AuditLog auditLog, Infrastructure.GridOptions gridOptions = null)
         {
 
+            ChannelFactory<ITeam> factory = null;
             try
             {
 
-                ChannelFactory<ITeam> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 Infrastructure.GridResult<GalsavelContracts.Team<Guid>> result = await service.GetList(auditLog, gridOptions);
@@ -58,16 +61,18 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GalsavelContracts.Team<Guid>> Add(AuditLog auditLog, GalsavelContracts.Team<Guid> contract)
         {
+            ChannelFactory<ITeam> factory = null;
             try
             {
 
-                ChannelFactory<ITeam> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 GalsavelContracts.Team<Guid> result = await service.Add(auditLog, contract);
@@ -79,6 +84,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -86,10 +92,11 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Update(AuditLog auditLog, GalsavelContracts.Team<Guid> contract)
         {
 
+            ChannelFactory<ITeam> factory = null;
             try
             {
 
-                ChannelFactory<ITeam> factory = GetFactory();
+                factory = GetFactory();
                 var service = factory.CreateChannel();
 
                 await service.Update(auditLog, contract);
@@ -98,6 +105,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
 
@@ -107,11 +115,19 @@ namespace Galsavel.Milefen.Services.Proxies
         {
 
             ChannelFactory<ITeam> factory = GetFactory();
-            var service = factory.CreateChannel();
+            try
+            {
+                var service = factory.CreateChannel();
 
-            await service.Delete(auditLog, contract);
+                await service.Delete(auditLog, contract);
 
-            factory.Close();
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         #endregion
         #region Config

@@ -25,9 +25,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>HistoricalConsumption</returns>
         public async Task<HistoricalConsumption<Guid>> Get(Guid id)
         {
+            ChannelFactory<IHistoricalConsumption> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var Contract = await proxy.Get(id);
                 factory.Close();
@@ -35,6 +36,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
@@ -47,9 +49,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>ActionResult<HistoricalConsumption> Response</returns>
         public async Task<HistoricalConsumption<Guid>> Add(AuditLog auditLog, HistoricalConsumption<Guid> pp)
         {
+            ChannelFactory<IHistoricalConsumption> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var Contract = await proxy.Add(auditLog, pp);
                 factory.Close();
@@ -57,6 +60,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
@@ -68,9 +72,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>ActionResult<HistoricalConsumption> Response </returns>
         public async Task<ActionResult<HistoricalConsumption<Guid>>> SaveMassive(int control)
         {
+            ChannelFactory<IHistoricalConsumption> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var Contract = await proxy.SaveMassive(control);
                 factory.Close();
@@ -78,6 +83,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
@@ -92,15 +98,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>ActionResult<HistoricalConsumption</returns>
         public async Task Update(AuditLog auditLog, HistoricalConsumption<Guid> pp)
         {
+            ChannelFactory<IHistoricalConsumption> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 await proxy.Update(auditLog, pp);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
@@ -114,9 +122,17 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, HistoricalConsumption<Guid> pp)
         {
             var factory = GetFactory();
-            var proxy = factory.CreateChannel();
-            await proxy.Delete(auditLog, pp);
-            factory.Close();
+            try
+            {
+                var proxy = factory.CreateChannel();
+                await proxy.Delete(auditLog, pp);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
 
@@ -127,9 +143,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>GridResult<HistoricalConsumption<Guid>></returns>
         public async Task<GridResult<HistoricalConsumption<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IHistoricalConsumption> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var Contract = await proxy.GetList(gridOptions);
                 factory.Close();
@@ -137,6 +154,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
@@ -149,9 +167,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>GridResult<HistoricalConsumption<Guid>>> Response</returns>
         public async Task<GridResult<HistoricalConsumption<Guid>>> GetList(string product)
         {
+            ChannelFactory<IHistoricalConsumption> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var Contract = await proxy.GetListHC(product);
                 factory.Close();
@@ -159,6 +178,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem ", ex);
             }
         }
@@ -170,9 +190,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns><see GridResult<AverageInfo></see>The series and average of series</returns>
         public async Task<GridResult<AverageInfo>> GetListMultipleParams(List<string> parameters)
         {
+            ChannelFactory<IHistoricalConsumption> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var Contract = await proxy.GetListMultipleParams(parameters);
                 factory.Close();
@@ -180,6 +201,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem ", ex);
             }
         }
@@ -191,9 +213,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns><see GridResult<AverageInfo></see>The series and average of series</returns>
         public async Task<GridResult<AverageInfo>> GetListMultipleParams2(List<string> parameters)
         {
+            ChannelFactory<IHistoricalConsumption> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var Contract = await proxy.GetListMultipleParams2(parameters);
                 factory.Close();
@@ -201,6 +224,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem ", ex);
             }
         }
@@ -215,9 +239,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task<GridResult<HistoricalConsumption<Guid>>> GetListPagingQuery(QueryDefinition query, GridOptions gridOptions = null)
         {
+            ChannelFactory<IHistoricalConsumption> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var Contract = await proxy.GetListPagingQueryAsync(query, gridOptions);
                 factory.Close();
@@ -225,6 +250,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem ", ex);
             }
         }
@@ -238,9 +264,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>ActionResult<StructureXLS></returns>
         public async Task ValidateHistoricalConsumption(List<StructureXLS> structureXLs, Guid Token, string email)
         {
+            ChannelFactory<IHistoricalConsumption> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 await proxy.ValidateHistoricalConsumption(structureXLs, Token, email);
                 factory.Close();
@@ -248,6 +275,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }

@@ -25,9 +25,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>ProductQuality</returns>
         public async Task<ProductQuality<Guid>> Get(Guid id)
         {
+            ChannelFactory<IProductQuality> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var Contract = await proxy.Get(id);
                 factory.Close();
@@ -35,6 +36,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -46,9 +48,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>GridResult<ProductQuality<Guid>></returns>
         public async Task<GridResult<ProductQuality<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IProductQuality> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var Contract = await proxy.GetList(gridOptions);
                 factory.Close();
@@ -56,6 +59,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -68,9 +72,10 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>ProductQuality</returns>
         public async Task<ProductQuality<Guid>> Add(AuditLog auditLog, ProductQuality<Guid> contract)
         {
+            ChannelFactory<IProductQuality> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 var record = await proxy.Add(auditLog, contract);
                 factory.Close();
@@ -78,6 +83,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -90,15 +96,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>ProductQuality</returns>
         public async Task Update(AuditLog auditLog, ProductQuality<Guid> contract)
         {
+            ChannelFactory<IProductQuality> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var proxy = factory.CreateChannel();
                 await proxy.Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -112,9 +120,17 @@ namespace Galsavel.Milefen.Services.Proxies
        public async Task Delete(AuditLog auditLog, ProductQuality<Guid> contract)
         {
             var factory = GetFactory();
-            var proxy = factory.CreateChannel();
-            await proxy.Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                var proxy = factory.CreateChannel();
+                await proxy.Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         #endregion
 

@@ -105,9 +105,10 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<SupplierCertification<Guid>> Get(Guid id)
         {
+            ChannelFactory<ISupplierCertification> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var result = await client.Get(id);
                 factory.Close();
@@ -115,15 +116,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<SupplierCertification<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierCertification> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var result = await client.GetList(gridOptions);
                 factory.Close();
@@ -131,15 +134,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<SupplierCertification<Guid>>> GetListByIdOptionOne(Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierCertification> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var result = await client.GetListByIdOptionOne(id, gridOptions);
                 factory.Close();
@@ -147,15 +152,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<SupplierCertification<Guid>>> GetListPaginadoById(Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierCertification> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 var result = await client.GetListPaginadoById(id, gridOptions);
                 factory.Close();
@@ -163,6 +170,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -175,10 +183,18 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<SupplierCertification<Guid>> Add(AuditLog auditLog, SupplierCertification<Guid> contract)
         {
             var factory = GetFactory();
-            var client = factory.CreateChannel();
-            var result = await client.Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                var client = factory.CreateChannel();
+                var result = await client.Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -189,9 +205,17 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Update(AuditLog auditLog, SupplierCertification<Guid> contract)
         {
             var factory = GetFactory();
-            var client = factory.CreateChannel();
-            await client.Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                var client = factory.CreateChannel();
+                await client.Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -201,15 +225,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Return the result of the crud operation.</returns>
         public async Task Delete(AuditLog auditLog, SupplierCertification<Guid> contract)
         {
+            ChannelFactory<ISupplierCertification> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var client = factory.CreateChannel();
                 await client.Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }         

@@ -41,15 +41,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>The <see cref="Task{ContractCustomer}"/>.</returns>
         public async Task<ContractCustomer<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IContractCustomer> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 var contract = await factory.CreateChannel().Get(auditLog,  id);
                 factory.Close();
                 return contract;
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
@@ -68,15 +70,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>The <see cref="Task{ContractCustomer}"/>.</returns>
         public async Task<GridResult<ContractCustomer<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractCustomer> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 var defaultContractsInformation = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
                 return defaultContractsInformation;
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
@@ -98,15 +102,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>The <see cref="Task{ContractCustomer}"/>.</returns>
         public async Task<GridResult<ContractCustomer<Guid>>> GetListByIdOptionOne(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractCustomer> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 var defaultContractsInformation = await factory.CreateChannel().GetListByIdOptionOne(auditLog, id, gridOptions);
                 factory.Close();
                 return defaultContractsInformation;
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
@@ -129,15 +135,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>The <see cref="Task{ContractCustomer}"/>.</returns>
         public async Task<GridResult<ContractCustomer<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractCustomer> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 var defaultContractsInformation = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, id, gridOptions);
                 factory.Close();
                 return defaultContractsInformation;
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }
@@ -165,15 +173,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// <returns>The <see cref="Task{ContractCustomer}"/>.</returns>
         public async Task<GridResult<ContractCustomer<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IContractCustomer> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 var defaultContractsInformation = await factory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
                 factory.Close();
                 return defaultContractsInformation;
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
            
@@ -197,9 +207,17 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<ContractCustomer<Guid>> Add(AuditLog auditLog, ContractCustomer<Guid> contract)
         {
             var factory = this.GetFactory();
-            var contractCustomer = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return contractCustomer;
+            try
+            {
+                var contractCustomer = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return contractCustomer;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         #endregion
         #region  Method update
@@ -217,14 +235,16 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task Update(AuditLog auditLog, ContractCustomer<Guid> contract)
         {
+            ChannelFactory<IContractCustomer> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 await factory.CreateChannel().Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }
@@ -244,14 +264,16 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task Delete(AuditLog auditLog, ContractCustomer<Guid> contract)
         {
+            ChannelFactory<IContractCustomer> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 await factory.CreateChannel().Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", e);
             }
         }

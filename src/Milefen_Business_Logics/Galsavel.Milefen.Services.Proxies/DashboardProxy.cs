@@ -43,15 +43,17 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </returns>
         public async Task<GridResult<Dashboard<Guid>>> GetGraphic(AuditLog audilog, GraficaDashboardAdmin grafica)
         {
+            ChannelFactory<IDashboard> factory = null;
             try
             {
-                var factory = this.GetFactory();
+                factory = this.GetFactory();
                 var graphic = await factory.CreateChannel().GetGraphic(audilog, grafica);
                 factory.Close();
                 return graphic;
             }
             catch (Exception e)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", e);
             }
         }

@@ -20,10 +20,11 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<INVIMAProduct<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IINVIMAProduct> ChanelFactory = null;
             try
             {
 
-                var ChanelFactory = GetFactory();
+                ChanelFactory = GetFactory();
                 var channel = ChanelFactory.CreateChannel();
 
                 INVIMAProduct<Guid> result = await channel.Get(auditLog, id);
@@ -34,6 +35,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                ChanelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem",
                     ex);
             }
@@ -41,10 +43,11 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GridResult<INVIMAProduct<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IINVIMAProduct> chanelFactory = null;
             try
             {
 
-                var chanelFactory = GetFactory();
+                chanelFactory = GetFactory();
                 var channel = chanelFactory.CreateChannel();
 
                 var result = await channel.GetList(auditLog, gridOptions);
@@ -55,6 +58,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                chanelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ",
                     ex);
             }
@@ -64,21 +68,30 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<INVIMAProduct<Guid>> Add(AuditLog auditLog, INVIMAProduct<Guid> contract)
         {
             var ChanelFactory = GetFactory();
-            var channel = ChanelFactory.CreateChannel();
+            try
+            {
+                var channel = ChanelFactory.CreateChannel();
 
-            INVIMAProduct<Guid> result = await channel.Add(auditLog, contract);
+                INVIMAProduct<Guid> result = await channel.Add(auditLog, contract);
 
-            ChanelFactory.Close();
+                ChanelFactory.Close();
 
-            return result;
+                return result;
+            }
+            catch
+            {
+                ChanelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, INVIMAProduct<Guid> contract)
         {
+            ChannelFactory<IINVIMAProduct> ChanelFactory = null;
             try
             {
 
-                var ChanelFactory = GetFactory();
+                ChanelFactory = GetFactory();
                 var channel = ChanelFactory.CreateChannel();
 
                 await channel.Update(auditLog, contract);
@@ -87,6 +100,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                ChanelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem",
                     ex);
             }
@@ -95,11 +109,19 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, INVIMAProduct<Guid> contract)
         {
             var ChanelFactory = GetFactory();
-            var channel = ChanelFactory.CreateChannel();
+            try
+            {
+                var channel = ChanelFactory.CreateChannel();
 
-            await channel.Delete(auditLog, contract);
+                await channel.Delete(auditLog, contract);
 
-            ChanelFactory.Close();
+                ChanelFactory.Close();
+            }
+            catch
+            {
+                ChanelFactory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<IINVIMAProduct> GetFactory()

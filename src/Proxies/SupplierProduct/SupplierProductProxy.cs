@@ -20,10 +20,11 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<SupplierProduct<Guid>> Get(Guid id)
         {
+            ChannelFactory<ISupplierProduct> ChanelFactory = null;
             try
             {
 
-                var ChanelFactory = GetFactory();
+                ChanelFactory = GetFactory();
                 var channel = ChanelFactory.CreateChannel();
 
                 SupplierProduct<Guid> result = await channel.Get(id);
@@ -34,6 +35,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                ChanelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem",
                     ex);
             }
@@ -41,10 +43,11 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GridResult<SupplierProduct<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierProduct> chanelFactory = null;
             try
             {
 
-                var chanelFactory = GetFactory();
+                chanelFactory = GetFactory();
                 var channel = chanelFactory.CreateChannel();
 
                 var result = await channel.GetList(gridOptions);
@@ -55,6 +58,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                chanelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ",
                     ex);
             }
@@ -64,41 +68,66 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<SupplierProduct<Guid>> Add(AuditLog auditLog, SupplierProduct<Guid> contract)
         {
             var ChanelFactory = GetFactory();
-            var channel = ChanelFactory.CreateChannel();
+            try
+            {
+                var channel = ChanelFactory.CreateChannel();
 
-            SupplierProduct<Guid> result = await channel.Add(auditLog, contract);
+                SupplierProduct<Guid> result = await channel.Add(auditLog, contract);
 
-            ChanelFactory.Close();
+                ChanelFactory.Close();
 
-            return result;
+                return result;
+            }
+            catch
+            {
+                ChanelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, SupplierProduct<Guid> contract)
         {
             var ChanelFactory = GetFactory();
-            var channel = ChanelFactory.CreateChannel();
+            try
+            {
+                var channel = ChanelFactory.CreateChannel();
 
-            await channel.Update(auditLog, contract);
+                await channel.Update(auditLog, contract);
 
-            ChanelFactory.Close();
+                ChanelFactory.Close();
+            }
+            catch
+            {
+                ChanelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, SupplierProduct<Guid> contract)
         {
             var ChanelFactory = GetFactory();
-            var channel = ChanelFactory.CreateChannel();
+            try
+            {
+                var channel = ChanelFactory.CreateChannel();
 
-            await channel.Delete(auditLog, contract);
+                await channel.Delete(auditLog, contract);
 
-            ChanelFactory.Close();
+                ChanelFactory.Close();
+            }
+            catch
+            {
+                ChanelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task<GridResult<SupplierProduct<Guid>>> GetListByIdOptionOne(Guid SupplierProductID, GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierProduct> chanelFactory = null;
             try
             {
 
-                var chanelFactory = GetFactory();
+                chanelFactory = GetFactory();
                 var channel = chanelFactory.CreateChannel();
 
                 var result = await channel.GetListByIdOptionOne(SupplierProductID, gridOptions);
@@ -109,6 +138,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                chanelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ",
                     ex);
             }

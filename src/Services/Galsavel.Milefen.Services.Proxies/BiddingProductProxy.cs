@@ -20,73 +20,97 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<BiddingProduct<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IBiddingProduct> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 BiddingProduct<Guid> repository = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
                 return repository;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<BiddingProduct<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingProduct> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 GridResult<BiddingProduct<Guid>> result = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, id, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<BiddingProduct<Guid>>> GenerateExcel(AuditLog auditLog, Guid id, string email, IEnumerable<Core.Domain.IFF.TypeSaleTax<Guid>> listtax)
         {
+            ChannelFactory<IBiddingProduct> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 GridResult<BiddingProduct<Guid>> result = await factory.CreateChannel().GenerateExcel(auditLog, id, email, listtax);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<BiddingProduct<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingProduct> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 GridResult<BiddingProduct<Guid>> result = await factory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<BiddingProduct<Guid>> Add(AuditLog auditLog, BiddingProduct<Guid> contract)
         {
             var factory = GetFactory();
-            BiddingProduct<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                BiddingProduct<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, BiddingProduct<Guid> contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         public async Task Delete(AuditLog auditLog, BiddingProduct<Guid> contract)
         {
@@ -105,15 +129,17 @@ namespace Galsavel.Milefen.Services.Proxy
         }
         public async Task<GridResult<BiddingProduct<Guid>>> CargueArchivo(AuditLog auditLog, List<XElement> xmlElements, Guid identifier, bool IsCreate, string email, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingProduct> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var result = await factory.CreateChannel().CargueArchivo(auditLog, xmlElements, identifier, IsCreate, email, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -140,28 +166,32 @@ namespace Galsavel.Milefen.Services.Proxy
         }
         public async Task<GridResult<BiddingProduct<Guid>>> GetProductsNotOfferByBiddingSupplier(AuditLog auditLog, Guid BiddingSupplierID, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingProduct> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 GridResult<BiddingProduct<Guid>> result = await factory.CreateChannel().GetProductsNotOfferByBiddingSupplier(auditLog, BiddingSupplierID, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task EditQuantityProducts(AuditLog auditLog, Dictionary<string, object> dic)
         {
+            ChannelFactory<IBiddingProduct> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().EditQuantityProducts(auditLog,dic);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -18,113 +18,157 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<Bidding<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IBidding> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 Bidding<Guid> repository = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
                 return repository;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<Bidding<Guid>>> GetListByIdOptionOne(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBidding> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 GridResult<Bidding<Guid>> result = await factory.CreateChannel().GetListByIdOptionOne(auditLog, id, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<Bidding<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBidding> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 GridResult<Bidding<Guid>> result = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, id, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<GridResult<Bidding<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBidding> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 GridResult<Bidding<Guid>> result = await factory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task<Bidding<Guid>> Add(AuditLog auditLog, Bidding<Guid> contract)
         {
             var factory = GetFactory();
-            Bidding<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return result;
+            try
+            {
+                Bidding<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return result;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, Bidding<Guid> contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task<GridResult<Bidding<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBidding> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 GridResult<Bidding<Guid>> result = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
         public async Task ExportBidding(AuditLog auditLog, Guid Id, string email)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().ExportBidding(auditLog, Id, email);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().ExportBidding(auditLog, Id, email);
+                factory.Close();
 
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task GetBiddingtoOffRehabilitate(AuditLog auditLog)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().GetBiddingtoOffRehabilitate(auditLog);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().GetBiddingtoOffRehabilitate(auditLog);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         public async Task Delete(AuditLog auditLog, Bidding<Guid> contract)
         {
+            ChannelFactory<IBidding> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Delete(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -17,15 +17,17 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<List<PurchaseOrderProduct<Guid>>> GetProductListByPurchaseOrderCode(Guid CompanyID, string purchaseordercode)
         {
+            ChannelFactory<IVIEERPIntegration> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 var result = await channelFactory.CreateChannel().GetProductListByPurchaseOrderCode(CompanyID,purchaseordercode);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }

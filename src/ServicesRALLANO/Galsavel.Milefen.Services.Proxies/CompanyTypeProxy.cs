@@ -19,59 +19,67 @@ namespace Galsavel.Milefen.Services.Proxies
         #region Service Consuming
         public async Task<CompanyType<Guid>> Get(Guid id)
         {
+            ChannelFactory<ICompanyType> channelFactory = null;
             try
             {
-                ChannelFactory<ICompanyType> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 CompanyType<Guid> response = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<CompanyType<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ICompanyType> channelFactory = null;
             try
             {
-                ChannelFactory<ICompanyType> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 GridResult<CompanyType<Guid>> response = await channelFactory.CreateChannel().GetList(gridOptions);
                 channelFactory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<CompanyType<Guid>> Add(AuditLog auditLog, CompanyType<Guid> contract)
         {
+            ChannelFactory<ICompanyType> channelFactory = null;
             try
             {
-                ChannelFactory<ICompanyType> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 CompanyType<Guid> response = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, CompanyType<Guid> contract)
         {
+            ChannelFactory<ICompanyType> channelFactory = null;
             try
             {
-                ChannelFactory<ICompanyType> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -79,8 +87,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, CompanyType<Guid> contract)
         {
             ChannelFactory<ICompanyType> channelFactory = GetFactory();
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
         #endregion
         #region Private Functions

@@ -19,59 +19,67 @@ namespace Galsavel.Milefen.Services.Proxies
         #region Service Consuming
         public async Task<ContactType<Guid>> Get(Guid id)
         {
+            ChannelFactory<IContactType> channelFactory = null;
             try
             {
-                ChannelFactory<IContactType> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 ContactType<Guid> response = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<ContactType<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IContactType> channelFactory = null;
             try
             {
-                ChannelFactory<IContactType> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 GridResult<ContactType<Guid>> response = await channelFactory.CreateChannel().GetList(gridOptions);
                 channelFactory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<ContactType<Guid>> Add(AuditLog auditLog, ContactType<Guid> contract)
         {
+            ChannelFactory<IContactType> channelFactory = null;
             try
             {
-                ChannelFactory<IContactType> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 ContactType<Guid> response = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, ContactType<Guid> contract)
         {
+            ChannelFactory<IContactType> channelFactory = null;
             try
             {
-                ChannelFactory<IContactType> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -79,8 +87,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, ContactType<Guid> contract)
         {
             ChannelFactory<IContactType> channelFactory = GetFactory();
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
         #endregion
         #region Private Functions

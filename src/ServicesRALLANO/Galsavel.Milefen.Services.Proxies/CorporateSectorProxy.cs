@@ -19,59 +19,67 @@ namespace Galsavel.Milefen.Services.Proxies
         #region Service Consuming
         public async Task<CorporateSector<Guid>> Get(Guid id)
         {
+            ChannelFactory<ICorporateSector> channelFactory = null;
             try
             {
-                ChannelFactory<ICorporateSector> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 CorporateSector<Guid> response = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<CorporateSector<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ICorporateSector> channelFactory = null;
             try
             {
-                ChannelFactory<ICorporateSector> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 GridResult<CorporateSector<Guid>> response = await channelFactory.CreateChannel().GetList(gridOptions);
                 channelFactory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<CorporateSector<Guid>> Add(AuditLog auditLog, CorporateSector<Guid> contract)
         {
+            ChannelFactory<ICorporateSector> channelFactory = null;
             try
             {
-                ChannelFactory<ICorporateSector> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 CorporateSector<Guid> response = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, CorporateSector<Guid> contract)
         {
+            ChannelFactory<ICorporateSector> channelFactory = null;
             try
             {
-                ChannelFactory<ICorporateSector> channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -79,8 +87,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, CorporateSector<Guid> contract)
         {
             ChannelFactory<ICorporateSector> channelFactory = GetFactory();
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
         #endregion
         #region Private Functions

@@ -38,15 +38,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<DomainObjectRole<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IDomainObjectRole> _factory = null;
             try
             {
-                ChannelFactory<IDomainObjectRole> _factory = GetFactory();
+                _factory = GetFactory();
                 DomainObjectRole<Guid> result = await _factory.CreateChannel().Get(auditLog, id);
                 _factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                _factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -54,38 +56,64 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<DomainObjectRole<Guid>> Add(AuditLog auditLog, DomainObjectRole<Guid> contract)
         {
             ChannelFactory<IDomainObjectRole> _factory = GetFactory();
-            DomainObjectRole<Guid> result = await _factory.CreateChannel().Add(auditLog, contract);
-            _factory.Close();
-            return result;
+            try
+            {
+                DomainObjectRole<Guid> result = await _factory.CreateChannel().Add(auditLog, contract);
+                _factory.Close();
+                return result;
+            }
+            catch
+            {
+                _factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, DomainObjectRole<Guid> contract)
         {
             ChannelFactory<IDomainObjectRole> _factory = GetFactory();
-            await _factory.CreateChannel().Update(auditLog, contract);
-            _factory.Close();
+            try
+            {
+                await _factory.CreateChannel().Update(auditLog, contract);
+                _factory.Close();
+            }
+            catch
+            {
+                _factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, DomainObjectRole<Guid> contract)
         {
             ChannelFactory<IDomainObjectRole> _factory = GetFactory();
-            await _factory.CreateChannel().Delete(auditLog, contract);
-            _factory.Close();
+            try
+            {
+                await _factory.CreateChannel().Delete(auditLog, contract);
+                _factory.Close();
+            }
+            catch
+            {
+                _factory.Abort();
+                throw;
+            }
         }
 
 
 
         public async Task<GridResult<DomainObjectRole<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IDomainObjectRole> _factory = null;
             try
             {
-                ChannelFactory<IDomainObjectRole> _factory = GetFactory();
+                _factory = GetFactory();
                 GridResult<DomainObjectRole<Guid>> result = await _factory.CreateChannel().GetList(auditLog, gridOptions);
                 _factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                _factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -93,23 +121,33 @@ namespace Galsavel.Milefen.Services.Proxy
         {
 
                ChannelFactory<IDomainObjectRole> _factory = GetFactory();
-               GridResult<DomainObjectRole<Guid>> result = await _factory.CreateChannel().GetInformation(auditLog,  Role,  Entity,  View, gridOptions);
-               _factory.Close();
-               return result;
+               try
+               {
+                   GridResult<DomainObjectRole<Guid>> result = await _factory.CreateChannel().GetInformation(auditLog,  Role,  Entity,  View, gridOptions);
+                   _factory.Close();
+                   return result;
 
+               }
+               catch
+               {
+                   _factory.Abort();
+                   throw;
+               }
         }
 
         public async Task<GridResult<DomainObjectRole<Guid>>> GetDomainObjectRoleRbyRole_View(AuditLog auditLog, Guid RoleID, Guid DomainEntityID, GridOptions gridOptions = null)
         {
+            ChannelFactory<IDomainObjectRole> _factory = null;
             try
             {
-                ChannelFactory<IDomainObjectRole> _factory = GetFactory();
+                _factory = GetFactory();
                 GridResult<DomainObjectRole<Guid>> result = await _factory.CreateChannel().GetDomainObjectRoleRbyRole_View(auditLog, RoleID, DomainEntityID, gridOptions);
                 _factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                _factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }

@@ -36,15 +36,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<Menu<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IMenu> _factory = null;
             try
             {
-                ChannelFactory<IMenu> _factory = GetFactory();
+                _factory = GetFactory();
                 Menu<Guid> result = await _factory.CreateChannel().Get(auditLog, id);
                 _factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                _factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -52,38 +54,64 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<Menu<Guid>> Add(AuditLog auditLog, Menu<Guid> contract)
         {
             ChannelFactory<IMenu> _factory = GetFactory();
-            Menu<Guid> result = await _factory.CreateChannel().Add(auditLog, contract);
-            _factory.Close();
-            return result;
+            try
+            {
+                Menu<Guid> result = await _factory.CreateChannel().Add(auditLog, contract);
+                _factory.Close();
+                return result;
+            }
+            catch
+            {
+                _factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, Menu<Guid> contract)
         {
             ChannelFactory<IMenu> _factory = GetFactory();
-            await _factory.CreateChannel().Update(auditLog, contract);
-            _factory.Close();
+            try
+            {
+                await _factory.CreateChannel().Update(auditLog, contract);
+                _factory.Close();
+            }
+            catch
+            {
+                _factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, Menu<Guid> contract)
         {
             ChannelFactory<IMenu> _factory = GetFactory();
-            await _factory.CreateChannel().Delete(auditLog, contract);
-            _factory.Close();
+            try
+            {
+                await _factory.CreateChannel().Delete(auditLog, contract);
+                _factory.Close();
+            }
+            catch
+            {
+                _factory.Abort();
+                throw;
+            }
         }
 
 
 
         public async Task<GridResult<Menu<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IMenu> _factory = null;
             try
             {
-                ChannelFactory<IMenu> _factory = GetFactory();
+                _factory = GetFactory();
                 GridResult<Menu<Guid>> result = await _factory.CreateChannel().GetList(auditLog, gridOptions);
                 _factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                _factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }

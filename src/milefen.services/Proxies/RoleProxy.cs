@@ -36,15 +36,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<Role<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IRole> _factory = null;
             try
             {
-                ChannelFactory<IRole> _factory = GetFactory();
+                _factory = GetFactory();
                 Role<Guid> result = await _factory.CreateChannel().Get(auditLog, id);
                 _factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                _factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -52,15 +54,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<GridResult<Role<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IRole> _factory = null;
             try
             {
-                ChannelFactory<IRole> _factory = GetFactory();
+                _factory = GetFactory();
                 GridResult<Role<Guid>> result = await _factory.CreateChannel().GetList(auditLog, gridOptions);
                 _factory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                _factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -68,23 +72,47 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<Role<Guid>> Add(AuditLog auditLog, Role<Guid> contract)
         {
             ChannelFactory<IRole> _factory = GetFactory();
-            Role<Guid> result = await _factory.CreateChannel().Add(auditLog, contract);
-            _factory.Close();
-            return result;
+            try
+            {
+                Role<Guid> result = await _factory.CreateChannel().Add(auditLog, contract);
+                _factory.Close();
+                return result;
+            }
+            catch
+            {
+                _factory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, Role<Guid> contract)
         {
             ChannelFactory<IRole> _factory = GetFactory();
-            await _factory.CreateChannel().Update(auditLog, contract);
-            _factory.Close();
+            try
+            {
+                await _factory.CreateChannel().Update(auditLog, contract);
+                _factory.Close();
+            }
+            catch
+            {
+                _factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, Role<Guid> contract)
         {
             ChannelFactory<IRole> _factory = GetFactory();
-            await _factory.CreateChannel().Delete(auditLog, contract);
-            _factory.Close();
+            try
+            {
+                await _factory.CreateChannel().Delete(auditLog, contract);
+                _factory.Close();
+            }
+            catch
+            {
+                _factory.Abort();
+                throw;
+            }
         }
 
 

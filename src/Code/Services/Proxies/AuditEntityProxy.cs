@@ -19,31 +19,35 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<AuditEntity<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IAuditEntity> channelFactory = null;
             try
             {
 
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 var result = await channelFactory.CreateChannel().Get(auditLog, id);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<AuditEntity<Guid>>> GetList(AuditLog auditLog,GridOptions gridOptions = null)
         {
+            ChannelFactory<IAuditEntity> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 var result = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -51,34 +55,60 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<AuditEntity<Guid>> Add(AuditLog auditLog, AuditEntity<Guid> contract)
         {
             var channelFactory = this.GetFactory();
-            var result = await channelFactory.CreateChannel().Add(auditLog, contract);
-            channelFactory.Close();
-            return result;
+            try
+            {
+                var result = await channelFactory.CreateChannel().Add(auditLog, contract);
+                channelFactory.Close();
+                return result;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, AuditEntity<Guid> contract)
         {
             var channelFactory = this.GetFactory();
-            await channelFactory.CreateChannel().Update(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Update(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
         public async Task Delete(AuditLog auditLog, AuditEntity<Guid> contract)
         {
             var channelFactory = this.GetFactory();
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task DoAudit(AuditLog auditLog, FileDescriptor MyObject)
         {
+            ChannelFactory<IAuditEntity> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 await channelFactory.CreateChannel().DoAudit(auditLog, MyObject);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }

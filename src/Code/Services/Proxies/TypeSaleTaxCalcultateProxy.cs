@@ -17,58 +17,66 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<TypeSaleTaxCalculate<Guid>> Get(Guid id)
         {
+            ChannelFactory<ITypeSaleTaxCalculate> channelFactory = null;
             try
             {
 
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 var result = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<TypeSaleTaxCalculate<Guid>> Add(AuditLog auditLog, TypeSaleTaxCalculate<Guid> contract)
         {
+            ChannelFactory<ITypeSaleTaxCalculate> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 var result = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, TypeSaleTaxCalculate<Guid> contract)
         {
+            ChannelFactory<ITypeSaleTaxCalculate> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task Delete(AuditLog auditLog, TypeSaleTaxCalculate<Guid> contract)
         {
+            ChannelFactory<ITypeSaleTaxCalculate> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 await channelFactory.CreateChannel().Delete(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

@@ -18,31 +18,35 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<TypeSaleTax<Guid>> Get(Guid id)
         {
+            ChannelFactory<ITypeSaleTax> channelFactory = null;
             try
             {
 
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 var result = await channelFactory.CreateChannel().Get(id);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<TypeSaleTax<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ITypeSaleTax> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 var result = await channelFactory.CreateChannel().GetList(gridOptions);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -50,37 +54,49 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<TypeSaleTax<Guid>> Add(AuditLog auditLog, TypeSaleTax<Guid> contract)
         {
+            ChannelFactory<ITypeSaleTax> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 var result = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, TypeSaleTax<Guid> contract)
         {
+            ChannelFactory<ITypeSaleTax> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task Delete(AuditLog auditLog, TypeSaleTax<Guid> contract)
         {
             var channelFactory = this.GetFactory();
-            await channelFactory.CreateChannel().Delete(auditLog, contract);
-            channelFactory.Close();
+            try
+            {
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public long maxBufferPoolSize { get; set; }

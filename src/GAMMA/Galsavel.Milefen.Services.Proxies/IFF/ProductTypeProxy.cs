@@ -20,30 +20,34 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<ProductType<Guid>> Get(Guid id)
         {
+            ChannelFactory<IProductType> factory = null;
             try
             {
-                ChannelFactory<IProductType> factory = GetFactory();
+                factory = GetFactory();
                 ProductType<Guid> contract = await factory.CreateChannel().Get(id);
                 factory.Close();
                 return contract;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<ProductType<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IProductType> factory = null;
             try
             {
-                ChannelFactory<IProductType> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<ProductType<Guid>> response = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -51,29 +55,33 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<ProductType<Guid>> Add(AuditLog auditLog, ProductType<Guid> contract)
         {
+            ChannelFactory<IProductType> factory = null;
             try
             {
-                ChannelFactory<IProductType> factory = GetFactory();
+                factory = GetFactory();
                 ProductType<Guid> property = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
                 return property;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, ProductType<Guid> contract)
         {
+            ChannelFactory<IProductType> factory = null;
             try
             {
-                ChannelFactory<IProductType> factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -81,8 +89,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, ProductType<Guid> contract)
         {
             ChannelFactory<IProductType> factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         #endregion

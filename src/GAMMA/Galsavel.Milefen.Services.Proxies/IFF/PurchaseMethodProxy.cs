@@ -20,59 +20,67 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<PurchaseMethod<Guid>> Get(Guid id)
         {
+            ChannelFactory<IPurchaseMethod> factory = null;
             try
             {
-                ChannelFactory<IPurchaseMethod> factory = GetFactory();
+                factory = GetFactory();
                 PurchaseMethod<Guid> contract = await factory.CreateChannel().Get(id);
                 factory.Close();
                 return contract;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<PurchaseMethod<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IPurchaseMethod> factory = null;
             try
             {
-                ChannelFactory<IPurchaseMethod> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<PurchaseMethod<Guid>> response = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<PurchaseMethod<Guid>> Add(AuditLog auditLog, PurchaseMethod<Guid> contract)
         {
+            ChannelFactory<IPurchaseMethod> factory = null;
             try
             {
-                ChannelFactory<IPurchaseMethod> factory = GetFactory();
+                factory = GetFactory();
                 PurchaseMethod<Guid> property = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
                 return property;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, PurchaseMethod<Guid> contract)
         {
+            ChannelFactory<IPurchaseMethod> factory = null;
             try
             {
-                ChannelFactory<IPurchaseMethod> factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -80,8 +88,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, PurchaseMethod<Guid> contract)
         {
             ChannelFactory<IPurchaseMethod> factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         #endregion

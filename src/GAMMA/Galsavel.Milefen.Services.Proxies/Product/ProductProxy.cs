@@ -20,75 +20,85 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<Product<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IProduct> factory = null;
             try
             {
-                ChannelFactory<IProduct> factory = GetFactory();
+                factory = GetFactory();
                 Product<Guid> contract = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
                 return contract;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<Product<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IProduct> factory = null;
             try
             {
-                ChannelFactory<IProduct> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<Product<Guid>> response = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
                 return response;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<Product<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id, GridOptions gridOptions = null)
         {
+            ChannelFactory<IProduct> factory = null;
             try
             {
-                ChannelFactory<IProduct> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<Product<Guid>> contract = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, id, gridOptions);
                 factory.Close();
                 return contract;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<Product<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IProduct> factory = null;
             try
             {
-                ChannelFactory<IProduct> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<Product<Guid>> contract = await factory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
                 factory.Close();
                 return contract;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception(ex.Message, ex);
             }
         }
 
         public async Task<GridResult<Product<Guid>>> GetListParentOption(AuditLog auditLog, Guid id, string email, GridOptions gridOptions = null)
         {
+            ChannelFactory<IProduct> factory = null;
             try
             {
-                ChannelFactory<IProduct> factory = GetFactory();
+                factory = GetFactory();
                 GridResult<Product<Guid>> contract = await factory.CreateChannel().GetListParentOption(auditLog, id, email, gridOptions);
                 factory.Close();
                 return contract;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -96,37 +106,49 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<Product<Guid>> Add(AuditLog auditLog, Product<Guid> contract)
         {
             ChannelFactory<IProduct> factory = GetFactory();
-            Product<Guid> property = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return property;
+            try
+            {
+                Product<Guid> property = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return property;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task GenerateReport(AuditLog auditLog, string email)
         {
+            ChannelFactory<IProduct> factory = null;
             try
             {
 
-                ChannelFactory<IProduct> factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().GenerateReport(auditLog, email);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task CreateTemplate(AuditLog auditLog, string email, bool IsUpdate)
         {
+            ChannelFactory<IProduct> factory = null;
             try
             {
 
-                ChannelFactory<IProduct> factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().CreateTemplate(auditLog, email, IsUpdate);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -134,42 +156,54 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Update(AuditLog auditLog, Product<Guid> contract)
         {
             ChannelFactory<IProduct> factory = GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         public async Task Delete(AuditLog auditLog, Product<Guid> contract)
         {
+            ChannelFactory<IProduct> factory = null;
             try
             {
 
                 await Task.Run(() =>
                 {
-                    ChannelFactory<IProduct> factory = GetFactory();
+                    factory = GetFactory();
                     factory.CreateChannel().Delete(auditLog, contract);
                     factory.Close();
                 });
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task InsertOrUpdateProducts(AuditLog auditLog, string Email, Guid Token, bool IsUpdate)
         {
+            ChannelFactory<IProduct> factory = null;
             try
             {
 
                 await Task.Run(() =>
                 {
-                    ChannelFactory<IProduct> factory = GetFactory();
+                    factory = GetFactory();
                     factory.CreateChannel().InsertOrUpdateProducts(auditLog, Email, Token, IsUpdate);
                     factory.Close();
                 });
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }

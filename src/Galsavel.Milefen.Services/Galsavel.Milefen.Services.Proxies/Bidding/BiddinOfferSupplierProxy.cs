@@ -18,9 +18,10 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<BiddinOfferSupplier<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -32,15 +33,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<BiddinOfferSupplier<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -52,15 +55,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<BiddinOfferSupplier<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid id,GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -72,15 +77,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<BiddinOfferSupplier<Guid>>> GetListByOtherValues(AuditLog auditLog,Guid id,Guid id3,string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -92,15 +99,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<BiddinOfferSupplier<Guid>> Add(AuditLog auditLog, BiddinOfferSupplier<Guid> contract)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -112,15 +121,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, BiddinOfferSupplier<Guid> contract)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -130,14 +141,16 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task GenerateExcelAwardMassive(AuditLog auditLog,Guid Id,string email)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -147,15 +160,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         
         public async Task Delete(AuditLog auditLog, BiddinOfferSupplier<Guid> contract)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -165,36 +180,41 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task GetBOStoOffRehabilitate(AuditLog auditLog)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var service = channelFactory.CreateChannel();
                 await service.GetBOStoOffRehabilitate(auditLog);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task DeleteSimulatedOffersExpired(AuditLog auditLog)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var service = channelFactory.CreateChannel();
                 await service.DeleteSimulatedOffersExpired(auditLog);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -202,30 +222,34 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task GenerateProductQualityMassive(AuditLog auditLog, Guid Id, string email)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var service = channelFactory.CreateChannel();
                 await service.GenerateProductQualityMassive(auditLog, Id, email);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task AwardAutomaticProcess(AuditLog auditLog, Guid Id, Guid BiddingProductID = new Guid())
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var service = channelFactory.CreateChannel();
                 await service.AwardAutomaticProcess(auditLog, Id, BiddingProductID);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -234,10 +258,11 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task GenerateRehabilitateMassive(AuditLog auditLog, Guid Id, string email, bool IsSimulated)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
 
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -247,6 +272,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -258,9 +284,10 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task GenerateOfferTemplate(AuditLog auditLog, Guid BiddingSupplierID, string email, bool Rehabilitate)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -270,15 +297,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<BiddinOfferSupplier<Guid>>> GetProductsToOffer(AuditLog auditLog, Guid BiddingSupplierID, bool IsUpdate, bool Rehabilitate, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -290,15 +319,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task MakeSupplierOffer(AuditLog auditLog, BlobStorageFileHandler blobStorageFileHandler, BiddingSupplier<Guid> BiddingSupplier, bool IsRehabilitate)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -308,6 +339,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new FaultException(ex.Message);
             }
@@ -315,9 +347,10 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<GridResult<BiddinOfferSupplier<Guid>>> GetProductsOfferByBiddingSupplier(AuditLog auditLog, Guid BiddingSupplierID, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -329,15 +362,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<BiddinOfferSupplier<Guid>>> GetContractsExtraforCreate(AuditLog auditLog, Guid identifer,Guid identifer3, string identifer2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 var service = channelFactory.CreateChannel();
                 var result = await service.GetContractsExtraforCreate(auditLog, identifer, identifer3,identifer2, gridOptions);
 
@@ -347,15 +382,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GridResult<BiddinOfferSupplier<Guid>>> GetPodiumByBiddingProduct(AuditLog auditLog, Guid BiddingProductID)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
                 var service = channelFactory.CreateChannel();
                 var result = await service.GetPodiumByBiddingProduct(auditLog, BiddingProductID);
                 channelFactory.Close();
@@ -364,21 +401,24 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task UpdateMassiveProductQuality(AuditLog auditLog, BlobStorageFileHandler blobStorageFileHandler,Guid BiddingID)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var service = channelFactory.CreateChannel();
                 await service.UpdateMassiveProductQuality(auditLog, blobStorageFileHandler, BiddingID);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new FaultException("Error occurred that it try working with resource :" + ex.Message);
             }
@@ -386,15 +426,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task UpdateMassiveAwardProduct(AuditLog auditLog, BlobStorageFileHandler blobStorageFileHandler, Guid BiddingID)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var service = channelFactory.CreateChannel();
                 await service.UpdateMassiveAwardProduct(auditLog, blobStorageFileHandler, BiddingID);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new FaultException("Error occurred that it try working with resource :" + ex.Message);
             }
@@ -402,15 +444,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task UpdateMassiveChangeQuantity(AuditLog auditLog, BlobStorageFileHandler blobStorageFileHandler, Guid BiddingID)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var service = channelFactory.CreateChannel();
                 await service.UpdateMassiveChangeQuantity(auditLog, blobStorageFileHandler, BiddingID);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new FaultException("Error occurred that it try working with resource :" + ex.Message);
             }
@@ -419,15 +463,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task RehabilitateMassiveAwardProduct(AuditLog auditLog, BlobStorageFileHandler blobStorageFileHandler, Guid BiddingID, bool IsSimulated)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var service = channelFactory.CreateChannel();
                 await service.RehabilitateMassiveAwardProduct(auditLog, blobStorageFileHandler, BiddingID, IsSimulated);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new FaultException("Error occurred that it try working with resource :" + ex.Message);
             }
@@ -435,15 +481,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task DeleteOfferSupplier(AuditLog auditLog, String Id)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var service = channelFactory.CreateChannel();
                 await service.DeleteOfferSupplier(auditLog, Id);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new FaultException("Error occurred that it try working with resource :" + ex.Message);
             }
@@ -451,9 +499,10 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<GridResult<BiddinOfferSupplier<Guid>>> GetProductsNotOfferByBiddingSupplier(AuditLog auditLog, Guid BiddingSupplierID, Guid SupplierID, bool Rehabilitate, bool Consulta, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = this.GetFactory();
+                channelFactory = this.GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -465,15 +514,17 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task MakeOfferFromGrid(AuditLog auditLog, BiddinOfferSupplier<Guid> model)
         {
+            ChannelFactory<IBiddinOfferSupplier> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
 
                 var service = channelFactory.CreateChannel();
 
@@ -483,6 +534,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
+                channelFactory?.Abort();
                 throw new ApplicationException(ex.Message);
             }
         }

@@ -19,15 +19,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<BiddingCustomer<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IBiddingCustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var user = await channelFactory.CreateChannel().Get(auditLog, id);
                 channelFactory.Close();
                 return user;
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -36,15 +38,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<GridResult<BiddingCustomer<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingCustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var grid = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
                 channelFactory.Close();
                 return grid;
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -52,15 +56,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<GridResult<BiddingCustomer<Guid>>> GetListByIdOptionTwo(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingCustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var grid = await channelFactory.CreateChannel().GetListByIdOptionTwo(auditLog, identifer, gridOptions);
                 channelFactory.Close();
                 return grid;
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -68,15 +74,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<GridResult<BiddingCustomer<Guid>>> GetListByIdOptionOne(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingCustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var grid = await channelFactory.CreateChannel().GetListByIdOptionOne(auditLog, identifer, gridOptions);
                 channelFactory.Close();
                 return grid;
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -84,15 +92,17 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task<GridResult<BiddingCustomer<Guid>>> GetListByOtherValues(AuditLog auditLog, Guid id, Guid id3, string id2, GridOptions gridOptions = null)
         {
+            ChannelFactory<IBiddingCustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 var grid = await channelFactory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
                 channelFactory.Close();
                 return grid;
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -101,21 +111,31 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<BiddingCustomer<Guid>> Add(AuditLog auditLog, BiddingCustomer<Guid> contract)
         {
             var channelFactory = GetFactory();
-            var contractBranchOffice = await channelFactory.CreateChannel().Add(auditLog, contract);
-            channelFactory.Close();
-            return contractBranchOffice;
+            try
+            {
+                var contractBranchOffice = await channelFactory.CreateChannel().Add(auditLog, contract);
+                channelFactory.Close();
+                return contractBranchOffice;
+            }
+            catch
+            {
+                channelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, BiddingCustomer<Guid> contract)
         {
+            ChannelFactory<IBiddingCustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Update(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem", ex);
             }
@@ -123,14 +143,16 @@ namespace Galsavel.Milefen.Services.Proxy
 
         public async Task Delete(AuditLog auditLog, BiddingCustomer<Guid> contract)
         {
+            ChannelFactory<IBiddingCustomer> channelFactory = null;
             try
             {
-                var channelFactory = GetFactory();
+                channelFactory = GetFactory();
                 await channelFactory.CreateChannel().Delete(auditLog, contract);
                 channelFactory.Close();
             }
             catch (Exception ex)
             {
+channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem", ex);
             }

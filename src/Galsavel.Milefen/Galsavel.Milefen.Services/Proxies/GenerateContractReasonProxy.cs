@@ -18,58 +18,66 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GenerateContractReason<Guid>> Get(Guid id)
         {
+            ChannelFactory<IGenerateContractReason> FF = null;
             try
             {
-                var FF = GetFactory();
+                FF = GetFactory();
                 var DD = await FF.CreateChannel().Get(id: id);
                 FF.Close();
                 return DD;
             }
             catch (Exception ex)
             {
+                FF?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<GenerateContractReason<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<IGenerateContractReason> FF = null;
             try
             {
-                var FF = GetFactory();
+                FF = GetFactory();
                 var DD = await FF.CreateChannel().GetList(gridOptions: gridOptions);
                 FF.Close();
                 return DD;
             }
             catch (Exception ex)
             {
+                FF?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GenerateContractReason<Guid>> Add(AuditLog auditLog, GenerateContractReason<Guid> contract)
         {
+            ChannelFactory<IGenerateContractReason> FF = null;
             try
             {
-                var FF = GetFactory();
+                FF = GetFactory();
                 var DD = await FF.CreateChannel().Add(auditLog: auditLog, contract: contract);
                 FF.Close();
                 return DD;
             }
             catch (Exception ex)
             {
+                FF?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task Update(AuditLog auditLog, GenerateContractReason<Guid> contract)
         {
+            ChannelFactory<IGenerateContractReason> FF = null;
             try
             {
-                var FF = GetFactory();
+                FF = GetFactory();
                 await FF.CreateChannel().Update(auditLog: auditLog, contract: contract);
                 FF.Close();
             }
             catch (Exception ex)
             {
+                FF?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -77,8 +85,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, GenerateContractReason<Guid> contract)
         {
             var FF = GetFactory();
-               await FF.CreateChannel().Delete(auditLog: auditLog, contract: contract);
-            FF.Close();
+            try
+            {
+                   await FF.CreateChannel().Delete(auditLog: auditLog, contract: contract);
+                FF.Close();
+            }
+            catch
+            {
+                FF.Abort();
+                throw;
+            }
         }
 
         ChannelFactory<IGenerateContractReason> GetFactory()

@@ -20,10 +20,11 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<SupplierProductVariable<Guid>> Get(Guid id)
         {
+            ChannelFactory<ISupplierProductVariable> ChanelFactory = null;
             try
             {
 
-                var ChanelFactory = GetFactory();
+                ChanelFactory = GetFactory();
                 var channel = ChanelFactory.CreateChannel();
 
                 SupplierProductVariable<Guid> result = await channel.Get(id);
@@ -34,6 +35,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                ChanelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem",
                     ex);
             }
@@ -41,10 +43,11 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GridResult<SupplierProductVariable<Guid>>> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ISupplierProductVariable> chanelFactory = null;
             try
             {
 
-                var chanelFactory = GetFactory();
+                chanelFactory = GetFactory();
                 var channel = chanelFactory.CreateChannel();
 
                 var result = await channel.GetList(gridOptions);
@@ -55,6 +58,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                chanelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ",
                     ex);
             }
@@ -64,21 +68,30 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<SupplierProductVariable<Guid>> Add(AuditLog auditLog, SupplierProductVariable<Guid> contract)
         {
             var ChanelFactory = GetFactory();
-            var channel = ChanelFactory.CreateChannel();
+            try
+            {
+                var channel = ChanelFactory.CreateChannel();
 
-            SupplierProductVariable<Guid> result = await channel.Add(auditLog, contract);
+                SupplierProductVariable<Guid> result = await channel.Add(auditLog, contract);
 
-            ChanelFactory.Close();
+                ChanelFactory.Close();
 
-            return result;
+                return result;
+            }
+            catch
+            {
+                ChanelFactory.Abort();
+                throw;
+            }
         }
 
         public async Task Update(AuditLog auditLog, SupplierProductVariable<Guid> contract)
         {
+            ChannelFactory<ISupplierProductVariable> ChanelFactory = null;
             try
             {
 
-                var ChanelFactory = GetFactory();
+                ChanelFactory = GetFactory();
                 var channel = ChanelFactory.CreateChannel();
 
                 await channel.Update(auditLog, contract);
@@ -87,6 +100,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                ChanelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem",
                     ex);
             }
@@ -95,11 +109,19 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task Delete(AuditLog auditLog, SupplierProductVariable<Guid> contract)
         {
             var ChanelFactory = GetFactory();
-            var channel = ChanelFactory.CreateChannel();
+            try
+            {
+                var channel = ChanelFactory.CreateChannel();
 
-            await channel.Delete(auditLog, contract);
+                await channel.Delete(auditLog, contract);
 
-            ChanelFactory.Close();
+                ChanelFactory.Close();
+            }
+            catch
+            {
+                ChanelFactory.Abort();
+                throw;
+            }
         }
 
         private ChannelFactory<ISupplierProductVariable> GetFactory()

@@ -44,9 +44,10 @@ namespace Galsavel.Milefen.Services.Proxies
         #region Read
         public async System.Threading.Tasks.Task<Category> Get(Guid id)
         {
+            ChannelFactory<ICategory> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var result = await factory.CreateChannel().Get(id);
                 factory.Close();
 
@@ -54,15 +55,17 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async System.Threading.Tasks.Task<GridResult> GetList(GridOptions gridOptions = null)
         {
+            ChannelFactory<ICategory> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var result = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
 
@@ -70,6 +73,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -80,9 +84,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async System.Threading.Tasks.Task<Category> Add(AuditLog auditLog, Category contract)
         {
+            ChannelFactory<ICategory> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
 
@@ -90,20 +95,23 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async System.Threading.Tasks.Task Update(AuditLog auditLog, Category contract)
         {
+            ChannelFactory<ICategory> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 await factory.CreateChannel().Update(auditLog, contract);
                 factory.Close();
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
@@ -111,8 +119,16 @@ namespace Galsavel.Milefen.Services.Proxies
         public async System.Threading.Tasks.Task Delete(AuditLog auditLog, Category contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         #endregion

@@ -126,15 +126,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Concurrence</returns>
         public async Task<Concurrence<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IConcurrence> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var dTResult = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
                 return dTResult;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -145,15 +147,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>Concurrence</returns>
         public async Task<Concurrence<Guid>> GetByDocument(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IConcurrence> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var dTResult = await factory.CreateChannel().GetByDocument(auditLog, id);
                 factory.Close();
                 return dTResult;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -164,15 +168,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>List-Code</returns>
         public async Task<GridResult<Concurrence<Guid>>> GetByCode(AuditLog auditLog, string Code, GridOptions gridOptions = null)
         {
+            ChannelFactory<IConcurrence> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var id = await factory.CreateChannel().GetByCode(auditLog, Code, gridOptions);
                 factory.Close();
                 return id;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -184,9 +190,17 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<Concurrence<Guid>> Add(AuditLog auditLog, Concurrence<Guid> contract)
         {
             var factory = GetFactory();
-            var id = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return id;
+            try
+            {
+                var id = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return id;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -196,8 +210,16 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Delete(AuditLog auditLog, Concurrence<Guid> contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
         #endregion
     }

@@ -125,15 +125,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>DocumentType</returns>
         public async Task<DocumentType<Guid>> Get(Guid id)
         {
+            ChannelFactory<IDocumentType> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var dTResult = await factory.CreateChannel().Get(id);
                 factory.Close();
                 return dTResult;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -144,15 +146,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>List DocumentType</returns>
         public async Task<GridResult<DocumentType<Guid>>> GetList( GridOptions gridOptions = null)
         {
+            ChannelFactory<IDocumentType> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var id = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
                 return id;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -164,9 +168,17 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<DocumentType<Guid>> Add(AuditLog auditLog, DocumentType<Guid> contract)
         {
             var factory = GetFactory();
-            var id = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return id;
+            try
+            {
+                var id = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return id;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -175,8 +187,16 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Update(AuditLog auditLog, DocumentType<Guid> contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -185,8 +205,16 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Delete(AuditLog auditLog, DocumentType<Guid> contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         #endregion

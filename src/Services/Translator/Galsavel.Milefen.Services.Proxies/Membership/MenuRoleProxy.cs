@@ -125,15 +125,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// <returns>MenuRole</returns>
         public async Task<MenuRole<Guid>> Get(AuditLog auditLog, Guid id)
         {
+            ChannelFactory<IMenuRole> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var dTResult = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
                 return dTResult;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -144,9 +146,17 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task<MenuRole<Guid>> Add(AuditLog auditLog, MenuRole<Guid> contract)
         {
             var factory = GetFactory();
-            var id = await factory.CreateChannel().Add(auditLog, contract);
-            factory.Close();
-            return id;
+            try
+            {
+                var id = await factory.CreateChannel().Add(auditLog, contract);
+                factory.Close();
+                return id;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -155,8 +165,16 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Update(AuditLog auditLog, MenuRole<Guid> contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Update(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Update(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -165,8 +183,16 @@ namespace Galsavel.Milefen.Services.Proxy
         public async Task Delete(AuditLog auditLog, MenuRole<Guid> contract)
         {
             var factory = GetFactory();
-            await factory.CreateChannel().Delete(auditLog, contract);
-            factory.Close();
+            try
+            {
+                await factory.CreateChannel().Delete(auditLog, contract);
+                factory.Close();
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
         /// <summary>
@@ -174,15 +200,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// </summary>
         public async Task<GridResult<MenuRole<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
+            ChannelFactory<IMenuRole> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var id = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
                 return id;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -192,15 +220,17 @@ namespace Galsavel.Milefen.Services.Proxy
         /// </summary>
         public async Task<IEnumerable<MenuRole<Guid>>> GetMenuRoleRbyRole(AuditLog auditLog, Guid RoleID, bool Draw, GridOptions gridOptions = null)
         {
+            ChannelFactory<IMenuRole> factory = null;
             try
             {
-                var factory = GetFactory();
+                factory = GetFactory();
                 var id = await factory.CreateChannel().GetMenuRoleRbyRole(auditLog, RoleID, Draw, gridOptions);
                 factory.Close();
                 return id;
             }
             catch (Exception ex)
             {
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
