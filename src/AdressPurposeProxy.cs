@@ -108,10 +108,10 @@ namespace Galsavel.Milefen.Services.Proxies
                 }
                 var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
                 SetProxyConfiguration(binding);
-                var channel = new ChannelFactory<IAdressPurpose>(binding, new EndpointAddress(EndPointService));
-                channel.Credentials.UserName.UserName = ServiceUser;
-                channel.Credentials.UserName.Password = ServicePass;
-                return channel;
+                var channelFactory = new ChannelFactory<IAdressPurpose>(binding, new EndpointAddress(EndPointService));
+                channelFactory.Credentials.UserName.UserName = ServiceUser;
+                channelFactory.Credentials.UserName.Password = ServicePass;
+                return channelFactory;
             }
             catch (Exception ex)
             {

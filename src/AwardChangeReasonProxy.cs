@@ -40,9 +40,9 @@ namespace Galsavel.Milefen.Services.Proxies
             {
                 channelFactory = GetFactory();
 
-                GridResult<AwardChangeReason<Guid>> iffs = await channelFactory.CreateChannel().GetList(gridOptions);
+                GridResult<AwardChangeReason<Guid>> result = await channelFactory.CreateChannel().GetList(gridOptions);
                 channelFactory.Close();
-                return iffs;
+                return result;
             }
             catch (Exception e)
             {

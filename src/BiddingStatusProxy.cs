@@ -140,12 +140,12 @@ namespace Galsavel.Milefen.Services.Proxies
 
                 SetProxyConfiguration(binding);
 
-                var biddingStatusProxy = new ChannelFactory<IBiddingStatus>(binding, new EndpointAddress(EndPointService));
+                var channelFactory = new ChannelFactory<IBiddingStatus>(binding, new EndpointAddress(EndPointService));
 
-                biddingStatusProxy.Credentials.UserName.UserName = ServiceUser;
-                biddingStatusProxy.Credentials.UserName.Password = ServicePass;
+                channelFactory.Credentials.UserName.UserName = ServiceUser;
+                channelFactory.Credentials.UserName.Password = ServicePass;
 
-                return biddingStatusProxy;
+                return channelFactory;
 
             }
             catch (Exception ex)

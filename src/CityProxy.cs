@@ -158,12 +158,12 @@ namespace Galsavel.Milefen.Services.Proxies
 
                 SetProxyConfiguration(binding);
 
-                var BpProxy = new ChannelFactory<ICity>(binding, new EndpointAddress(EndPointService));
+                var channelFactory = new ChannelFactory<ICity>(binding, new EndpointAddress(EndPointService));
 
-                BpProxy.Credentials.UserName.UserName = ServiceUser;
-                BpProxy.Credentials.UserName.Password = ServicePass;
+                channelFactory.Credentials.UserName.UserName = ServiceUser;
+                channelFactory.Credentials.UserName.Password = ServicePass;
 
-                return BpProxy;
+                return channelFactory;
             }
             catch (Exception ex)
             {

@@ -40,9 +40,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 channelFactory = GetFactory();
-                GridResult<CompanySupplier<Guid>> commonEquipments = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
+                GridResult<CompanySupplier<Guid>> result = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
                 channelFactory.Close();
-                return commonEquipments;
+                return result;
             }
             catch (Exception e)
             {
@@ -100,9 +100,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 channelFactory = GetFactory();
-                GridResult<CompanySupplier<Guid>> util = await channelFactory.CreateChannel().GetSupplierActiveByCategory(auditLog, identifer, identifer3, identifer2, gridOptions);
+                GridResult<CompanySupplier<Guid>> result = await channelFactory.CreateChannel().GetSupplierActiveByCategory(auditLog, identifer, identifer3, identifer2, gridOptions);
                 channelFactory.Close();
-                return util;
+                return result;
             }
             catch (Exception e)
             {
@@ -116,9 +116,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 channelFactory = GetFactory();
-                GridResult<CompanySupplier<Guid>> util = await channelFactory.CreateChannel().GetCompanySupplierByState(auditLog, State, gridOptions, DeleteSupplier);
+                GridResult<CompanySupplier<Guid>> result = await channelFactory.CreateChannel().GetCompanySupplierByState(auditLog, State, gridOptions, DeleteSupplier);
                 channelFactory.Close();
-                return util;
+                return result;
             }
             catch (Exception e)
             {

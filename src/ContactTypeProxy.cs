@@ -115,11 +115,11 @@ namespace Galsavel.Milefen.Services.Proxies
                 SetProxyConfiguration(binding);
 
                 // Get the channelBuilder
-                ChannelFactory<IContactType> cb = new ChannelFactory<IContactType>(binding, new EndpointAddress(EndPointService));
-                cb.Credentials.UserName.UserName = ServiceUser;
-                cb.Credentials.UserName.Password = ServicePass;
+                ChannelFactory<IContactType> channelFactory = new ChannelFactory<IContactType>(binding, new EndpointAddress(EndPointService));
+                channelFactory.Credentials.UserName.UserName = ServiceUser;
+                channelFactory.Credentials.UserName.Password = ServicePass;
 
-                return cb;
+                return channelFactory;
             }
             catch (Exception ex)
             {

@@ -102,9 +102,9 @@ namespace Galsavel.Milefen.Services.Proxies
             ChannelFactory<IContractBlock> channelFactory = GetFactory();
             try
             {
-                ContractBlock<Guid> status = await channelFactory.CreateChannel().Add(auditLog, contract);
+                ContractBlock<Guid> result = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
-                return status;
+                return result;
             }
             catch
             {

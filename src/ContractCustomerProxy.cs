@@ -74,9 +74,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 factory = this.GetFactory();
-                var defaultContractsInformation = await factory.CreateChannel().GetList(auditLog, gridOptions);
+                var result = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
-                return defaultContractsInformation;
+                return result;
             }
             catch (Exception e)
             {
@@ -106,9 +106,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 factory = this.GetFactory();
-                var defaultContractsInformation = await factory.CreateChannel().GetListByIdOptionOne(auditLog, id, gridOptions);
+                var result = await factory.CreateChannel().GetListByIdOptionOne(auditLog, id, gridOptions);
                 factory.Close();
-                return defaultContractsInformation;
+                return result;
             }
             catch (Exception e)
             {
@@ -139,9 +139,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 factory = this.GetFactory();
-                var defaultContractsInformation = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, id, gridOptions);
+                var result = await factory.CreateChannel().GetListByIdOptionTwo(auditLog, id, gridOptions);
                 factory.Close();
-                return defaultContractsInformation;
+                return result;
             }
             catch (Exception e)
             {
@@ -177,9 +177,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 factory = this.GetFactory();
-                var defaultContractsInformation = await factory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
+                var result = await factory.CreateChannel().GetListByOtherValues(auditLog, id, id3, id2, gridOptions);
                 factory.Close();
-                return defaultContractsInformation;
+                return result;
             }
             catch (Exception e)
             {

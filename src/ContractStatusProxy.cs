@@ -69,9 +69,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 factory = this.GetFactory();
-                var defaultContractsInformation = await factory.CreateChannel().GetList(gridOptions);
+                var result = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
-                return defaultContractsInformation;
+                return result;
             }
             catch (Exception e)
             {
@@ -99,9 +99,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 factory = this.GetFactory();
-                var contractCustomer = await factory.CreateChannel().Add(auditLog, contract);
+                var result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
-                return contractCustomer;
+                return result;
             }
             catch (Exception e)
             {

@@ -115,11 +115,11 @@ namespace Galsavel.Milefen.Services.Proxies
                 SetProxyConfiguration(binding);
 
                 // Get the channelBuilder
-                ChannelFactory<ICorporateSector> cb = new ChannelFactory<ICorporateSector>(binding, new EndpointAddress(EndPointService));
-                cb.Credentials.UserName.UserName = ServiceUser;
-                cb.Credentials.UserName.Password = ServicePass;
+                ChannelFactory<ICorporateSector> channelFactory = new ChannelFactory<ICorporateSector>(binding, new EndpointAddress(EndPointService));
+                channelFactory.Credentials.UserName.UserName = ServiceUser;
+                channelFactory.Credentials.UserName.Password = ServicePass;
 
-                return cb;
+                return channelFactory;
             }
             catch (Exception ex)
             {

@@ -157,12 +157,12 @@ namespace Galsavel.Milefen.Services.Proxies
 
                 SetProxyConfiguration(binding);
 
-                var customerAddressProxy = new ChannelFactory<ICustomerAddress>(binding, new EndpointAddress(EndPointService));
+                var channelFactory = new ChannelFactory<ICustomerAddress>(binding, new EndpointAddress(EndPointService));
 
-                customerAddressProxy.Credentials.UserName.UserName = ServiceUser;
-                customerAddressProxy.Credentials.UserName.Password = ServicePass;
+                channelFactory.Credentials.UserName.UserName = ServiceUser;
+                channelFactory.Credentials.UserName.Password = ServicePass;
 
-                return customerAddressProxy;
+                return channelFactory;
 
             }
             catch (Exception ex)

@@ -18,81 +18,81 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GenerateContractReason<Guid>> Get(Guid id)
         {
-            ChannelFactory<IGenerateContractReason> FF = null;
+            ChannelFactory<IGenerateContractReason> factory = null;
             try
             {
-                FF = GetFactory();
-                var DD = await FF.CreateChannel().Get(id: id);
-                FF.Close();
-                return DD;
+                factory = GetFactory();
+                var result = await factory.CreateChannel().Get(id: id);
+                factory.Close();
+                return result;
             }
             catch (Exception ex)
             {
-                FF?.Abort();
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<GenerateContractReason<Guid>>> GetList(GridOptions gridOptions = null)
         {
-            ChannelFactory<IGenerateContractReason> FF = null;
+            ChannelFactory<IGenerateContractReason> factory = null;
             try
             {
-                FF = GetFactory();
-                var DD = await FF.CreateChannel().GetList(gridOptions: gridOptions);
-                FF.Close();
-                return DD;
+                factory = GetFactory();
+                var result = await factory.CreateChannel().GetList(gridOptions: gridOptions);
+                factory.Close();
+                return result;
             }
             catch (Exception ex)
             {
-                FF?.Abort();
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<GenerateContractReason<Guid>> Add(AuditLog auditLog, GenerateContractReason<Guid> contract)
         {
-            ChannelFactory<IGenerateContractReason> FF = null;
+            ChannelFactory<IGenerateContractReason> factory = null;
             try
             {
-                FF = GetFactory();
-                var DD = await FF.CreateChannel().Add(auditLog: auditLog, contract: contract);
-                FF.Close();
-                return DD;
+                factory = GetFactory();
+                var result = await factory.CreateChannel().Add(auditLog: auditLog, contract: contract);
+                factory.Close();
+                return result;
             }
             catch (Exception ex)
             {
-                FF?.Abort();
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
         public async Task Update(AuditLog auditLog, GenerateContractReason<Guid> contract)
         {
-            ChannelFactory<IGenerateContractReason> FF = null;
+            ChannelFactory<IGenerateContractReason> factory = null;
             try
             {
-                FF = GetFactory();
-                await FF.CreateChannel().Update(auditLog: auditLog, contract: contract);
-                FF.Close();
+                factory = GetFactory();
+                await factory.CreateChannel().Update(auditLog: auditLog, contract: contract);
+                factory.Close();
             }
             catch (Exception ex)
             {
-                FF?.Abort();
+                factory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Delete(AuditLog auditLog, GenerateContractReason<Guid> contract)
         {
-            var FF = GetFactory();
+            var factory = GetFactory();
             try
             {
-                   await FF.CreateChannel().Delete(auditLog: auditLog, contract: contract);
-                FF.Close();
+                   await factory.CreateChannel().Delete(auditLog: auditLog, contract: contract);
+                factory.Close();
             }
             catch
             {
-                FF.Abort();
+                factory.Abort();
                 throw;
             }
         }

@@ -19,84 +19,84 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<KeyValuePair<string, IEnumerable<HistoricalConsumption<Guid>>>> GetAll(List<object> parameters)
         {
-            ChannelFactory<IHistoricalConsumptionNoSQL> FF = null;
+            ChannelFactory<IHistoricalConsumptionNoSQL> factory = null;
             try
             {
-                FF = GetFactory();
-                var DD = await FF.CreateChannel().GetAll(parameters: parameters);
-                FF.Close();
-                return DD;
+                factory = GetFactory();
+                var result = await factory.CreateChannel().GetAll(parameters: parameters);
+                factory.Close();
+                return result;
             }
             catch (Exception ex)
             {
-                FF?.Abort();
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
 
         public async Task<IEnumerable<AverageInfo>> GetAverageData(List<object> parameters)
         {
-            ChannelFactory<IHistoricalConsumptionNoSQL> FF = null;
+            ChannelFactory<IHistoricalConsumptionNoSQL> factory = null;
             try
             {
-                FF = GetFactory();
-                var DD = await FF.CreateChannel().GetAverageData(parameters: parameters);
-                FF.Close();
-                return DD;
+                factory = GetFactory();
+                var result = await factory.CreateChannel().GetAverageData(parameters: parameters);
+                factory.Close();
+                return result;
             }
             catch (Exception ex)
             {
-                FF?.Abort();
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
 
         public async Task<IEnumerable<AverageInfo>> GetChartFilterInfo(List<object> parameters)
         {
-            ChannelFactory<IHistoricalConsumptionNoSQL> FF = null;
+            ChannelFactory<IHistoricalConsumptionNoSQL> factory = null;
             try
             {
-                FF = GetFactory();
-                var DD = await FF.CreateChannel().GetChartFilterInfo(parameters: parameters);
-                FF.Close();
-                return DD;
+                factory = GetFactory();
+                var result = await factory.CreateChannel().GetChartFilterInfo(parameters: parameters);
+                factory.Close();
+                return result;
             }
             catch (Exception ex)
             {
-                FF?.Abort();
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
 
         public async Task Add(AuditLog auditLog, HistoricalConsumption<Guid> pp)
         {
-            ChannelFactory<IHistoricalConsumptionNoSQL> FF = null;
+            ChannelFactory<IHistoricalConsumptionNoSQL> factory = null;
             try
             {
-                FF = GetFactory();
-                await FF.CreateChannel().Add(auditLog: auditLog, pp: pp);
-                FF.Close();
+                factory = GetFactory();
+                await factory.CreateChannel().Add(auditLog: auditLog, pp: pp);
+                factory.Close();
             }
             catch (Exception ex)
             {
-                FF?.Abort();
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }
 
         public async Task<ActionResult<int>> SaveMassive(int control)
         {
-            ChannelFactory<IHistoricalConsumptionNoSQL> FF = null;
+            ChannelFactory<IHistoricalConsumptionNoSQL> factory = null;
             try
             {
-                FF = GetFactory();
-                var DD = await FF.CreateChannel().SaveMassive(control: control);
-                FF.Close();
-                return DD;
+                factory = GetFactory();
+                var result = await factory.CreateChannel().SaveMassive(control: control);
+                factory.Close();
+                return result;
             }
             catch (Exception ex)
             {
-                FF?.Abort();
+                factory?.Abort();
                 throw new Exception("The configuration of end point has problem", ex);
             }
         }

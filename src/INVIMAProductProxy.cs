@@ -20,22 +20,22 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<INVIMAProduct<Guid>> Get(AuditLog auditLog, Guid id)
         {
-            ChannelFactory<IINVIMAProduct> ChanelFactory = null;
+            ChannelFactory<IINVIMAProduct> channelFactory = null;
             try
             {
 
-                ChanelFactory = GetFactory();
-                var channel = ChanelFactory.CreateChannel();
+                channelFactory = GetFactory();
+                var channel = channelFactory.CreateChannel();
 
                 INVIMAProduct<Guid> result = await channel.Get(auditLog, id);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
 
                 return result;
             }
             catch (Exception ex)
             {
-                ChanelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem",
                     ex);
             }
@@ -43,22 +43,22 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GridResult<INVIMAProduct<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
-            ChannelFactory<IINVIMAProduct> chanelFactory = null;
+            ChannelFactory<IINVIMAProduct> channelFactory = null;
             try
             {
 
-                chanelFactory = GetFactory();
-                var channel = chanelFactory.CreateChannel();
+                channelFactory = GetFactory();
+                var channel = channelFactory.CreateChannel();
 
                 var result = await channel.GetList(auditLog, gridOptions);
 
-                chanelFactory.Close();
+                channelFactory.Close();
 
                 return result;
             }
             catch (Exception ex)
             {
-                chanelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ",
                     ex);
             }
@@ -67,40 +67,40 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<INVIMAProduct<Guid>> Add(AuditLog auditLog, INVIMAProduct<Guid> contract)
         {
-            var ChanelFactory = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
-                var channel = ChanelFactory.CreateChannel();
+                var channel = channelFactory.CreateChannel();
 
                 INVIMAProduct<Guid> result = await channel.Add(auditLog, contract);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
 
                 return result;
             }
             catch
             {
-                ChanelFactory.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }
 
         public async Task Update(AuditLog auditLog, INVIMAProduct<Guid> contract)
         {
-            ChannelFactory<IINVIMAProduct> ChanelFactory = null;
+            ChannelFactory<IINVIMAProduct> channelFactory = null;
             try
             {
 
-                ChanelFactory = GetFactory();
-                var channel = ChanelFactory.CreateChannel();
+                channelFactory = GetFactory();
+                var channel = channelFactory.CreateChannel();
 
                 await channel.Update(auditLog, contract);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
             }
             catch (Exception ex)
             {
-                ChanelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem",
                     ex);
             }
@@ -108,18 +108,18 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task Delete(AuditLog auditLog, INVIMAProduct<Guid> contract)
         {
-            var ChanelFactory = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
-                var channel = ChanelFactory.CreateChannel();
+                var channel = channelFactory.CreateChannel();
 
                 await channel.Delete(auditLog, contract);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
             }
             catch
             {
-                ChanelFactory.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }

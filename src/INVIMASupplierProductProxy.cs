@@ -17,34 +17,34 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<P.INVIMASupplierProduct<Guid>> Get(System.Guid id)
         {
-            ChannelFactory<IINVIMASupplierProduct> channel = null;
+            ChannelFactory<IINVIMASupplierProduct> channelFactory = null;
             try
             {
-                channel = GetFactory();
-                var result = await channel.CreateChannel().Get(id);
-                channel.Close();
+                channelFactory = GetFactory();
+                var result = await channelFactory.CreateChannel().Get(id);
+                channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
-                channel?.Abort();
+                channelFactory?.Abort();
                 throw new System.Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<P.INVIMASupplierProduct<System.Guid>>> GetList(GridOptions gridOptions = null)
         {
-            ChannelFactory<IINVIMASupplierProduct> channel = null;
+            ChannelFactory<IINVIMASupplierProduct> channelFactory = null;
             try
             {
-                channel = GetFactory();
-                var result = await channel.CreateChannel().GetList(gridOptions);
-                channel.Close();
+                channelFactory = GetFactory();
+                var result = await channelFactory.CreateChannel().GetList(gridOptions);
+                channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
-                channel?.Abort();
+                channelFactory?.Abort();
                 throw new System.Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -54,48 +54,48 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<P.INVIMASupplierProduct<System.Guid>> Add(AuditLog auditLog,
             P.INVIMASupplierProduct<Guid> contract)
         {
-            var channel = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
 
-                var result = await channel.CreateChannel().Add(auditLog, contract);
-                channel.Close();
+                var result = await channelFactory.CreateChannel().Add(auditLog, contract);
+                channelFactory.Close();
                 return result;
             }
             catch
             {
-                channel.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }
 
         public async Task Update(AuditLog auditLog, P.INVIMASupplierProduct<System.Guid> contract)
         {
-            ChannelFactory<IINVIMASupplierProduct> channel = null;
+            ChannelFactory<IINVIMASupplierProduct> channelFactory = null;
             try
             {
-                channel = GetFactory();
-                await channel.CreateChannel().Update(auditLog, contract);
-                channel.Close();
+                channelFactory = GetFactory();
+                await channelFactory.CreateChannel().Update(auditLog, contract);
+                channelFactory.Close();
             }
             catch (Exception ex)
             {
-                channel?.Abort();
+                channelFactory?.Abort();
                 throw new System.Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Delete(AuditLog auditLog, P.INVIMASupplierProduct<System.Guid> contract)
         {
-            var channel = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
-                await channel.CreateChannel().Delete(auditLog, contract);
-                channel.Close();
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
             }
             catch
             {
-                channel.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }
@@ -122,11 +122,11 @@ namespace Galsavel.Milefen.Services.Proxies
                 {
                     GetNotNetCoreConfig();
                 }
-                var basicHttpBindingIESMPOLIMEDICAMENTOSConcurrencia
+                var binding
                     = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
-                SetProxyConfiguration(basicHttpBindingIESMPOLIMEDICAMENTOSConcurrencia);
+                SetProxyConfiguration(binding);
                 var channelFactory = new ChannelFactory<IINVIMASupplierProduct>(
-                    basicHttpBindingIESMPOLIMEDICAMENTOSConcurrencia,
+                    binding,
                     new EndpointAddress(EndPointService));
                 channelFactory.Credentials.UserName.UserName = ServiceUser;
                 channelFactory.Credentials.UserName.Password = ServicePass;

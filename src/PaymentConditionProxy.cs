@@ -89,67 +89,67 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GridResult<PaymentCondition<Guid>>> GetList(GridOptions gridOptions = null)
         {
-            ChannelFactory<IPaymentCondition> ChannelFactory = null;
+            ChannelFactory<IPaymentCondition> channelFactory = null;
             try
             {
-                ChannelFactory = GetFactory();
-                var result = await ChannelFactory.CreateChannel().GetList(gridOptions);
-                ChannelFactory.Close();
+                channelFactory = GetFactory();
+                var result = await channelFactory.CreateChannel().GetList(gridOptions);
+                channelFactory.Close();
 
                 return result;
             }
             catch (Exception ex)
             {
-                ChannelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ", ex);
             }
         }
 
         public async Task<PaymentCondition<Guid>> Add(AuditLog auditLog, PaymentCondition<Guid> contract)
         {
-            ChannelFactory<IPaymentCondition> ChannelFactory = null;
+            ChannelFactory<IPaymentCondition> channelFactory = null;
             try
             {
-                ChannelFactory = GetFactory();
-                var result = await ChannelFactory.CreateChannel().Add(auditLog, contract);
-                ChannelFactory.Close();
+                channelFactory = GetFactory();
+                var result = await channelFactory.CreateChannel().Add(auditLog, contract);
+                channelFactory.Close();
 
                 return result;
             }
             catch (Exception ex)
             {
-                ChannelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Update(AuditLog auditLog, PaymentCondition<Guid> contract)
         {
-            ChannelFactory<IPaymentCondition> ChannelFactory = null;
+            ChannelFactory<IPaymentCondition> channelFactory = null;
             try
             {
-                ChannelFactory = GetFactory();
-                await ChannelFactory.CreateChannel().Update(auditLog, contract);
-                ChannelFactory.Close();
+                channelFactory = GetFactory();
+                await channelFactory.CreateChannel().Update(auditLog, contract);
+                channelFactory.Close();
             }
             catch (Exception ex)
             {
-                ChannelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Delete(AuditLog auditLog, PaymentCondition<Guid> contract)
         {
-            var ChannelFactory = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
-                await ChannelFactory.CreateChannel().Delete(auditLog, contract);
-                ChannelFactory.Close();
+                await channelFactory.CreateChannel().Delete(auditLog, contract);
+                channelFactory.Close();
             }
             catch
             {
-                ChannelFactory.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }

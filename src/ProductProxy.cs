@@ -108,9 +108,9 @@ namespace Galsavel.Milefen.Services.Proxies
             ChannelFactory<IProduct> factory = GetFactory();
             try
             {
-                Product<Guid> property = await factory.CreateChannel().Add(auditLog, contract);
+                Product<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
-                return property;
+                return result;
             }
             catch
             {

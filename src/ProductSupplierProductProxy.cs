@@ -17,34 +17,34 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<P.ProductSupplierProduct<Guid>> Get(AuditLog auditLog, System.Guid id)
         {
-            ChannelFactory<IProductSupplierProduct> channel = null;
+            ChannelFactory<IProductSupplierProduct> channelFactory = null;
             try
             {
-                channel = GetFactory();
-                var result = await channel.CreateChannel().Get(auditLog, id);
-                channel.Close();
+                channelFactory = GetFactory();
+                var result = await channelFactory.CreateChannel().Get(auditLog, id);
+                channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
-                channel?.Abort();
+                channelFactory?.Abort();
                 throw new System.Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task<GridResult<P.ProductSupplierProduct<System.Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
-            ChannelFactory<IProductSupplierProduct> channel = null;
+            ChannelFactory<IProductSupplierProduct> channelFactory = null;
             try
             {
-                channel = GetFactory();
-                var result = await channel.CreateChannel().GetList(auditLog, gridOptions);
-                channel.Close();
+                channelFactory = GetFactory();
+                var result = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
+                channelFactory.Close();
                 return result;
             }
             catch (Exception ex)
             {
-                channel?.Abort();
+                channelFactory?.Abort();
                 throw new System.Exception("The configuration of en point has problem ", ex);
             }
         }
@@ -54,48 +54,48 @@ namespace Galsavel.Milefen.Services.Proxies
         public async Task<P.ProductSupplierProduct<System.Guid>> Add(AuditLog auditLog, 
             P.ProductSupplierProduct<Guid> contract)
         {
-            var channel = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
             
-                var result = await channel.CreateChannel().Add( auditLog,contract);
-                channel.Close();
+                var result = await channelFactory.CreateChannel().Add( auditLog,contract);
+                channelFactory.Close();
                 return result;
             }
             catch
             {
-                channel.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }
 
         public async Task Update(AuditLog auditLog, P.ProductSupplierProduct<System.Guid> contract)
         {
-            ChannelFactory<IProductSupplierProduct> channel = null;
+            ChannelFactory<IProductSupplierProduct> channelFactory = null;
             try
             {
-                channel = GetFactory();
-                await channel.CreateChannel().Update(auditLog,contract);
-                channel.Close();
+                channelFactory = GetFactory();
+                await channelFactory.CreateChannel().Update(auditLog,contract);
+                channelFactory.Close();
             }
             catch (Exception ex)
             {
-                channel?.Abort();
+                channelFactory?.Abort();
                 throw new System.Exception("The configuration of en point has problem", ex);
             }
         }
 
         public async Task Delete(AuditLog auditLog, P.ProductSupplierProduct<System.Guid>  contract)
         {
-            var channel = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
-                await channel.CreateChannel().Delete(auditLog,contract);
-                channel.Close();
+                await channelFactory.CreateChannel().Delete(auditLog,contract);
+                channelFactory.Close();
             }
             catch
             {
-                channel.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }
@@ -123,11 +123,11 @@ namespace Galsavel.Milefen.Services.Proxies
                 {
                     GetNotNetCoreConfig();
                 }
-                var basicHttpBindingIESMPOLIMEDICAMENTOSConcurrencia
+                var binding
                     = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
-                SetProxyConfiguration(basicHttpBindingIESMPOLIMEDICAMENTOSConcurrencia);
+                SetProxyConfiguration(binding);
                 var channelFactory = new ChannelFactory<IProductSupplierProduct>(
-                    basicHttpBindingIESMPOLIMEDICAMENTOSConcurrencia,
+                    binding,
                     new EndpointAddress(EndPointService));
                 channelFactory.Credentials.UserName.UserName = ServiceUser;
                 channelFactory.Credentials.UserName.Password = ServicePass;

@@ -59,9 +59,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 factory = GetFactory();
-                ProductType<Guid> property = await factory.CreateChannel().Add(auditLog, contract);
+                ProductType<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
-                return property;
+                return result;
             }
             catch (Exception ex)
             {

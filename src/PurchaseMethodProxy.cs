@@ -58,9 +58,9 @@ namespace Galsavel.Milefen.Services.Proxies
             try
             {
                 factory = GetFactory();
-                PurchaseMethod<Guid> property = await factory.CreateChannel().Add(auditLog, contract);
+                PurchaseMethod<Guid> result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
-                return property;
+                return result;
             }
             catch (Exception ex)
             {

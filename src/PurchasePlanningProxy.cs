@@ -23,11 +23,11 @@ namespace Galsavel.Milefen.Services.Proxies
             {
                 factory = GetFactory();
 
-                PurchasePlanningData purchaseDocument = await factory.CreateChannel().Get(auditLog, id);
+                PurchasePlanningData result = await factory.CreateChannel().Get(auditLog, id);
 
                 factory.Close();
 
-                return purchaseDocument;
+                return result;
 
             }
             catch (Exception ex)

@@ -20,22 +20,22 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<SupplierProduct<Guid>> Get(Guid id)
         {
-            ChannelFactory<ISupplierProduct> ChanelFactory = null;
+            ChannelFactory<ISupplierProduct> channelFactory = null;
             try
             {
 
-                ChanelFactory = GetFactory();
-                var channel = ChanelFactory.CreateChannel();
+                channelFactory = GetFactory();
+                var channel = channelFactory.CreateChannel();
 
                 SupplierProduct<Guid> result = await channel.Get(id);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
 
                 return result;
             }
             catch (Exception ex)
             {
-                ChanelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem",
                     ex);
             }
@@ -43,22 +43,22 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GridResult<SupplierProduct<Guid>>> GetList(GridOptions gridOptions = null)
         {
-            ChannelFactory<ISupplierProduct> chanelFactory = null;
+            ChannelFactory<ISupplierProduct> channelFactory = null;
             try
             {
 
-                chanelFactory = GetFactory();
-                var channel = chanelFactory.CreateChannel();
+                channelFactory = GetFactory();
+                var channel = channelFactory.CreateChannel();
 
                 var result = await channel.GetList(gridOptions);
 
-                chanelFactory.Close();
+                channelFactory.Close();
 
                 return result;
             }
             catch (Exception ex)
             {
-                chanelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ",
                     ex);
             }
@@ -67,78 +67,78 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<SupplierProduct<Guid>> Add(AuditLog auditLog, SupplierProduct<Guid> contract)
         {
-            var ChanelFactory = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
-                var channel = ChanelFactory.CreateChannel();
+                var channel = channelFactory.CreateChannel();
 
                 SupplierProduct<Guid> result = await channel.Add(auditLog, contract);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
 
                 return result;
             }
             catch
             {
-                ChanelFactory.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }
 
         public async Task Update(AuditLog auditLog, SupplierProduct<Guid> contract)
         {
-            var ChanelFactory = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
-                var channel = ChanelFactory.CreateChannel();
+                var channel = channelFactory.CreateChannel();
 
                 await channel.Update(auditLog, contract);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
             }
             catch
             {
-                ChanelFactory.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }
 
         public async Task Delete(AuditLog auditLog, SupplierProduct<Guid> contract)
         {
-            var ChanelFactory = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
-                var channel = ChanelFactory.CreateChannel();
+                var channel = channelFactory.CreateChannel();
 
                 await channel.Delete(auditLog, contract);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
             }
             catch
             {
-                ChanelFactory.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }
 
         public async Task<GridResult<SupplierProduct<Guid>>> GetListByIdOptionOne(Guid SupplierProductID, GridOptions gridOptions = null)
         {
-            ChannelFactory<ISupplierProduct> chanelFactory = null;
+            ChannelFactory<ISupplierProduct> channelFactory = null;
             try
             {
 
-                chanelFactory = GetFactory();
-                var channel = chanelFactory.CreateChannel();
+                channelFactory = GetFactory();
+                var channel = channelFactory.CreateChannel();
 
                 var result = await channel.GetListByIdOptionOne(SupplierProductID, gridOptions);
 
-                chanelFactory.Close();
+                channelFactory.Close();
 
                 return result;
             }
             catch (Exception ex)
             {
-                chanelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ",
                     ex);
             }

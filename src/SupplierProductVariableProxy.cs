@@ -20,22 +20,22 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<SupplierProductVariable<Guid>> Get(Guid id)
         {
-            ChannelFactory<ISupplierProductVariable> ChanelFactory = null;
+            ChannelFactory<ISupplierProductVariable> channelFactory = null;
             try
             {
 
-                ChanelFactory = GetFactory();
-                var channel = ChanelFactory.CreateChannel();
+                channelFactory = GetFactory();
+                var channel = channelFactory.CreateChannel();
 
                 SupplierProductVariable<Guid> result = await channel.Get(id);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
 
                 return result;
             }
             catch (Exception ex)
             {
-                ChanelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem",
                     ex);
             }
@@ -43,22 +43,22 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<GridResult<SupplierProductVariable<Guid>>> GetList(GridOptions gridOptions = null)
         {
-            ChannelFactory<ISupplierProductVariable> chanelFactory = null;
+            ChannelFactory<ISupplierProductVariable> channelFactory = null;
             try
             {
 
-                chanelFactory = GetFactory();
-                var channel = chanelFactory.CreateChannel();
+                channelFactory = GetFactory();
+                var channel = channelFactory.CreateChannel();
 
                 var result = await channel.GetList(gridOptions);
 
-                chanelFactory.Close();
+                channelFactory.Close();
 
                 return result;
             }
             catch (Exception ex)
             {
-                chanelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem ",
                     ex);
             }
@@ -67,40 +67,40 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task<SupplierProductVariable<Guid>> Add(AuditLog auditLog, SupplierProductVariable<Guid> contract)
         {
-            var ChanelFactory = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
-                var channel = ChanelFactory.CreateChannel();
+                var channel = channelFactory.CreateChannel();
 
                 SupplierProductVariable<Guid> result = await channel.Add(auditLog, contract);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
 
                 return result;
             }
             catch
             {
-                ChanelFactory.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }
 
         public async Task Update(AuditLog auditLog, SupplierProductVariable<Guid> contract)
         {
-            ChannelFactory<ISupplierProductVariable> ChanelFactory = null;
+            ChannelFactory<ISupplierProductVariable> channelFactory = null;
             try
             {
 
-                ChanelFactory = GetFactory();
-                var channel = ChanelFactory.CreateChannel();
+                channelFactory = GetFactory();
+                var channel = channelFactory.CreateChannel();
 
                 await channel.Update(auditLog, contract);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
             }
             catch (Exception ex)
             {
-                ChanelFactory?.Abort();
+                channelFactory?.Abort();
                 throw new Exception("The configuration of en point has problem",
                     ex);
             }
@@ -108,18 +108,18 @@ namespace Galsavel.Milefen.Services.Proxies
 
         public async Task Delete(AuditLog auditLog, SupplierProductVariable<Guid> contract)
         {
-            var ChanelFactory = GetFactory();
+            var channelFactory = GetFactory();
             try
             {
-                var channel = ChanelFactory.CreateChannel();
+                var channel = channelFactory.CreateChannel();
 
                 await channel.Delete(auditLog, contract);
 
-                ChanelFactory.Close();
+                channelFactory.Close();
             }
             catch
             {
-                ChanelFactory.Abort();
+                channelFactory.Abort();
                 throw;
             }
         }

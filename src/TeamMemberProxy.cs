@@ -6,7 +6,7 @@ using System.Configuration;
 using System.ServiceModel;
 using System.Threading.Tasks;
 
-using GalsavelContracts = Galsavel.Milefen.Core.Domain.Team;
+using TeamDomain = Galsavel.Milefen.Core.Domain.Team;
 namespace Galsavel.Milefen.Services.Proxies
 {
     public class TeamMemberProxy
@@ -18,7 +18,7 @@ namespace Galsavel.Milefen.Services.Proxies
 
         #region Methods
 
-        public async Task<GalsavelContracts.TeamMember<Guid>> Get(AuditLog auditLog, Guid id)
+        public async Task<TeamDomain.TeamMember<Guid>> Get(AuditLog auditLog, Guid id)
         {
             ChannelFactory<ITeamMember> factory = null;
             try
@@ -27,7 +27,7 @@ namespace Galsavel.Milefen.Services.Proxies
                 factory = GetFactory();
                 var service = factory.CreateChannel();
 
-                GalsavelContracts.TeamMember<Guid> result = await service.Get(auditLog, id);
+                TeamDomain.TeamMember<Guid> result = await service.Get(auditLog, id);
 
                 factory.Close();
 
@@ -42,7 +42,7 @@ namespace Galsavel.Milefen.Services.Proxies
 
         }
 
-        public async Task<GalsavelContracts.TeamMember<Guid>> Add(AuditLog auditLog, GalsavelContracts.TeamMember<Guid> contract)
+        public async Task<TeamDomain.TeamMember<Guid>> Add(AuditLog auditLog, TeamDomain.TeamMember<Guid> contract)
         {
             ChannelFactory<ITeamMember> factory = null;
             try
@@ -51,7 +51,7 @@ namespace Galsavel.Milefen.Services.Proxies
                 factory = GetFactory();
                 var service = factory.CreateChannel();
 
-                GalsavelContracts.TeamMember<Guid> result = await service.Add(auditLog, contract);
+                TeamDomain.TeamMember<Guid> result = await service.Add(auditLog, contract);
 
                 factory.Close();
 
@@ -65,7 +65,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
         }
 
-        public async Task Update(AuditLog auditLog, GalsavelContracts.TeamMember<Guid> contract)
+        public async Task Update(AuditLog auditLog, TeamDomain.TeamMember<Guid> contract)
         {
 
             ChannelFactory<ITeamMember> factory = null;
@@ -87,7 +87,7 @@ namespace Galsavel.Milefen.Services.Proxies
 
         }
 
-        public async Task Delete(AuditLog auditLog, GalsavelContracts.TeamMember<Guid> contract)
+        public async Task Delete(AuditLog auditLog, TeamDomain.TeamMember<Guid> contract)
         {
 
             ChannelFactory<ITeamMember> factory = GetFactory();
@@ -106,7 +106,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
         }
 
-        public async Task<GridResult<GalsavelContracts.TeamMember<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
+        public async Task<GridResult<TeamDomain.TeamMember<Guid>>> GetList(AuditLog auditLog, GridOptions gridOptions = null)
         {
 
             ChannelFactory<ITeamMember> factory = null;
@@ -116,7 +116,7 @@ namespace Galsavel.Milefen.Services.Proxies
                 factory = GetFactory();
                 var service = factory.CreateChannel();
 
-                GridResult<GalsavelContracts.TeamMember<Guid>> result = await service.GetList(auditLog, gridOptions);
+                GridResult<TeamDomain.TeamMember<Guid>> result = await service.GetList(auditLog, gridOptions);
 
                 factory.Close();
 
@@ -130,7 +130,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
         }
 
-        public async Task<GridResult<GalsavelContracts.TeamMember<Guid>>> GetListParent(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
+        public async Task<GridResult<TeamDomain.TeamMember<Guid>>> GetListParent(AuditLog auditLog, Guid identifer, GridOptions gridOptions = null)
         {
 
             ChannelFactory<ITeamMember> factory = null;
@@ -140,7 +140,7 @@ namespace Galsavel.Milefen.Services.Proxies
                 factory = GetFactory();
                 var service = factory.CreateChannel();
 
-                GridResult<GalsavelContracts.TeamMember<Guid>> result = await service.GetListByIdOptionTwo(auditLog, identifer, gridOptions);
+                GridResult<TeamDomain.TeamMember<Guid>> result = await service.GetListByIdOptionTwo(auditLog, identifer, gridOptions);
 
                 factory.Close();
 

@@ -4,7 +4,7 @@ using System;
 using System.Configuration;
 using System.ServiceModel;
 using System.Threading.Tasks;
-using GalsavelContracts = Galsavel.Milefen.Core.Domain.Team;
+using TeamDomain = Galsavel.Milefen.Core.Domain.Team;
 using Infrastructure = Galsavel.Milefen.Core.Infrastructure;
 
 namespace Galsavel.Milefen.Services.Proxies
@@ -18,7 +18,7 @@ namespace Galsavel.Milefen.Services.Proxies
 
         #region Methods
 
-        public async Task<GalsavelContracts.Team<Guid>> Get(AuditLog auditLog, Guid id)
+        public async Task<TeamDomain.Team<Guid>> Get(AuditLog auditLog, Guid id)
         {
             ChannelFactory<ITeam> factory = null;
             try
@@ -27,7 +27,7 @@ namespace Galsavel.Milefen.Services.Proxies
                 factory = GetFactory();
                 var service = factory.CreateChannel();
 
-                GalsavelContracts.Team<Guid> result = await service.Get(auditLog, id);
+                TeamDomain.Team<Guid> result = await service.Get(auditLog, id);
 
                 factory.Close();
 
@@ -42,7 +42,7 @@ namespace Galsavel.Milefen.Services.Proxies
 
         }
 
-        public async Task<Infrastructure.GridResult<GalsavelContracts.Team<Guid>>> GetList(AuditLog auditLog, Infrastructure.GridOptions gridOptions = null)
+        public async Task<Infrastructure.GridResult<TeamDomain.Team<Guid>>> GetList(AuditLog auditLog, Infrastructure.GridOptions gridOptions = null)
         {
 
             ChannelFactory<ITeam> factory = null;
@@ -52,7 +52,7 @@ namespace Galsavel.Milefen.Services.Proxies
                 factory = GetFactory();
                 var service = factory.CreateChannel();
 
-                Infrastructure.GridResult<GalsavelContracts.Team<Guid>> result = await service.GetList(auditLog, gridOptions);
+                Infrastructure.GridResult<TeamDomain.Team<Guid>> result = await service.GetList(auditLog, gridOptions);
 
                 factory.Close();
 
@@ -66,7 +66,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
         }
 
-        public async Task<GalsavelContracts.Team<Guid>> Add(AuditLog auditLog, GalsavelContracts.Team<Guid> contract)
+        public async Task<TeamDomain.Team<Guid>> Add(AuditLog auditLog, TeamDomain.Team<Guid> contract)
         {
             ChannelFactory<ITeam> factory = null;
             try
@@ -75,7 +75,7 @@ namespace Galsavel.Milefen.Services.Proxies
                 factory = GetFactory();
                 var service = factory.CreateChannel();
 
-                GalsavelContracts.Team<Guid> result = await service.Add(auditLog, contract);
+                TeamDomain.Team<Guid> result = await service.Add(auditLog, contract);
 
                 factory.Close();
 
@@ -89,7 +89,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
         }
 
-        public async Task Update(AuditLog auditLog, GalsavelContracts.Team<Guid> contract)
+        public async Task Update(AuditLog auditLog, TeamDomain.Team<Guid> contract)
         {
 
             ChannelFactory<ITeam> factory = null;
@@ -111,7 +111,7 @@ namespace Galsavel.Milefen.Services.Proxies
 
         }
 
-        public async Task Delete(AuditLog auditLog, GalsavelContracts.Team<Guid> contract)
+        public async Task Delete(AuditLog auditLog, TeamDomain.Team<Guid> contract)
         {
 
             ChannelFactory<ITeam> factory = GetFactory();

@@ -38,10 +38,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
                 return result;
             }
-            catch (Exception exeption)
+            catch (Exception exception)
             {
                 factory?.Abort();
-                throw new Exception("The configuration of en point has problem", exeption);
+                throw new Exception("The configuration of en point has problem", exception);
             }
         }
 
@@ -63,10 +63,10 @@ namespace Galsavel.Milefen.Services.Proxies
 
                 return result;
             }
-            catch (Exception exeption)
+            catch (Exception exception)
             {
                 factory?.Abort();
-                throw new Exception("The configuration of en point has problem ", exeption);
+                throw new Exception("The configuration of en point has problem ", exception);
             }
         }
 
@@ -165,9 +165,9 @@ namespace Galsavel.Milefen.Services.Proxies
 
                 return httpFactory;
             }
-            catch (Exception exeption)
+            catch (Exception exception)
             {
-                throw new Exception("The configuration of en point has problem ", exeption);
+                throw new Exception("The configuration of en point has problem ", exception);
             }
         }
 

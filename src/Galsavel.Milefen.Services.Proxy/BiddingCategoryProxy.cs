@@ -46,11 +46,11 @@ namespace Galsavel.Milefen.Services.Proxy
             {
                 channelFactory = GetFactory();
 
-                BiddingCategory<Guid> bidding = await channelFactory.CreateChannel().Get(auditLog, id);
+                BiddingCategory<Guid> result = await channelFactory.CreateChannel().Get(auditLog, id);
 
                 channelFactory.Close();
 
-                return bidding;
+                return result;
             }
             catch (Exception ex)
             {
@@ -66,11 +66,11 @@ namespace Galsavel.Milefen.Services.Proxy
             {
                 channelFactory = GetFactory();
 
-                GridResult<BiddingCategory<Guid>> Listbiddings = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
+                GridResult<BiddingCategory<Guid>> result = await channelFactory.CreateChannel().GetList(auditLog, gridOptions);
 
                 channelFactory.Close();
 
-                return Listbiddings;
+                return result;
             }
             catch (Exception ex)
             {
@@ -86,11 +86,11 @@ namespace Galsavel.Milefen.Services.Proxy
             {
                 channelFactory = GetFactory();
 
-                GridResult<BiddingCategory<Guid>> bidding = await channelFactory.CreateChannel().GetListPaginadoById(auditLog, id, gridOptions);
+                GridResult<BiddingCategory<Guid>> result = await channelFactory.CreateChannel().GetListPaginadoById(auditLog, id, gridOptions);
 
                 channelFactory.Close();
 
-                return bidding;
+                return result;
             }
             catch (Exception ex)
             {
@@ -106,11 +106,11 @@ namespace Galsavel.Milefen.Services.Proxy
             {
                 channelFactory = GetFactory();
 
-                GridResult<BiddingCategory<Guid>> bidding = await channelFactory.CreateChannel().GetListByIdOptionTwo(auditLog, identifer, gridOptions);
+                GridResult<BiddingCategory<Guid>> result = await channelFactory.CreateChannel().GetListByIdOptionTwo(auditLog, identifer, gridOptions);
 
                 channelFactory.Close();
 
-                return bidding;
+                return result;
             }
             catch (Exception ex)
             {

@@ -23,9 +23,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 channelFactory = GetFactory();
-                var user = await channelFactory.CreateChannel().Get(auditLog, id);
+                var result = await channelFactory.CreateChannel().Get(auditLog, id);
                 channelFactory.Close();
-                return user;
+                return result;
             }
             catch (Exception ex)
             {
@@ -113,9 +113,9 @@ channelFactory?.Abort();
             var channelFactory = GetFactory();
             try
             {
-                var contractBranchOffice = await channelFactory.CreateChannel().Add(auditLog, contract);
+                var result = await channelFactory.CreateChannel().Add(auditLog, contract);
                 channelFactory.Close();
-                return contractBranchOffice;
+                return result;
             }
             catch
             {

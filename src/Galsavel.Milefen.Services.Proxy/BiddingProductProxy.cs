@@ -24,9 +24,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 factory = GetFactory();
-                BiddingProduct<Guid> repository = await factory.CreateChannel().Get(auditLog, id);
+                BiddingProduct<Guid> result = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
-                return repository;
+                return result;
             }
             catch (Exception ex)
             {

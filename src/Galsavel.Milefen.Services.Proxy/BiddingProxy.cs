@@ -22,9 +22,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 factory = GetFactory();
-                Bidding<Guid> repository = await factory.CreateChannel().Get(auditLog, id);
+                Bidding<Guid> result = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
-                return repository;
+                return result;
             }
             catch (Exception ex)
             {

@@ -95,9 +95,9 @@ namespace Galsavel.Milefen.Services.Proxy
                     GetNotNetCoreConfig();
                 }
 
-                var b = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
-                SetProxyConfiguration(b);
-                var cf = new ChannelFactory<IConcurrence>(b, new EndpointAddress(EndPointService))
+                var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+                SetProxyConfiguration(binding);
+                var factory = new ChannelFactory<IConcurrence>(binding, new EndpointAddress(EndPointService))
                 {
                     Credentials =
                     {
@@ -109,7 +109,7 @@ namespace Galsavel.Milefen.Services.Proxy
                     }
                 };
 
-                return cf;
+                return factory;
             }
             catch (Exception ex)
             {
@@ -130,9 +130,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 factory = GetFactory();
-                var dTResult = await factory.CreateChannel().Get(auditLog, id);
+                var result = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
-                return dTResult;
+                return result;
             }
             catch (Exception ex)
             {
@@ -151,9 +151,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 factory = GetFactory();
-                var dTResult = await factory.CreateChannel().GetByDocument(auditLog, id);
+                var result = await factory.CreateChannel().GetByDocument(auditLog, id);
                 factory.Close();
-                return dTResult;
+                return result;
             }
             catch (Exception ex)
             {
@@ -172,9 +172,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 factory = GetFactory();
-                var id = await factory.CreateChannel().GetByCode(auditLog, Code, gridOptions);
+                var result = await factory.CreateChannel().GetByCode(auditLog, Code, gridOptions);
                 factory.Close();
-                return id;
+                return result;
             }
             catch (Exception ex)
             {
@@ -192,9 +192,9 @@ namespace Galsavel.Milefen.Services.Proxy
             var factory = GetFactory();
             try
             {
-                var id = await factory.CreateChannel().Add(auditLog, contract);
+                var result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
-                return id;
+                return result;
             }
             catch
             {

@@ -198,9 +198,9 @@ namespace Galsavel.Milefen.Services.Proxy
                     GetNotNetCoreConfig();
                 }
 
-                var binging = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
-                SetProxyConfiguration(binging);
-                var channelFactory = new ChannelFactory<IContractCategory>(binging, new EndpointAddress(EndPointService))
+                var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+                SetProxyConfiguration(binding);
+                var channelFactory = new ChannelFactory<IContractCategory>(binding, new EndpointAddress(EndPointService))
                 {
                     Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } }
                 };

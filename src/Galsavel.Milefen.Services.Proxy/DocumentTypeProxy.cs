@@ -95,9 +95,9 @@ namespace Galsavel.Milefen.Services.Proxy
                     GetNotNetCoreConfig();
                 }
 
-                var b = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
-                SetProxyConfiguration(b);
-                var cf = new ChannelFactory<IDocumentType>(b, new EndpointAddress(EndPointService))
+                var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+                SetProxyConfiguration(binding);
+                var factory = new ChannelFactory<IDocumentType>(binding, new EndpointAddress(EndPointService))
                 {
                     Credentials =
                     {
@@ -109,7 +109,7 @@ namespace Galsavel.Milefen.Services.Proxy
                     }
                 };
 
-                return cf;
+                return factory;
             }
             catch (Exception ex)
             {
@@ -129,9 +129,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 factory = GetFactory();
-                var dTResult = await factory.CreateChannel().Get(id);
+                var result = await factory.CreateChannel().Get(id);
                 factory.Close();
-                return dTResult;
+                return result;
             }
             catch (Exception ex)
             {
@@ -150,9 +150,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 factory = GetFactory();
-                var id = await factory.CreateChannel().GetList(gridOptions);
+                var result = await factory.CreateChannel().GetList(gridOptions);
                 factory.Close();
-                return id;
+                return result;
             }
             catch (Exception ex)
             {
@@ -170,9 +170,9 @@ namespace Galsavel.Milefen.Services.Proxy
             var factory = GetFactory();
             try
             {
-                var id = await factory.CreateChannel().Add(auditLog, contract);
+                var result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
-                return id;
+                return result;
             }
             catch
             {

@@ -95,9 +95,9 @@ namespace Galsavel.Milefen.Services.Proxy
                     GetNotNetCoreConfig();
                 }
 
-                var b = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
-                SetProxyConfiguration(b);
-                var cf = new ChannelFactory<IMenuRole>(b, new EndpointAddress(EndPointService))
+                var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
+                SetProxyConfiguration(binding);
+                var factory = new ChannelFactory<IMenuRole>(binding, new EndpointAddress(EndPointService))
                 {
                     Credentials =
                     {
@@ -109,7 +109,7 @@ namespace Galsavel.Milefen.Services.Proxy
                     }
                 };
 
-                return cf;
+                return factory;
             }
             catch (Exception ex)
             {
@@ -129,9 +129,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 factory = GetFactory();
-                var dTResult = await factory.CreateChannel().Get(auditLog, id);
+                var result = await factory.CreateChannel().Get(auditLog, id);
                 factory.Close();
-                return dTResult;
+                return result;
             }
             catch (Exception ex)
             {
@@ -148,9 +148,9 @@ namespace Galsavel.Milefen.Services.Proxy
             var factory = GetFactory();
             try
             {
-                var id = await factory.CreateChannel().Add(auditLog, contract);
+                var result = await factory.CreateChannel().Add(auditLog, contract);
                 factory.Close();
-                return id;
+                return result;
             }
             catch
             {
@@ -204,9 +204,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 factory = GetFactory();
-                var id = await factory.CreateChannel().GetList(auditLog, gridOptions);
+                var result = await factory.CreateChannel().GetList(auditLog, gridOptions);
                 factory.Close();
-                return id;
+                return result;
             }
             catch (Exception ex)
             {
@@ -224,9 +224,9 @@ namespace Galsavel.Milefen.Services.Proxy
             try
             {
                 factory = GetFactory();
-                var id = await factory.CreateChannel().GetMenuRoleRbyRole(auditLog, RoleID, Draw, gridOptions);
+                var result = await factory.CreateChannel().GetMenuRoleRbyRole(auditLog, RoleID, Draw, gridOptions);
                 factory.Close();
-                return id;
+                return result;
             }
             catch (Exception ex)
             {

@@ -130,11 +130,11 @@ namespace Galsavel.Milefen.Services.Proxy
                 BasicHttpBinding _binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
                 SetProxyConfiguration(_binding);
 
-                ChannelFactory<IRole> _channel = new ChannelFactory<IRole>(_binding, new EndpointAddress(EndPointService));
-                _channel.Credentials.UserName.UserName = ServiceUser;
-                _channel.Credentials.UserName.Password = ServicePass;
+                ChannelFactory<IRole> _factory = new ChannelFactory<IRole>(_binding, new EndpointAddress(EndPointService));
+                _factory.Credentials.UserName.UserName = ServiceUser;
+                _factory.Credentials.UserName.Password = ServicePass;
 
-                return _channel;
+                return _factory;
             }
             catch (Exception ex)
             {
