@@ -105,8 +105,7 @@ namespace Galsavel.Milefen.Services.Proxies
                 {
                     GetNotNetCoreConfig();
                 }
-                var securityMode = BasicHttpSecurityMode.TransportWithMessageCredential;
-                var binding = new BasicHttpBinding(securityMode);
+                var binding = new BasicHttpBinding(BasicHttpSecurityMode.TransportWithMessageCredential);
 
                 SetProxyConfiguration(binding);
                 ChannelFactory<IPodiumCriteria> factory = new ChannelFactory<IPodiumCriteria>(binding, new EndpointAddress(EndPointService))

@@ -195,41 +195,18 @@ namespace Galsavel.Milefen.Services.Proxies
         /// </summary>
         private void GetNotNetCoreConfig()
         {
-            var MaxBufferPoolSizeString = ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString();
-            maxBufferPoolSize = long.Parse(MaxBufferPoolSizeString);
-
-            var MaxBufferSize = ConfigurationManager.AppSettings["maxBufferSize"].ToString();
-            maxBufferSize = int.Parse(MaxBufferSize);
-
-            var MaxReceiredMessageSize = ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString();
-            maxReceivedMessageSize = long.Parse(MaxReceiredMessageSize);
-
-            var MaxDepth = ConfigurationManager.AppSettings["maxDepth"].ToString();
-            maxDepth = int.Parse(MaxDepth);
-
-            var MaxStringContentLength = ConfigurationManager.AppSettings["maxStringContentLength"].ToString();
-            maxStringContentLength = int.Parse(MaxStringContentLength);
-
-            var maxArrayLengthString = ConfigurationManager.AppSettings["maxArrayLength"].ToString();
-            maxArrayLength = int.Parse(maxArrayLengthString);
-
-            var maxBytesPerReadString = ConfigurationManager.AppSettings["maxBytesPerRead"].ToString();
-            maxBytesPerRead = int.Parse(maxBytesPerReadString);
-
-            var maxNameTableCharCountString = ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString();
-            maxNameTableCharCount = int.Parse(maxNameTableCharCountString);
-
-            var openTimeoutString = ConfigurationManager.AppSettings["openTimeout"].ToString();
-            openTimeout = TimeSpan.Parse(openTimeoutString);
-
-            var closeTimeoutString = ConfigurationManager.AppSettings["closeTimeout"].ToString();
-            closeTimeout = TimeSpan.Parse(closeTimeoutString);
-
-            var sendTimeoutString = ConfigurationManager.AppSettings["sendTimeout"].ToString();
-            sendTimeout = TimeSpan.Parse(sendTimeoutString);
-
-            var receiveTimeoutString = ConfigurationManager.AppSettings["receiveTimeout"].ToString();
-            receiveTimeout = TimeSpan.Parse(receiveTimeoutString);
+            maxBufferPoolSize = long.Parse(ConfigurationManager.AppSettings["maxBufferPoolSize"].ToString());
+            maxBufferSize = int.Parse(ConfigurationManager.AppSettings["maxBufferSize"].ToString());
+            maxReceivedMessageSize = long.Parse(ConfigurationManager.AppSettings["maxReceivedMessageSize"].ToString());
+            maxDepth = int.Parse(ConfigurationManager.AppSettings["maxDepth"].ToString());
+            maxStringContentLength = int.Parse(ConfigurationManager.AppSettings["maxStringContentLength"].ToString());
+            maxArrayLength = int.Parse(ConfigurationManager.AppSettings["maxArrayLength"].ToString());
+            maxBytesPerRead = int.Parse(ConfigurationManager.AppSettings["maxBytesPerRead"].ToString());
+            maxNameTableCharCount = int.Parse(ConfigurationManager.AppSettings["maxNameTableCharCount"].ToString());
+            openTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["openTimeout"].ToString());
+            closeTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["closeTimeout"].ToString());
+            sendTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["sendTimeout"].ToString());
+            receiveTimeout = TimeSpan.Parse(ConfigurationManager.AppSettings["receiveTimeout"].ToString());
 
             ServiceUser = ConfigurationManager.AppSettings["UserName"].ToString();
 

@@ -114,7 +114,7 @@ namespace Galsavel.Milefen.Services.Proxy
                 SetProxyConfiguration(binding);
 
                 return new ChannelFactory<IAcknowledgment>(binding, new EndpointAddress(EndPointService)) 
-                { Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } } } as ChannelFactory<IAcknowledgment>;
+                { Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } } };
             }
             catch(Exception ex)
             {

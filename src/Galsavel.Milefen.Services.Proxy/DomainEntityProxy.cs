@@ -115,7 +115,7 @@ namespace Galsavel.Milefen.Services.Proxy
                 SetProxyConfiguration(binding);
 
                 return new ChannelFactory<IDomainEntity>(binding, new EndpointAddress(EndPointService)) 
-                { Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } } } as ChannelFactory<IDomainEntity>;
+                { Credentials = { UserName = { UserName = ServiceUser, Password = ServicePass } } };
 
             }
             catch(Exception ex)

@@ -115,7 +115,7 @@ namespace Galsavel.Milefen.Services.Proxy
                 SetProxyConfiguration(binding);
 
                 return new ChannelFactory<IDomainObject>(binding, new EndpointAddress(EndPointService)) 
-                { Credentials = { UserName = {UserName = ServiceUser, Password = ServicePass } } } as ChannelFactory<IDomainObject>;
+                { Credentials = { UserName = {UserName = ServiceUser, Password = ServicePass } } };
             }
             catch(Exception ex)
             {
