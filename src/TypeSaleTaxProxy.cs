@@ -46,7 +46,7 @@ namespace Galsavel.Milefen.Services.Proxies
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }

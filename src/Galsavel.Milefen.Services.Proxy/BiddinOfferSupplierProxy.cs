@@ -339,7 +339,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new FaultException(ex.Message);
             }
@@ -418,7 +418,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new FaultException("Error occurred that it try working with resource :" + ex.Message);
             }
@@ -436,7 +436,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new FaultException("Error occurred that it try working with resource :" + ex.Message);
             }
@@ -454,7 +454,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new FaultException("Error occurred that it try working with resource :" + ex.Message);
             }
@@ -473,7 +473,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new FaultException("Error occurred that it try working with resource :" + ex.Message);
             }
@@ -491,7 +491,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new FaultException("Error occurred that it try working with resource :" + ex.Message);
             }

@@ -29,7 +29,7 @@ namespace Galsavel.Milefen.Services.Proxy
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -48,7 +48,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -66,7 +66,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -84,7 +84,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -102,7 +102,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem ", ex);
             }
@@ -135,7 +135,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem", ex);
             }
@@ -152,7 +152,7 @@ channelFactory?.Abort();
             }
             catch (Exception ex)
             {
-channelFactory?.Abort();
+                channelFactory?.Abort();
 
                 throw new Exception("The configuration of en point has problem", ex);
             }
