@@ -260,7 +260,6 @@ namespace Galsavel.Milefen.Services.Proxy
 
         #endregion Methods
 
-        #region Addition
         /// <summary>
         /// Instance
         /// </summary>
@@ -349,7 +348,6 @@ namespace Galsavel.Milefen.Services.Proxy
             binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
             binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
         }
-        #endregion Addition
 
     }
 

@@ -136,8 +136,6 @@ namespace Galsavel.Milefen.Services.Proxy
 
         #endregion Methods
 
-        #region Addition
-
         private ChannelFactory<ISupplierUsers> GetFactory()
         {
             try
@@ -220,7 +218,5 @@ namespace Galsavel.Milefen.Services.Proxy
             binding.ReaderQuotas.MaxBytesPerRead = maxBytesPerRead;
             binding.ReaderQuotas.MaxNameTableCharCount = maxNameTableCharCount;
         }
-
-        #endregion Addition
     }
 }
